@@ -1,0 +1,12 @@
+using System;
+
+namespace com.torrino.downloader
+{
+    public class RestartNextRoundException : Exception
+    {
+        public RestartNextRoundException()
+        {
+            
+        }
+    }
+}
