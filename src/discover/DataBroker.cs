@@ -2,11 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using com.torrino.load;
-using com.torrino.music;
 using com.torrino.web;
-using com.torrino.support;
-using com.torrino.signon;
 using com.torrino.discover;
 using com.torrino.common;
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 
-using com.torrino.development;
-using com.torrino.data;
-using com.torrino.entity;
 using com.torrino.common;
+using com.torrino.drawing;
 using com.torrino.utilities;
 using com.torrino.web;
 

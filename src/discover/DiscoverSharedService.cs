@@ -6,7 +6,6 @@ using com.torrino.common;
 using com.torrino.device;
 using com.torrino.drawing;
 using com.torrino.web;
-using com.torrino.web.jukebox;
 
 namespace com.torrino.discover {
     /// <summary>
@@ -424,8 +423,8 @@ namespace com.torrino.discover {
                                 _title = Discover.Skin.Language.RejectionMessageGenericRejected + _track.Artist + " - " + _track.Title;
                                 _status = Discover.TrackRejectionIdToMessage(_track.TrackRejectionMessageId);
                                 break;
-                            case TrackRequestStatus.Approved:
-                            case TrackRequestStatus.Pending:
+                            case TrackRequestStatus.RequestRetrieved:
+                            case TrackRequestStatus.Requested:
                                 _title = Discover.Skin.Language.AcceptedMessageGeneric + _track.Artist + " - " + _track.Title;
                                 _status = Discover.Skin.Language.ServiceMessageRequestAccepted + _track.Playtime.ToString("HH:mm");
                                 break;

@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using com.torrino.drawing;
 
 namespace com.torrino.discover
 {

@@ -1,7 +1,7 @@
 using System.Runtime;
 using System.Runtime.Serialization;
 
-namespace com.torrino.discover
+namespace com.torrino.drawing
 {
     /// <summary>
     /// No Order is set, so members serialize alphabetically: Alpha, Blue, Green, Red, not the r, g,

@@ -1954,6 +1954,7 @@ namespace com.torrino.dlp
         {
             Player = 0,
             Remote = 1, 
+            BroadcastClientMode = 2
         }
 
         public enum UiPlaylistMode

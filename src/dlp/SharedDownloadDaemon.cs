@@ -582,7 +582,7 @@ namespace com.torrino.dlp
                 DownloadResult result = CurrentTransfer.DownloadFile(GLOBAL.DIRECTORY_SERVER_CONTENT + "/" + assetName, destinationPath, null,
                                                                      destinationBytes, encryptDownload, GLOBAL.PASSKEY);
 
-                if ((result == DownloadResult.Ok))
+                if ((result == DownloadResult.DownloadOk))
                 {
                     return true;
                 }

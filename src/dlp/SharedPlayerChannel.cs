@@ -16,6 +16,7 @@ using com.torrino.utilities;
 using com.torrino.video;
 using com.torrino.web;
 using Directory = System.IO.Directory;
+using ProfileType = com.torrino.player.ProfileType;
 
 namespace com.torrino.dlp
 {

@@ -342,7 +342,7 @@ namespace com.torrino.dlp
                 try {
                     // Broadcast client mode stops this thread permanently; it is not restarted
                     // until CheckRunning or Start is called.
-                    if (DLP.AppMode == TFunctionMode.BroadcastClientMode) {
+                    if (DLP.AppMode == DLP.OperatingMode.BroadcastClientMode) {
                         LogWriter.WriteLine("Remote client started in wrong Mode", LogMode.Wtf, SourceThread.RemoteClient);
                         break;
                     }

@@ -467,6 +467,9 @@ namespace com.torrino.player
 
         RaiseKeyboardInterrupt = 168,
         RaiseRs232Interrupt = 169,
+        LoadPlaylistByName = 170,
+        LoadPlaylistObject = 171,
+        LoadUserPlaylist = 172,
 
         /// <summary>
         /// The 309 to 325 submit codes line up with the PlayerMessages reply codes of the same

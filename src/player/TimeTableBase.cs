@@ -1,7 +1,6 @@
 using System;
 using com.torrino.common;
 using com.torrino.utilities;
-using com.torrino.utilities.directory;
 using com.torrino.config;
 using com.torrino.database;
 

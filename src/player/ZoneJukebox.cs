@@ -101,7 +101,7 @@ namespace com.torrino.player
                     level = ZoneInteractivityLevel.SuspendedByUserOnPlayer;
                 }
 
-                var profile = ProfileType.ProfiledMusic;
+                var profile = discover.ProfileType.ProfiledMusic;
 
                 // The zone id is always 0 here, and SubmitSnapshot returns early for zone id 0, so
                 // this snapshot is not sent as built.
@@ -112,15 +112,15 @@ namespace com.torrino.player
                 switch (overrideProfile)
                 {
                     case ProfileOverrideType.Profile:
-                        profile = ProfileType.ProfiledMusic;
+                        profile = discover.ProfileType.ProfiledMusic;
                         break;
                     case ProfileOverrideType.UserProfile:
                     case ProfileOverrideType.UserSelectedProfile:
                     case ProfileOverrideType.UserEvent:
-                        profile = ProfileType.SpecialEvent;
+                        profile = discover.ProfileType.SpecialEvent;
                         break;
                     case ProfileOverrideType.User:
-                        profile = ProfileType.UserPlaylist;
+                        profile = discover.ProfileType.UserPlaylist;
                         break;
                 }
 

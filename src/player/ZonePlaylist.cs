@@ -18,7 +18,7 @@ namespace com.torrino.player
         public ZonePlaylist()
         {
             PlaylistId = 0;
-            ProfileTypeId = ProfileType.NotApplicable;
+            ProfileTypeId = discover.ProfileType.NotApplicable;
             PlaylistName = string.Empty;
             LastSyncDate = DateTime.UtcNow;
             Tracks = new List<string>();
@@ -27,7 +27,7 @@ namespace com.torrino.player
         /// <summary>
         /// The track list is stored by reference, so later changes to the caller's list show here.
         /// </summary>
-        public ZonePlaylist(int playlistId, ProfileType profileTypeId, string playlistName, DateTime lastSyncDate, List<string> tracks)
+        public ZonePlaylist(int playlistId, discover.ProfileType profileTypeId, string playlistName, DateTime lastSyncDate, List<string> tracks)
         {
             this.PlaylistId = playlistId;
             this.ProfileTypeId = profileTypeId;
@@ -40,7 +40,7 @@ namespace com.torrino.player
         public int PlaylistId { get; set; }
 
         [DataMember(Name = "ProfileTypeId", IsRequired = false)]
-        public ProfileType ProfileTypeId { get; set; }
+        public discover.ProfileType ProfileTypeId { get; set; }
 
         [DataMember(Name = "PlaylistName", IsRequired = false)]
         public string PlaylistName { get; set; }

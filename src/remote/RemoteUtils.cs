@@ -325,12 +325,12 @@ namespace com.torrino.remote
                 if (DLP.RemoteClient.LastStatus == null)
                     return false;
 
-                // Only Pause, Resume and Volume can be granted, and only when the last status
+                // Only Pause, Play and Volume can be granted, and only when the last status
                 // allows it. Any other command falls through to false.
                 switch (playerCommand)
                 {
                     case PlayerCommands.Pause:
-                    case PlayerCommands.Resume:
+                    case PlayerCommands.Play:
                         {
                             return DLP.RemoteClient.LastStatus.RemotePauseAllowed;
                         }

@@ -83,7 +83,7 @@ namespace com.torrino.server
         public void RequestNormalCheckIn()
         {
             CheckInNow = true;
-            if (CurrentMessageMode != ServerMessageType.None)
+            if (CurrentMessageMode != ServerMessageType.All)
             {
                 CurrentMessageMode = ServerMessageType.Playing;
             }

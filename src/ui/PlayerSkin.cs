@@ -4,8 +4,6 @@ using com.torrino.device;
 using System.Windows.Forms;
 using EO.WebBrowser;
 using com.torrino.player;
-using com.torrino.sound;
-using com.torrino.logger;
 using System.Runtime.CompilerServices;
 
 

@@ -17,7 +17,7 @@ namespace com.torrino.utilities
         /// <summary>
         /// Formats a '00:03:45' to '225 seconds'
         /// </summary>
-        public static int FormatToSeconds(string time)
+        public static int FormatToSeconds(this string time)
         {
             // Expects exactly "h:m:s"; any parse failure or missing part returns 0.
             try
@@ -51,7 +51,7 @@ namespace com.torrino.utilities
         /// Converts from seconds to HH:mm:ss - Argument is passed as a double, since
         /// the TrackPosition.SeekPosition property uses double values for seconds.
         /// </summary>
-        public static string FormatToHourMinutesSeconds(double value, bool showMilliseconds)
+        public static string FormatToHourMinutesSeconds(this double value, bool showMilliseconds)
         {
             try
             {

@@ -3,6 +3,7 @@ using com.torrino.common;
 using com.torrino.config;
 using com.torrino.player;
 using DirectShowLib;
+using MediaType = com.torrino.player.MediaType;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Un4seen.Bass;
@@ -251,7 +252,7 @@ namespace com.torrino.video
 
 		public bool IsPlayerFinished(int channelIndex, QueryPlaybackMethod queryMethod, ref PlayItem media)
 		{
-			if (queryMethod == QueryPlaybackMethod.Position)
+			if (queryMethod == QueryPlaybackMethod.GetPosition)
 			{
 				BassAsio.BASS_ASIO_SetDevice(this.DeviceId);
 				long pos = Un4seen.Bass.Bass.BASS_ChannelGetPosition(_streamId);

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Microsoft.DirectX.Direct3D;
 using System.Drawing;
 using DirectShowLib;
+using MediaType = com.torrino.player.MediaType;
 using com.torrino.common;
 using com.torrino.config;
 using com.torrino.player;
@@ -139,7 +140,7 @@ namespace com.torrino.video
         {
             // Finished once the position enters the last crossfade window. With Duration 180 and
             // CrossFade.Duration 5, this is true from 175 s.
-            if (queryMethod == QueryPlaybackMethod.AuditoCue)
+            if (queryMethod == QueryPlaybackMethod.GetPosition)
             {
                 //get the bass sample position and determine if it is near the end as calculated by
                 //the fade time setting in the config

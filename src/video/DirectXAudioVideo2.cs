@@ -1,12 +1,12 @@
 namespace com.torrino.video
 {
     using com.torrino.common;
-    using com.torrino.completion;
     using com.torrino.config;
     using com.torrino.player;
     using com.torrino.utilities;
     using DirectShowLib;
     using DirectShowLib.Utils;
+    using MediaType = com.torrino.player.MediaType;
     using Microsoft.DirectX.Direct3D;
     using System;
     using System.Collections;

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Linq;
-using com.torrino.builder;
 using com.torrino.config;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using com.torrino.common;
 using com.torrino.dlp;
 using com.torrino.player;
-using com.torrino.podcast;
 
 namespace com.torrino.video
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using com.torrino.common;
 using com.torrino.dlp;
-using com.torrino.playerhelper;
 using com.torrino.player;
 
 using DirectShowLib;

@@ -3,6 +3,7 @@ using System.Drawing;
 using com.torrino.config;
 using com.torrino.player;
 using DirectShowLib;
+using MediaType = com.torrino.player.MediaType;
 using Microsoft.DirectX.Direct3D;
 
 namespace com.torrino.video

@@ -9,10 +9,12 @@ using com.torrino.config;
 using com.torrino.dlp;
 using com.torrino.player;
 using com.torrino.utilities;
+using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 using Microsoft.Win32;
 using Application = System.Windows.Forms.Application;
 using Screen = System.Windows.Forms.Screen;
+using Font = System.Drawing.Font;
 
 
 namespace com.torrino.video
@@ -287,13 +289,13 @@ namespace com.torrino.video
 						// resolved device.
 						_playerOptions.BassDeviceId = deviceID;
 						_directXAudioPlayerA = new BassAsioWrapper(DLP.GeneralSettings.MediaPath, _playerOptions.BassDeviceId,
-							_playerOptions.BassChannelId, channel: 1)
+							_playerOptions.BassChannelId, playerIndex: 1)
 						{
 							DeviceId = _playerOptions.BassDeviceId,
 							ChannelId = _playerOptions.BassChannelId
 						};
 						_directXAudioPlayerB = new BassAsioWrapper(DLP.GeneralSettings.MediaPath, _playerOptions.BassDeviceId,
-							_playerOptions.BassChannelId, channel: 2)
+							_playerOptions.BassChannelId, playerIndex: 2)
 						{
 							DeviceId = _playerOptions.BassDeviceId,
 							ChannelId = _playerOptions.BassChannelId
@@ -732,7 +734,7 @@ namespace com.torrino.video
 					};
 					// Debug text is anchored at 80% of the form height. With integer division, a
 					// 1080 px form gives 1080 / 100 * 80 = 800.
-					_debugText.InitializeGraphics(_playerOptions.Index, ref _graphicsDevice, _gdiDisplayForm.VideoSize, new Point(0, _gdiDisplayForm.Height / 100 * 80));
+					_debugText.InitializeGraphics(_playerOptions.Index, ref _graphicsDevice, _gdiDisplayForm.VideoSize, new Point(0, _gdiDisplayForm.Height / 100 * 80), null);
 				}
 				catch (Exception e)
 				{
@@ -752,7 +754,7 @@ namespace com.torrino.video
 					{
 						DisplayFont = new Font("Arial", 256, FontStyle.Regular)
 					};
-					_screenIdentityText.InitializeGraphics(_playerOptions.Index, ref _graphicsDevice, _gdiDisplayForm.VideoSize, new Point(0, 0));
+					_screenIdentityText.InitializeGraphics(_playerOptions.Index, ref _graphicsDevice, _gdiDisplayForm.VideoSize, new Point(0, 0), null);
 				}
 				catch (Exception e)
 				{

@@ -101,11 +101,11 @@ namespace com.torrino.video
                     Index = 0;
                 }
 
-                // File and Rss entries both read from TextReader.Next. Any other feed type gives
+                // User and Rss entries both read from TextReader.Next. Any other feed type gives
                 // an empty line, but Index still moves past it.
                 switch (Feeds[Index].FeedType)
                 {
-                    case RssType.File:
+                    case RssType.User:
                     {
                         return Feeds[Index].TextReader.Next;
                     }

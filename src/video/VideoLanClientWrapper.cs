@@ -6,6 +6,7 @@ using com.torrino.config;
 using com.torrino.dlp;
 using com.torrino.player;
 using DirectShowLib;
+using MediaType = com.torrino.player.MediaType;
 using Microsoft.DirectX.Direct3D;
 using Vlc.DotNet.Core;
 

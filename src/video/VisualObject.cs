@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using com.torrino.common;
 using com.torrino.dlp;
-using com.torrino.vscan;
 
 namespace com.torrino.video
 {

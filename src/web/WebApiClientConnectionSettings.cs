@@ -1,6 +1,5 @@
 using System;
 using com.torrino.common;
-using com.torrino.common.Session;
 using com.torrino.device;
 
 namespace com.torrino.web

@@ -7,7 +7,6 @@ using com.torrino.common;
 using com.torrino.downloader;
 using com.torrino.player;
 using Newtonsoft.Json;
-using com.torrino.bigscreenplayer;
 
 namespace com.torrino.web
 {

@@ -1,6 +1,5 @@
 using com.torrino.video;
 using com.torrino.common;
-using com.torrino.configuration;
 using com.torrino.config;
 using com.torrino.server;
 using com.torrino.dlp;
@@ -33,7 +32,7 @@ namespace net.zendera.dlp
                     // Only runs when a disk space setting is configured; an empty value skips the
                     // check.
                     DiskUsageMonitor.GetDiskUsage(AppSettings.DiskSpaceManagement);
-                    if (DiskUsageMonitor.Status) { }
+                    if (DiskUsageMonitor.Status == com.torrino.device.DiskUsageStatus.Stop) { }
                 }
             });
         }

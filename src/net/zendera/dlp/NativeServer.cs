@@ -5,15 +5,12 @@ using System.IO;
 using Un4seen.Bass;
 using Un4seen.BassAsio;
 using com.torrino.video;
-using com.torrino.configuration;
 using com.torrino.common;
 using com.torrino.device;
 using com.torrino.config;
-using com.torrino.common.exceptions;
 using com.torrino.player;
 using com.torrino.server;
 using com.torrino.dlp;
-using com.torrino.device.hardware;
 
 namespace net.zendera.dlp
 {

@@ -1,8 +1,6 @@
 using com.torrino.common;
 using com.torrino.dlp;
-using com.torrino.configuration;
 using com.torrino.video;
-using Un4seen.Bass.Misc;
 using Un4seen.Bass;
 using Un4seen.Bass.AddOn.Mix;
 using Un4seen.BassAsio;

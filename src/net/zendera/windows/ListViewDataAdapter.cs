@@ -186,9 +186,9 @@ namespace net.zendera.windows
                         // rows built without it have one fewer sub-item.
                         if (checkFileExists == true)
                         {
-                            if (File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName) == true)
+                            if (File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName) == true)
                             {
-                                FileInfo fileInfo = new FileInfo(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName);
+                                FileInfo fileInfo = new FileInfo(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName);
                                 listViewItem.SubItems.Add(fileInfo.CreationTime.ToShortDateString());
                                 // Stores the file creation day as a yyyyMMdd integer, so later
                                 // days compare as larger numbers; a missing file stores 0.
@@ -224,9 +224,9 @@ namespace net.zendera.windows
                     {
                         ListViewItem listViewItem = displayList.Items.Add(item.Artist);
                         listViewItem.SubItems.Add(item.Title);
-                        if (File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName) == true)
+                        if (File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName) == true)
                         {
-                            FileInfo fileInfo = new FileInfo(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName);
+                            FileInfo fileInfo = new FileInfo(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR + item.FileName);
                             listViewItem.SubItems.Add(fileInfo.CreationTime.ToShortDateString());
                             listViewItem.ImageIndex = ImageNormal;
                         }

@@ -7,12 +7,9 @@ using System.Drawing;
 
 using com.torrino.ui;
 using com.torrino.drawing;
-using com.torrino.globalization;
 using com.torrino.utilities;
 using com.torrino.player;
 using com.torrino.dlp;
-using com.torrino.media;
-using com.torrino.serialization;
 
 using Image = System.Drawing.Image;
 

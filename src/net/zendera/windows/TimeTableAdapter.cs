@@ -7,7 +7,6 @@ using System.Drawing;
 using com.torrino.ui;
 using com.torrino.player;
 using com.torrino.dlp;
-using com.torrino.media;
 using com.torrino.utilities;
 
 namespace net.zendera.windows

@@ -1,0 +1,14 @@
+namespace com.torrino.common
+{
+    public enum ActiveStatusId
+    {
+        Active
+    }
+
+    public enum ActiveStatusSelectId
+    {
+        ActiveOnly,
+        InactiveOnly,
+        All
+    }
+}

@@ -1,0 +1,12 @@
+namespace com.torrino.common
+{
+    public enum LogMode
+    {
+        Verbose,
+        Debug,
+        Information,
+        Warning,
+        Error,
+        Wtf
+    }
+}

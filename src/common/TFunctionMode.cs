@@ -1,0 +1,7 @@
+namespace com.torrino.common
+{
+    public enum TFunctionMode
+    {
+        BroadcastClientMode
+    }
+}

@@ -1,0 +1,9 @@
+namespace com.torrino.device
+{
+    public enum DiskUsageStatus
+    {
+        Normal,
+        Warning,
+        Stop
+    }
+}

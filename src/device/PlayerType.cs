@@ -1,0 +1,8 @@
+namespace com.torrino.device
+{
+    public enum PlayerType
+    {
+        Map2,
+        Map3
+    }
+}
