@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using com.torrino.dlp;
 using Microsoft.DirectX;
 using Microsoft.DirectX.Direct3D;
 
@@ -45,7 +46,7 @@ namespace com.torrino.video
                     {
                       // Texture names are resolved against the 3D folder under the application
                       // start path, not against the mesh file's folder.
-                      _meshTextures[i] = TextureLoader.FromFile(device, Application.StartupPath + "\\3D\\" + mtrl[i].TextureFilename);
+                      _meshTextures[i] = TextureLoader.FromFile(device, DLP.GeneralSettings.ApplicationPath + "\\3D\\" + mtrl[i].TextureFilename);
                        
                     }
         

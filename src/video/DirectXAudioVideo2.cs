@@ -2,6 +2,7 @@ namespace com.torrino.video
 {
     using com.torrino.common;
     using com.torrino.config;
+    using com.torrino.dlp;
     using com.torrino.player;
     using com.torrino.utilities;
     using DirectShowLib;
@@ -682,7 +683,7 @@ namespace com.torrino.video
                 {
                     SetConfigureVmr9VideoFilter(channelSettings.Index, displayFormHandle);
                 }
-                SetGraphBuilderRenderTarget(channelSettings.Index, mediaItem.LongFileName(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA));
+                SetGraphBuilderRenderTarget(channelSettings.Index, mediaItem.LongFileName(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA));
                 if (mode == PlayerOutputMode.Vmr9)
                 {
                     SetConfigureVmr9VideoPostRender(channelSettings.Index, displayFormSize.Width, displayFormSize.Height);
@@ -745,7 +746,7 @@ namespace com.torrino.video
                 Media = mediaItem;
                 _channelIndex = channelSettings.Index;
                 _trackStartTime = DateTime.Now.Ticks;
-                SetGraphBuilderRenderTarget(channelSettings.Index, mediaItem.LongFileName(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA));
+                SetGraphBuilderRenderTarget(channelSettings.Index, mediaItem.LongFileName(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA));
                 SetAudioBalance(channelSettings.Index, channelSettings.Balance);
                 SetAudioFade(channelSettings.Index, mediaFileType);
                 SetPlaybackRate(channelSettings.Index);
@@ -1791,7 +1792,7 @@ namespace com.torrino.video
         private void SetGraphBuilder(int channelIndex)
         {
             LogWriter.WriteLine(channelIndex, "SetGraphBuilder() Creating new instance of IGraphBuilder", LogMode.Verbose, SourceThread.MediaPlayer);
-            _graphBuilder = (IGraphBuilder)Activator.CreateInstance(Type.GetTypeFromCLSID(DirectshowFiltergraphGuid));
+            _graphBuilder = (IGraphBuilder)new FilterGraph();
             // Count tracks live graphs for the log. ReleaseGraphBuilder decrements it.
             Count++;
             LogWriter.WriteLine(channelIndex, "SetGraphBuilder() Creating new graph counter is " + Count, LogMode.Information, SourceThread.MediaPlayer);
@@ -1958,9 +1959,9 @@ namespace com.torrino.video
 
                     // A saved per-channel compressor file takes precedence over the numbered
                     // preset.
-                    if (File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_CONFIGURATION + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_NAME + channelIndex + GLOBAL.FILE_EXTENSION_COMPRESSOR))
+                    if (File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_CONFIGURATION + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_NAME + channelIndex + GLOBAL.FILE_EXTENSION_COMPRESSOR))
                     {
-                        LoadCompressor(channelIndex, Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_CONFIGURATION + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_NAME + channelIndex + GLOBAL.FILE_EXTENSION_COMPRESSOR);
+                        LoadCompressor(channelIndex, DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_CONFIGURATION + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_NAME + channelIndex + GLOBAL.FILE_EXTENSION_COMPRESSOR);
                         _lastCompressorPreset = preset;
                     }
                     else

@@ -498,13 +498,13 @@ namespace com.torrino.video
                         // nothing is drawn over the cleared background.
                         if (Width > Height)
                         {
-                            filename = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR +
+                            filename = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR +
                                           GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR +
                                           GLOBAL.FILE_DEFAULT_IMAGE_LANDSCAPE;
                         }
                         else
                         {
-                            filename = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR +
+                            filename = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR +
                                           GLOBAL.DIRECTORY_MEDIA + GLOBAL.DIRECTORY_SEPERATOR +
                                           GLOBAL.FILE_DEFAULT_IMAGE_PORTRAIT;
                         }
@@ -516,7 +516,7 @@ namespace com.torrino.video
                     case PlayItemType.Image:
                         // The file is resolved under the application's media directory through
                         // LongFileName.
-                        GdiDrawImage(_currentPlayitem.LongFileName(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA), new Point(0, 0), Size, e, 100);
+                        GdiDrawImage(_currentPlayitem.LongFileName(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA), new Point(0, 0), Size, e, 100);
                         break;
                     case PlayItemType.NowPlaying:
                         PlayItem nowPlaying = DLP.Player[ChannelIndex].NowPlaying;

@@ -537,7 +537,7 @@ namespace com.torrino.video
                         {
                             // The image path is resolved against the startup folder and the layout
                             // file, then written back before Begin reads it.
-                            vo.BackImage = vo.ResolveUri(System.Windows.Forms.Application.StartupPath, vo.BackImage,
+                            vo.BackImage = vo.ResolveUri(DLP.GeneralSettings.ApplicationPath, vo.BackImage,
                                 layoutFile);
                             PositionControl(_background, vo);
 

@@ -373,7 +373,7 @@ namespace com.torrino.video
 		{
 			try
 			{
-				_playerOptions = new PlayerSettings(channelIndex, Application.StartupPath);
+				_playerOptions = new PlayerSettings(channelIndex, DLP.GeneralSettings.ApplicationPath);
 			}
 			catch (Exception e)
 			{
@@ -650,11 +650,11 @@ namespace com.torrino.video
 				{
 					// Any leftover per-channel scene file is removed before the scene collection
 					// is loaded again.
-					if (File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES +
+					if (File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES +
 					                GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_FILE_NAME + _playerOptions.Index +
 					                GLOBAL.SETTING_FILE_EXTENSION))
 					{
-						File.Delete(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES +
+						File.Delete(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES +
 						            GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.SETTINGS_CHANNEL_FILE_NAME + _playerOptions.Index +
 						            GLOBAL.SETTING_FILE_EXTENSION);
 					}
@@ -823,14 +823,14 @@ namespace com.torrino.video
 
 				try
 				{
-					string imageFile = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA +
+					string imageFile = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_MEDIA +
 					                   GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_LOADING_VIDEO;
 
 					// The loading visual is looked for first in the media directory, then in the
 					// images directory.
 					if (!File.Exists(imageFile))
 					{
-						imageFile = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
+						imageFile = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
 						            GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_LOADING_VIDEO;
 					}
 
@@ -855,7 +855,7 @@ namespace com.torrino.video
 
 				try
 				{
-					if (File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
+					if (File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
 					                GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_DEFAULT_VISUAL))
 					{
 						if (_dxImageDefault != null)
@@ -865,7 +865,7 @@ namespace com.torrino.video
 						}
 
 						var visualObject = new VisualObject(
-							Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
+							DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES +
 							GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_DEFAULT_VISUAL, _gdiDisplayForm.VideoSize.Width,
 							_gdiDisplayForm.VideoSize.Height);
 						_dxImageDefault = new DirectXImage(visualObject, ref _graphicsDevice, 0, _gdiDisplayForm.VideoSize);
@@ -923,7 +923,7 @@ namespace com.torrino.video
 				// survives device rebuilds.
 				if (_sceneCollection.Count <= 0)
 				{
-					_sceneCollection.Load(_playerOptions.Index, Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES);
+					_sceneCollection.Load(_playerOptions.Index, DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES);
 				}
 
 				_frameRate = new CalculateFrameRate();
@@ -2225,7 +2225,7 @@ namespace com.torrino.video
 									gr.DrawImage(im, 0, 0, bm.Width, bm.Height);
 								}
 
-								bm.Save(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + Path.GetFileNameWithoutExtension(_currentVisualScene) + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
+								bm.Save(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + Path.GetFileNameWithoutExtension(_currentVisualScene) + ".bmp", System.Drawing.Imaging.ImageFormat.Bmp);
 							}
 						}
 					}

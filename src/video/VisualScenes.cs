@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using com.torrino.dlp;
 using System.Windows.Forms;
 using com.torrino.common;
 
@@ -60,9 +61,9 @@ namespace com.torrino.video
         /// </summary>
         public void MakeDefault()
         {
-            if (!File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
+            if (!File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
             {
-                using (StreamWriter sw = new StreamWriter(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
+                using (StreamWriter sw = new StreamWriter(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
                 {
                     sw.WriteLine("<?xml version=\"1.0\"?>");
                     sw.WriteLine("<Scene>");
@@ -94,11 +95,11 @@ namespace com.torrino.video
                 _sceneCollection = new List<VisualScenePropeties>();
 
                 // Make sure Default scene exists ...
-                if (!File.Exists(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
+                if (!File.Exists(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN))
                 {
                     // This writer is closed only on the normal path; if a WriteLine throws, the
                     // file handle stays open until finalisation and the catch below only logs it.
-                    StreamWriter sw = new StreamWriter(Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN);
+                    StreamWriter sw = new StreamWriter(DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_SCENE_FULL_SCREEN);
                     sw.WriteLine("<?xml version=\"1.0\"?>");
                     sw.WriteLine("<Scene>");
 					sw.WriteLine("\t<visuals Name=\"Default\" Description=\"Full Screen\" Enabled=\"True\" Duration=\"0\" Width=\"800\" Height=\"600\">");
@@ -290,7 +291,7 @@ namespace com.torrino.video
 
                     // A thumbnail is looked up as the scene's file name with a .bmp extension in
                     // the startup scenes folder, regardless of where the scene file itself lives.
-                    string thumbFile = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + Path.GetFileNameWithoutExtension(item.Filename) + ".bmp";
+                    string thumbFile = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_SCENES + GLOBAL.DIRECTORY_SEPERATOR + Path.GetFileNameWithoutExtension(item.Filename) + ".bmp";
 
                     if (File.Exists(thumbFile))
                     {
@@ -299,7 +300,7 @@ namespace com.torrino.video
                     }
                     else
                     {
-                        string loadingFile = Application.StartupPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_LOADING_VIDEO;
+                        string loadingFile = DLP.GeneralSettings.ApplicationPath + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.DIRECTORY_IMAGES + GLOBAL.DIRECTORY_SEPERATOR + GLOBAL.FILE_LOADING_VIDEO;
 
                         if (!loadingAdded)
                         {

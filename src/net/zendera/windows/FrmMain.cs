@@ -7,6 +7,7 @@ namespace net.zendera.windows
     using System.Linq;
     using System.Windows.Forms;
     using com.torrino.common;
+    using com.torrino.database;
     using com.torrino.dlp;
     using com.torrino.player;
     using com.torrino.ui;
