@@ -1,6 +1,7 @@
 // Stand-in for the management web API (the player, download, discover, misc and dashboard modules), which can't be
 // reached from here. A small HttpListener program on 127.0.0.1:PORT serving a data folder that a test or a run fills:
-//   GET/DELETE <path>       -> the oldest file of <data>/<path>.queue/ (taken away), else <data>/<path>.json, else 404
+//   GET/DELETE <path>       -> the oldest file of <data>/<path>.queue/ (taken away), else <data>/<path>.json, else the
+//                              content file <data>/<path> itself, else 404 with the API's error body
 //   POST/PUT <path>         -> the body is appended to <data>/<path>.posted (one body a line), then answered as GET,
 //                              else as the client expects: [] for status messages, true for play logs, the count of a
 //                              synchronised list, else the body itself (echo)
@@ -68,6 +69,7 @@ namespace ApiServer
         {
             int status = 200;
             string answer;
+            byte[] content = null;
             try
             {
                 var request = context.Request;
@@ -79,7 +81,7 @@ namespace ApiServer
                 if (segments.Contains("licencestatus") || query["installCode"] != null)
                 {
                     status = 403;
-                    answer = Error(403, "Refused: this stand-in grants no licence.");
+                    answer = Error(403, 4031, "Refused: this stand-in grants no licence.");
                 }
                 else if (segments.Length >= 4 && segments[1] == "download" && segments[3] == "file")
                 {
@@ -88,17 +90,23 @@ namespace ApiServer
                 else
                 {
                     answer = Stored(path, request.HttpMethod, body, out status);
+                    string file = Path.Combine(_dataFolder, path.Replace('/', Path.DirectorySeparatorChar));
+                    if (status == 404 && File.Exists(file))
+                    {
+                        status = 200;
+                        content = File.ReadAllBytes(file);
+                    }
                 }
             }
             catch (Exception ex)
             {
                 status = 500;
-                answer = Error(500, ex.Message);
+                answer = Error(500, 5002, ex.Message);
             }
 
-            var bytes = Encoding.UTF8.GetBytes(answer);
+            var bytes = content ?? Encoding.UTF8.GetBytes(answer);
             context.Response.StatusCode = status;
-            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentType = content == null ? "application/json; charset=utf-8" : "application/octet-stream";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
@@ -134,7 +142,7 @@ namespace ApiServer
                 if (!write)
                 {
                     status = 404;
-                    return Error(404, "Not found: " + path);
+                    return Error(404, 4040, "Not found: " + path);
                 }
             }
 
@@ -155,7 +163,7 @@ namespace ApiServer
             if (!File.Exists(file))
             {
                 status = 404;
-                return Error(404, "No such file: " + query["fileName"]);
+                return Error(404, 4040, "No such file: " + query["fileName"]);
             }
 
             byte[] data = File.ReadAllBytes(file);
@@ -186,9 +194,9 @@ namespace ApiServer
             return Newtonsoft.Json.JsonConvert.ToString(text);
         }
 
-        private static string Error(int code, string message)
+        private static string Error(int status, int code, string message)
         {
-            return "{\"Status\":" + code + ",\"Code\":" + code + ",\"Message\":" + Quote(message) + ",\"MessageDetail\":null,\"ValidationMessages\":null}";
+            return "{\"Status\":" + status + ",\"Code\":" + code + ",\"Message\":" + Quote(message) + ",\"MessageDetail\":null,\"ValidationMessages\":null}";
         }
     }
 }

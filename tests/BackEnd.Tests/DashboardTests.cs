@@ -25,7 +25,7 @@ namespace BackEnd.Tests
                 var schedules = client.GetDashboardSignageSchedules(7, LogonTypeId.Client, PlayerGroupingId.Client, "12", ActiveStatusSelectId.InactiveOnly);
 
                 Assert.Equal("ann", user.Username);
-                Assert.Contains("\"Username\":\"ann\"", api.Posted(UserPath));
+                Assert.Contains("\"Username\":\"ann\"", Assert.Single(api.Posted(UserPath)));
                 Assert.Equal(31, Assert.Single(schedules).Id);
                 Assert.Equal("Morning", schedules[0].Name);
             }

@@ -30,12 +30,15 @@ namespace BackEnd.Tests.Support
         public string Url { get; }
         public string DataFolder { get; }
 
-        /// <summary>Download settings pointing at the stand-in (ALTURL = Url, HttpRequest mode).</summary>
-        public DownloadSettings Settings()
+        /// <summary>New download settings (defaults) pointing at the stand-in (ALTURL = Url, HttpRequest mode).</summary>
+        public DownloadSettings Settings
         {
-            var settings = new DownloadSettings(null);
-            PointAt(settings);
-            return settings;
+            get
+            {
+                var settings = new DownloadSettings(null);
+                PointAt(settings);
+                return settings;
+            }
         }
 
         public void PointAt(WebApiClientConnectionSettings settings)
