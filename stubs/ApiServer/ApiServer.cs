@@ -1,7 +1,7 @@
 // Stand-in for the management web API (the player, download, discover, misc and dashboard modules), which can't be
 // reached from here. A small HttpListener program on 127.0.0.1:PORT serving a data folder that a test or a run fills:
 //   GET/DELETE <path>       -> the oldest file of <data>/<path>.queue/ (taken away), else <data>/<path>.json, else the
-//                              content file <data>/<path> itself, else 404 with the API's error body
+//                              content file <data>/<path> (else <data>/files/<path>), else 404 with the API's error body
 //   POST/PUT <path>         -> the body is appended to <data>/<path>.posted (one body a line), then answered as GET,
 //                              else as the client expects: [] for status messages, true for play logs, the count of a
 //                              synchronised list, else the body itself (echo)
@@ -91,6 +91,7 @@ namespace ApiServer
                 {
                     answer = Stored(path, request.HttpMethod, body, out status);
                     string file = Path.Combine(_dataFolder, path.Replace('/', Path.DirectorySeparatorChar));
+                    if (!File.Exists(file)) file = Path.Combine(_dataFolder, "files", path.Replace('/', Path.DirectorySeparatorChar));
                     if (status == 404 && File.Exists(file))
                     {
                         status = 200;

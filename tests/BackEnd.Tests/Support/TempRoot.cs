@@ -32,7 +32,7 @@ namespace BackEnd.Tests.Support
             DLP.GeneralSettings = new GeneralSettings(Path);
             DLP.DownloaderSettings = new DownloadSettings(Path);
             if (string.IsNullOrEmpty(DLP.DownloaderSettings.ApplicationPath)) { DLP.DownloaderSettings.ApplicationPath = Path; }
-            Channel = new PlayerSettings(0, Path);
+            Channel = new PlayerSettings(1, Path);
             var channel = Channel;
             DLP.CheckStorage(ref channel, Path);
         }
@@ -40,13 +40,13 @@ namespace BackEnd.Tests.Support
         /// <summary>The root folder, ending with '/'.</summary>
         public string Path { get; }
 
-        /// <summary>Channel 0's settings (Settings/Channel0.ini under the root).</summary>
+        /// <summary>Channel 1 (the first channel; DLP.Player[0] is a placeholder): Settings/Channel1.ini.</summary>
         public PlayerSettings Channel { get; }
 
         public string MediaPath => DLP.GeneralSettings.MediaPath;
 
         /// <summary>The channel database file a channel opens: Database/{index}/Database.db.</summary>
-        public string DatabaseFile(int channelIndex = 0)
+        public string DatabaseFile(int channelIndex = 1)
         {
             return new DatabaseChecks().DatabasePath(Path, channelIndex);
         }

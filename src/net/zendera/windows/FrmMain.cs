@@ -82,7 +82,6 @@ namespace net.zendera.windows
                 TvwMenu.BackColor = UiHelper.UiFromSkinColor(DLP.Skin.BackgroundColor1);
                 LvwData.BackColor = UiHelper.UiFromSkinColor(DLP.Skin.BackgroundControlColor1);
                 PicCanvas.BackColor = UiHelper.UiFromSkinColor(DLP.Skin.BackgroundControlColor1);
-                MnuProfileItem.Items[0].Text = DLP.Skin.Language.PlaylistPlayNow;
             }
             catch (Exception ex)
             {

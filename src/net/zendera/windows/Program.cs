@@ -55,7 +55,6 @@ namespace net.zendera.windows
             Application.Run(new FrmMain());
 
             GLOBAL.MODE_SHUTDOWN_APP = true;
-            DLP.RemoteClient?.Stop();
             DLP.Service.Stop();
         }
 

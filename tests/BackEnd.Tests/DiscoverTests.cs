@@ -25,6 +25,8 @@ namespace BackEnd.Tests
             Discover.TransationMode.Clear();
             Discover.TransactionDownload.Clear();
             Discover.TransactionRating.Clear();
+            Discover.Connection = null;
+            Discover.RootPath = null;
         }
 
         private static string MsDate(DateTime utc)

@@ -1,0 +1,155 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using com.torrino.config;
+using com.torrino.dlp;
+using com.torrino.player;
+using com.torrino.video;
+using DirectShowLib;
+using Un4seen.Bass;
+using BackEnd.Tests.Support;
+using Xunit;
+
+namespace BackEnd.Tests
+{
+    public class EngineTests
+    {
+        private static PlayItem Item(string mediaPath, string file, bool video = false)
+        {
+            File.WriteAllBytes(Path.Combine(mediaPath, file), new byte[64]);
+            return new PlayItem { FileName = file, ServerPath = "", Title = file, HasAudio = true, HasVideo = video, MediaType = PlayItemType.Music, DurationInSeconds = 180 };
+        }
+
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+        }
+
+        // A deck sounds while its DirectShow graph runs or its BASS stream exists and moves on.
+        private static bool Sounding(IVideoMediaPlayer deck)
+        {
+            if (deck is DirectXAudioVideo2)
+            {
+                var state = FilterState.Stopped;
+                ((IMediaControl)Field(deck, "_mediaCtrl"))?.GetState(0, out state);
+                return state == FilterState.Running;
+            }
+            int stream = (int)Field(deck, "_streamId");
+            long before = Bass.BASS_ChannelGetPosition(stream);
+            Thread.Sleep(200);
+            return before >= 0 && Bass.BASS_ChannelGetPosition(stream) > before;
+        }
+
+        [Theory]
+        [InlineData(PlayerOutputMode.Audio, "Default DirectSound Device")]
+        [InlineData(PlayerOutputMode.Bass, "Default")]
+        [InlineData(PlayerOutputMode.BassAsio, "ASIO Default")]
+        public void CrossfadeHandsTheChannelToTheOtherDeck(PlayerOutputMode mode, string renderer)
+        {
+            var devices = new BassAudioHelper();
+            using (var root = new TempRoot())
+            {
+                devices.InitAudioDevices();
+                devices.InitAsioDevices();
+                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = mode, AudioRenderer = renderer, HasVideo = false };
+                var engine = new PlaybackEngine(settings.Index) { Settings = settings };
+                try
+                {
+                    engine.Init(settings.ScreenIndex, settings.VideoOutputMode, string.Empty);
+
+                    engine.Play(mode, PlaylistSource.Music, Item(root.MediaPath, "one.mp3"), settings, new CrossFade(1));
+                    IVideoMediaPlayer first = engine.GetCurrentPlayer(true);
+                    engine.Play(mode, PlaylistSource.Music, Item(root.MediaPath, "two.mp3"), settings, new CrossFade(1));
+                    IVideoMediaPlayer second = engine.GetCurrentPlayer(true);
+                    for (int i = 0; i < 25 && Sounding(first); i++)
+                        Thread.Sleep(100);
+
+                    Assert.NotSame(first, second);
+                    Assert.True(Sounding(second), "the incoming deck plays");
+                    Assert.False(Sounding(first), "the outgoing deck has faded out");
+                }
+                finally
+                {
+                    engine.Exit();
+                    engine.Dispose();
+                    devices.ReleaseBassDevices();
+                    devices.ReleaseAsioDevices();
+                }
+            }
+        }
+            [Fact]
+        public void RssReaderReadsTheFeedItemsInOrderThenReloads()
+        {
+            using (var api = new ApiStandIn())
+            {
+                api.Put("feeds/news", "<?xml version=\"1.0\"?><rss><channel><title>News</title>"
+                    + "<item><title>T1</title><description>D1</description></item>"
+                    + "<item><title>T2</title><description>D2</description></item></channel></rss>");
+                var reader = new RssReader("n", api.Url + "feeds/news", false, false, false);
+
+                reader.Read(reader.Url, false, false, false);
+
+                Assert.True(reader.FeedReady);
+                Assert.Equal("News", reader.Title);
+                Assert.Equal("T1: D1", reader.Next);
+                Assert.Equal("T2: D2", reader.Next);
+                Assert.Contains(reader.Next, new[] { "T1: D1", "T2: D2" });
+                Assert.Equal(2, reader.ItemFeeds.Count);
+            }
+        }
+
+        private static string Visual(string type, int x, int y, int w, int h, string extra = "")
+        {
+            return "<visual ControlType=\"" + type + "\" ControlName=\"" + type + "1\" LocationX=\"" + x + "\" LocationY=\"" + y + "\" LocationZ=\"0\" SizeX=\"" + w + "\" SizeY=\"" + h + "\" " + extra + " />";
+        }
+
+        [Fact]
+        public void DisplayLoadsItsSceneAndPlaysVideoAndImages()
+        {
+            using (var root = new TempRoot())
+            using (var api = new ApiStandIn())
+            {
+                api.Put("feeds/news", "<rss><channel><title>News</title><item><title>T1</title><description>D1</description></item></channel></rss>");
+                using (var bitmap = new System.Drawing.Bitmap(8, 8))
+                    bitmap.Save(Path.Combine(root.MediaPath, "back.png"), System.Drawing.Imaging.ImageFormat.Png);
+                string scene = Path.Combine(DLP.GeneralSettings.ScenePath, "Test.xml");
+                Directory.CreateDirectory(DLP.GeneralSettings.ScenePath);
+                File.WriteAllText(scene, "<?xml version=\"1.0\"?><Scene><visuals Name=\"T\" Enabled=\"True\" Duration=\"0\" Width=\"800\" Height=\"600\">"
+                    + Visual("background", 0, 0, 800, 600, "BackImage=\"" + Path.Combine(root.MediaPath, "back.png") + "\"")
+                    + Visual("video", 0, 0, 640, 480)
+                    + Visual("web", 640, 0, 160, 480)
+                    + Visual("ticker", 0, 560, 800, 40, "RSSURL=\"" + api.Url + "feeds/news\" RSSName=\"News\" RSSSpeed=\"5\"")
+                    + Visual("datetime", 0, 480, 200, 40)
+                    + "</visuals></Scene>");
+                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = PlayerOutputMode.Vlc, HasVideo = true, SizeX = 800, SizeY = 600 };
+                var engine = new PlaybackEngine(settings.Index) { Settings = settings };
+                try
+                {
+                    var init = new Thread(() => engine.Init(settings.ScreenIndex, settings.VideoOutputMode, scene)) { IsBackground = true };
+                    init.Start();
+                    Assert.True(init.Join(20000), "Init returns");
+                    for (int i = 0; i < 50 && engine.Display.LoadedScene != scene; i++)
+                        Thread.Sleep(100);
+
+                    engine.Play(PlayerOutputMode.Vlc, PlaylistSource.Music, Item(root.MediaPath, "clip.mp4", true), settings, new CrossFade(1));
+                    var image = new PlayItem { FileName = "back.png", ServerPath = "", MediaType = PlayItemType.Image, DurationInSeconds = 10 };
+                    engine.Display.Play(image, PlaylistSource.VisualSecondary);
+                    Thread.Sleep(500);
+                    PlayItem playing = new PlayItem();
+
+                    Assert.Equal(scene, engine.Display.LoadedScene);
+                    Assert.Equal(engine.Display.Width * 640 / 800, engine.Display.VideoSize.Width);
+                    Assert.True(engine.Display.IsSecondaryEnabled());
+                    Assert.False(engine.GetCurrentPlayer(false).IsPlayerFinished(1, QueryPlaybackMethod.GetPosition, ref playing), "video deck plays");
+                    Assert.False(engine.Display.IsSecondaryFinished(), "image shows");
+                }
+                finally
+                {
+                    engine.Exit();
+                    engine.Dispose();
+                }
+            }
+        }
+    }
+}
