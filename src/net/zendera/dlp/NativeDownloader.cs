@@ -31,6 +31,8 @@ namespace net.zendera.dlp
                 {
                     // Only runs when a disk space setting is configured; an empty value skips the
                     // check.
+                    DiskUsageMonitor.WarningLevel = AppSettings.DiskSpaceWarning;
+                    DiskUsageMonitor.ThresholdLevel = AppSettings.DiskSpaceThreshold;
                     DiskUsageMonitor.GetDiskUsage(AppSettings.DiskSpaceManagement);
                     if (DiskUsageMonitor.Status == com.torrino.device.DiskUsageStatus.Stop) { }
                 }
