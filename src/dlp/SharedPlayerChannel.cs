@@ -1584,9 +1584,8 @@ namespace com.torrino.dlp
                     return;
             }
 
-            // Commands not handled by the switch above are parsed by name, ignoring case. An
-            // unknown name makes Enum.Parse throw.
-            var command = (PlayerCommands)Enum.Parse(typeof(PlayerCommands), interrupt.Interrupt, true);
+            // Commands not handled by the switch above are run as the interrupt's command.
+            var command = interrupt.CommandId;
             object[] requestValue = null;
             if (!string.IsNullOrEmpty(interrupt.CommandArgs))
                 requestValue = new object[] { interrupt.AssetId, interrupt.CommandArgs.Split(',') };

@@ -492,7 +492,7 @@ namespace com.torrino.player
                                     }
                                 }
 
-                                for (int iProfile = 0; iProfile < Items.Count; iProfile++)
+                                for (int iProfile = Items.Count - 1; iProfile >= 0; iProfile--)
                                 {
                                     var pro = Items[iProfile];
                                     if (pro.StartDate < startDate)

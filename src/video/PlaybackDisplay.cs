@@ -122,7 +122,7 @@ namespace com.torrino.video
             try
             {
                 // Every key is passed to the player first, before any local handling below.
-                DLP.Player[_channelIndex].RequestCommand(PlayerCommands.InterruptKeyboard, e.KeyChar);
+                DLP.Player[_channelIndex].RequestCommand(PlayerCommands.InterruptKeyboard, e.KeyChar.ToString());
 
                 // 61 is '=' and, together with 'k' and 187, raises ticker speed by one step per
                 // key press.
