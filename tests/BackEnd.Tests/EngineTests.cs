@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using com.torrino.common;
 using com.torrino.config;
 using com.torrino.dlp;
 using com.torrino.player;
@@ -105,12 +106,10 @@ namespace BackEnd.Tests
         }
 
         [Fact]
-        public void DisplayLoadsItsSceneAndPlaysVideoAndImages()
+        public void DisplayLoadsItsScenePlaysVideoAndImage()
         {
             using (var root = new TempRoot())
-            using (var api = new ApiStandIn())
             {
-                api.Put("feeds/news", "<rss><channel><title>News</title><item><title>T1</title><description>D1</description></item></channel></rss>");
                 using (var bitmap = new System.Drawing.Bitmap(8, 8))
                     bitmap.Save(Path.Combine(root.MediaPath, "back.png"), System.Drawing.Imaging.ImageFormat.Png);
                 string scene = Path.Combine(DLP.GeneralSettings.ScenePath, "Test.xml");
@@ -119,11 +118,12 @@ namespace BackEnd.Tests
                     + Visual("background", 0, 0, 800, 600, "BackImage=\"" + Path.Combine(root.MediaPath, "back.png") + "\"")
                     + Visual("video", 0, 0, 640, 480)
                     + Visual("web", 640, 0, 160, 480)
-                    + Visual("ticker", 0, 560, 800, 40, "RSSURL=\"" + api.Url + "feeds/news\" RSSName=\"News\" RSSSpeed=\"5\"")
+                    + Visual("ticker", 0, 560, 800, 40, "RSSName=\"News\" RSSSpeed=\"5\"")
                     + Visual("datetime", 0, 480, 200, 40)
                     + "</visuals></Scene>");
                 var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = PlayerOutputMode.Vlc, HasVideo = true, SizeX = 800, SizeY = 600 };
                 var engine = new PlaybackEngine(settings.Index) { Settings = settings };
+                DLP.Player = new System.Collections.Generic.List<SharedPlayerChannel> { null };
                 try
                 {
                     var init = new Thread(() => engine.Init(settings.ScreenIndex, settings.VideoOutputMode, scene)) { IsBackground = true };
@@ -133,21 +133,29 @@ namespace BackEnd.Tests
                         Thread.Sleep(100);
 
                     engine.Play(PlayerOutputMode.Vlc, PlaylistSource.Music, Item(root.MediaPath, "clip.mp4", true), settings, new CrossFade(1));
-                    var image = new PlayItem { FileName = "back.png", ServerPath = "", MediaType = PlayItemType.Image, DurationInSeconds = 10 };
+                    var image = new PlayItem { FileName = "back.png", ServerPath = "", MediaType = PlayItemType.Image, DurationInSeconds = 10, IsParent = false };
                     engine.Display.Play(image, PlaylistSource.VisualSecondary);
-                    Thread.Sleep(500);
+                    for (int i = 0; i < 100 && (engine.Display.IsSecondaryFinished()); i++)
+                        Thread.Sleep(100);
                     PlayItem playing = new PlayItem();
 
                     Assert.Equal(scene, engine.Display.LoadedScene);
                     Assert.Equal(engine.Display.Width * 640 / 800, engine.Display.VideoSize.Width);
                     Assert.True(engine.Display.IsSecondaryEnabled());
+                    Assert.True(settings.SecondaryPlaylistEnabled, "a scene with a web window enables the secondary playlist");
+                    Assert.False(engine.Display.IsSecondaryFinished(), "the image shows for its duration");
                     Assert.False(engine.GetCurrentPlayer(false).IsPlayerFinished(1, QueryPlaybackMethod.GetPosition, ref playing), "video deck plays");
-                    Assert.False(engine.Display.IsSecondaryFinished(), "image shows");
                 }
                 finally
                 {
+                    // The ticker's thread ends only on the application's shutdown flag.
+                    var ticker = engine.Display == null ? null : (Thread)Field(Field(engine.Display, "_ticker"), "_tickerThread");
+                    GLOBAL.MODE_SHUTDOWN_APP = true;
+                    ticker?.Join(3000);
+                    GLOBAL.MODE_SHUTDOWN_APP = false;
                     engine.Exit();
                     engine.Dispose();
+                    DLP.Player = null;
                 }
             }
         }

@@ -27,7 +27,7 @@ CREATE TABLE PLAYLIST (PROFILE_ID INT, PROFILETYPE_ID INT, TRACK_ID INT, PLAYORD
 CREATE TABLE ADVERT_SCHEDULE (SCHEDULE_ID INT, SCHEDULETYPEID INT, FILENAME TEXT, VALIDFROM DATETIME, VALIDTO DATETIME,
   PLAYTIME INT, TIMED BIT, VALIDMONDAY BIT, VALIDTUESDAY BIT, VALIDWEDNESDAY BIT, VALIDTHURSDAY BIT, VALIDFRIDAY BIT,
   VALIDSATURDAY BIT, VALIDSUNDAY BIT, INTERRUPT TEXT, ORDERINDEX INT);
-CREATE TABLE INTERRUPTS (INTERRUPT_KEY TEXT, INTERRUPT TEXT, INTERRUPT_TYPE INT, ASSET_ID INT, DIRECTION INT,
+CREATE TABLE INTERRUPTS (INTERRUPT_KEY TEXT, INTERRUPT TEXT, INTERRUPT_TYPE INT, ASSET_ID TEXT, DIRECTION INT,
   COMMAND_ID TEXT, ARGS TEXT);
 CREATE TABLE EVENTS (PROFILE_ID INT, PROFILETYPE_ID INT);
 CREATE TABLE daily_playlist (playlistid INT, playlistdate TEXT);
@@ -39,7 +39,7 @@ CREATE TABLE daily_playlist_item (playlistid INT, playitem TEXT, playtime INT);"
         /// video), 10 an advert (type 2), 11 and 12 visuals (type 3); profiles as the constants above, each
         /// music profile holding tracks 1-9; an untimed advert schedule (10) and a timed one (11, at
         /// 12:00, PLAYTIME 43200); visuals 11, 12 on profile 5; interrupts F1 (type 1, track 10,
-        /// PlayMediaNow), F2 (type 2, profile 2, PlayProfileNow) and F3 (type 0, Next).
+        /// PlayMediaNow), F2 (type 2, asset "Event", LoadPlaylist: loads the event profile by name) and F3 (type 0, Next).
         /// </summary>
         public static string Create(string file, bool rows = true)
         {
@@ -82,7 +82,7 @@ CREATE TABLE daily_playlist_item (playlistid INT, playitem TEXT, playtime INT);"
             AddSchedule(file, VisualProfile, 3, "visual11.jpg", 0, false, 1);
             AddSchedule(file, VisualProfile, 3, "visual12.jpg", 0, false, 2);
 
-            Execute(file, "INSERT INTO INTERRUPTS VALUES ('F1','F1',1,10,0,'PlayMediaNow',''),('F2','F2',2,@p0,0,'PlayProfileNow',''),('F3','F3',0,0,0,'Next','')", CurrentProfile);
+            Execute(file, "INSERT INTO INTERRUPTS VALUES ('F1','F1',1,'10',0,'PlayMediaNow',''),('F2','F2',2,'Event',0,'LoadPlaylist',''),('F3','F3',0,0,0,'Next','')");
             return file;
         }
 
