@@ -334,17 +334,6 @@ namespace Un4seen.Bass
             }
         }
 
-        public static bool BASS_ChannelGetAttribute(int handle, BASSAttribute attrib, ref float value)
-        {
-            lock (Sync)
-            {
-                BassStream stream = Find(handle);
-                if (stream != null)
-                    value = stream.Volume;
-                return stream != null;
-            }
-        }
-
         // Reading a decode stream moves it on by the bytes read; reading a mixer moves on every stream in it
         // by the same time. The data is silence.
         public static int BASS_ChannelGetData(int handle, IntPtr buffer, int length)
