@@ -220,6 +220,7 @@ namespace com.torrino.dlp
                 {
                     if (OpenPort(_rs232Config.Port)) LogWriter.WriteLine(Settings.Index, "Device Port Open " + _rs232Config.Port, LogMode.Verbose, SourceThread.COMDevice);
                 }
+                if (_rs232Port != null && _rs232Port.IsOpen) OnConnect();
             }
             catch (Exception ex)
             {
