@@ -101,7 +101,10 @@ namespace com.torrino.dlp
                     return false;
 
                 if (string.IsNullOrEmpty(DLP.GeneralSettings.LicenceKey))
+                {
+                    LogWriter.WriteLine("No licence key: the service does not start.", LogMode.Warning, SourceThread.Service);
                     return false;
+                }
 
                 try
                 {

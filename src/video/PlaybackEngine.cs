@@ -1154,10 +1154,10 @@ namespace com.torrino.video
 
 				//---------- start playback on the directx graph ----------
 
+				// Both audio decks take the settings: the outgoing one fades with them.
+				_directXAudioPlayerA.CrossfadeSettings = _directXAudioPlayerB.CrossfadeSettings = crossfadeSettings;
 				if (_videoPlayerDeck == PlayerDeck.PlayerA)
 				{
-					_directXAudioPlayerA.CrossfadeSettings = crossfadeSettings;
-
 					if (_directXAudioVideoA != null)
 					{
 						_directXAudioVideoA.CrossfadeSettings = crossfadeSettings;
@@ -1165,8 +1165,6 @@ namespace com.torrino.video
 				}
 				else
 				{
-					_directXAudioPlayerB.CrossfadeSettings = crossfadeSettings;
-
 					if (_directXAudioVideoB != null)
 					{
 						_directXAudioVideoB.CrossfadeSettings = crossfadeSettings;

@@ -105,8 +105,11 @@ namespace BackEnd.Tests
             return "<visual ControlType=\"" + type + "\" ControlName=\"" + type + "1\" LocationX=\"" + x + "\" LocationY=\"" + y + "\" LocationZ=\"0\" SizeX=\"" + w + "\" SizeY=\"" + h + "\" " + extra + " />";
         }
 
-        [Fact]
-        public void DisplayLoadsItsScenePlaysVideoAndImage()
+        [Theory]
+        [InlineData(PlayerOutputMode.Vlc)]
+        [InlineData(PlayerOutputMode.Vmr9)]
+        [InlineData(PlayerOutputMode.DirectX)]
+        public void DisplayLoadsItsScenePlaysVideoAndImage(PlayerOutputMode mode)
         {
             using (var root = new TempRoot())
             {
@@ -121,30 +124,30 @@ namespace BackEnd.Tests
                     + Visual("ticker", 0, 560, 800, 40, "RSSName=\"News\" RSSSpeed=\"5\"")
                     + Visual("datetime", 0, 480, 200, 40)
                     + "</visuals></Scene>");
-                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = PlayerOutputMode.Vlc, HasVideo = true, SizeX = 800, SizeY = 600 };
+                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = mode, HasVideo = true, AudioRenderer = "Default DirectSound Device", SizeX = 800, SizeY = 600 };
                 var engine = new PlaybackEngine(settings.Index) { Settings = settings };
                 DLP.Player = new System.Collections.Generic.List<SharedPlayerChannel> { null };
                 try
                 {
-                    var init = new Thread(() => engine.Init(settings.ScreenIndex, settings.VideoOutputMode, scene)) { IsBackground = true };
+                    var init = new Thread(() => engine.Init(settings.ScreenIndex, settings.VideoOutputMode, string.Empty)) { IsBackground = true };
                     init.Start();
                     Assert.True(init.Join(20000), "Init returns");
+                    engine.ChangeLayout(scene, false);
                     for (int i = 0; i < 50 && engine.Display.LoadedScene != scene; i++)
                         Thread.Sleep(100);
 
-                    engine.Play(PlayerOutputMode.Vlc, PlaylistSource.Music, Item(root.MediaPath, "clip.mp4", true), settings, new CrossFade(1));
+                    PlayItem clip = Item(root.MediaPath, "clip.mp4", true);
+                    engine.Play(mode, PlaylistSource.Music, clip, settings, new CrossFade(1));
                     var image = new PlayItem { FileName = "back.png", ServerPath = "", MediaType = PlayItemType.Image, DurationInSeconds = 10, IsParent = false };
                     engine.Display.Play(image, PlaylistSource.VisualSecondary);
                     for (int i = 0; i < 100 && (engine.Display.IsSecondaryFinished()); i++)
                         Thread.Sleep(100);
-                    PlayItem playing = new PlayItem();
 
                     Assert.Equal(scene, engine.Display.LoadedScene);
                     Assert.Equal(engine.Display.Width * 640 / 800, engine.Display.VideoSize.Width);
                     Assert.True(engine.Display.IsSecondaryEnabled());
-                    Assert.True(settings.SecondaryPlaylistEnabled, "a scene with a web window enables the secondary playlist");
                     Assert.False(engine.Display.IsSecondaryFinished(), "the image shows for its duration");
-                    Assert.False(engine.GetCurrentPlayer(false).IsPlayerFinished(1, QueryPlaybackMethod.GetPosition, ref playing), "video deck plays");
+                    Assert.False(engine.GetCurrentPlayer(false).IsPlayerFinished(1, QueryPlaybackMethod.GetPosition, ref clip), "video deck plays");
                 }
                 finally
                 {

@@ -31,6 +31,7 @@ namespace BackEnd.Tests
                     Assert.Equal(new SharedPlayerChannel[] { null }, DLP.Player);
                     Assert.Null(DLP.Downloader);
                     Assert.Contains(LogWriter.PlayerLogs.Items, l => l.Message.StartsWith("Starting Application."));
+                    Assert.Contains(LogWriter.PlayerLogs.Items, l => l.Message.StartsWith("No licence key"));
                     Assert.DoesNotContain(LogWriter.PlayerLogs.Items, l => l.Message.StartsWith("Channels Started"));
                 }
                 finally

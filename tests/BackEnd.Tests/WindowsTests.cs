@@ -5,6 +5,8 @@ using System.Threading;
 using System.Windows.Forms;
 using com.torrino.common;
 using com.torrino.dlp;
+using com.torrino.ui;
+using com.torrino.web;
 using net.zendera.windows;
 using BackEnd.Tests.Support;
 using Xunit;
@@ -26,14 +28,14 @@ namespace BackEnd.Tests
                 {
                     form.Show();
                     Application.DoEvents();
-                    var menu = (TreeView)typeof(FrmMain).GetField("TvwMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    var menu = (TreeView)Control(form, "TvwMenu");
 
                     LogWriter.WriteLine("zone1.zip downloaded", LogMode.Information, SourceThread.Downloader);
                     LogWriter.WriteLine("checked in", LogMode.Information, SourceThread.Server);
-                    TreeNode downloads = All(menu.Nodes).First(n => n.Text == DLP.Skin.Language.MainMenuUserLogsDownloads);
+                    TreeNode downloads = All(menu.Nodes).First(n => n.Tag is string tag && new JavaScriptSerializer().Deserialize<DialogMenuItem>(tag).MenuType == DialogMenuType.DownloadLogs);
                     typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
                         .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(downloads, MouseButtons.Left, 1, 0, 0) });
-                    var list = (ListView)typeof(FrmMain).GetField("LvwData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    var list = (ListView)Control(form, "LvwData");
                     var shown = list.Items.Cast<ListViewItem>().SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()).Select(i => i.Text).ToList();
 
                     Assert.Contains(All(menu.Nodes), n => n.Text == DLP.Skin.Language.MainMenuPlayerSettingSystem);
@@ -106,6 +108,29 @@ namespace BackEnd.Tests
                     Assert.Equal(!answers, LogWriter.PlayerLogs.Items.Exists(l => l.Message == "Test Connection Not found: v1/player/test"));
                 }
             }
+        }
+            [Fact]
+        public void GeneralSettingsDialogSavesToTheSettingsFile()
+        {
+            using (var root = new TempRoot())
+            {
+                DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
+                using (var form = new FrmSettingsGeneral())
+                {
+                    form.Show();
+                    ((TextBox)Control(form, "TxtSiteName")).Text = "Lobby Bar";
+                    ((Button)Control(form, "BtnOK")).PerformClick();
+
+                    Assert.Equal(DialogResult.OK, form.DialogResult);
+                    Assert.Equal("Lobby Bar", new com.torrino.config.GeneralSettings(root.Path).SiteName);
+                    Assert.True(string.IsNullOrEmpty(new com.torrino.config.GeneralSettings(root.Path).LicenceKey));
+                }
+            }
+        }
+
+        private static Control Control(Form form, string name)
+        {
+            return (Control)form.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
         }
     }
 }

@@ -41,10 +41,7 @@ namespace net.zendera.windows
 
             new Thread(() =>
             {
-                if (!DLP.Service.Start())
-                {
-                    LogWriter.WriteLine("Service not started: no licence key or licence refused", LogMode.Warning, SourceThread.Service);
-                }
+                DLP.Service.Start();
                 if (DLP.RemoteClient != null)
                 {
                     ConnectRemote(args[0]);
