@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -5,6 +6,8 @@ using System.Threading;
 using System.Windows.Forms;
 using com.torrino.common;
 using com.torrino.dlp;
+using com.torrino.player;
+using com.torrino.server;
 using com.torrino.ui;
 using com.torrino.web;
 using net.zendera.windows;
@@ -124,6 +127,155 @@ namespace BackEnd.Tests
                     Assert.Equal(DialogResult.OK, form.DialogResult);
                     Assert.Equal("Lobby Bar", new com.torrino.config.GeneralSettings(root.Path).SiteName);
                     Assert.True(string.IsNullOrEmpty(new com.torrino.config.GeneralSettings(root.Path).LicenceKey));
+                }
+            }
+        }
+
+        [Fact]
+        public void ChannelsPlayerSettingsNodeOpensTheSettingsOfThatChannel()
+        {
+            using (var root = new TempRoot())
+            {
+                DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
+                LogWriter.PlayerLogs = new LogFile(5000);
+                LoadedChannel.Install(new LoadedChannel(root, 1, "Lobby"), new LoadedChannel(root, 2, "Bar"));
+                var form = new FrmMain();
+                var timer = new System.Windows.Forms.Timer { Interval = 200 };
+                int opened = 0, ticks = 0;
+                timer.Tick += (s, e) =>
+                {
+                    var dialog = Application.OpenForms.OfType<FrmSettingsPlayer>().FirstOrDefault();
+                    if (dialog != null)
+                        opened = dialog.ChannelIndex;
+                    foreach (var open in Application.OpenForms.Cast<Form>().Where(f => f != form && (dialog != null || ++ticks > 25)).ToList())
+                        open.Close();
+                };
+                try
+                {
+                    form.Show();
+                    Application.DoEvents();
+                    var menu = (TreeView)Control(form, "TvwMenu");
+                    Assert.Equal(new[] { "Lobby", "Bar" }, menu.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    var serializer = new JavaScriptSerializer();
+                    TreeNode settings = All(menu.Nodes[0].Nodes[1].Nodes).First(n => serializer.Deserialize<DialogMenuItem>((string)n.Tag).MenuType == DialogMenuType.PlayerSettings);
+
+                    timer.Start();
+                    typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(settings, MouseButtons.Left, 1, 0, 0) });
+
+                    Assert.Equal(2, opened);
+                    Assert.Equal(2, DLP.ChannelIndex);
+                }
+                finally
+                {
+                    timer.Dispose();
+                    form.Close();
+                    form.Dispose();
+                    DLP.Player = null;
+                    DLP.ChannelIndex = 1;
+                }
+            }
+        }
+
+        [Fact]
+        public void StatusViewListsTheChannelAndFollowsWhatItPlays()
+        {
+            using (var root = new TempRoot())
+            using (var list = new ListView())
+            {
+                DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
+                root.Channel.ZoneName = "Lobby";
+                using (var channel = ChannelLoop.Open(root, s => new SharedPlayerChannel(s)))
+                {
+                    LoadedChannel.Install(channel);
+                    try
+                    {
+                        var adapter = new ListViewDataAdapter(root.Path);
+                        adapter.LoadStatus(1, DLP.Player, list);
+                        var row = Assert.Single(list.Items.Cast<ListViewItem>());
+                        Assert.Equal("01 Lobby", row.Text);
+
+                        channel.Step("CheckPlayback");
+                        adapter.UpdateStatus(1, DLP.Player, list);
+
+                        Assert.Same(row, Assert.Single(list.Items.Cast<ListViewItem>()));
+                        Assert.Equal(channel.StatusId.ToString(), row.SubItems[1].Text);
+                        Assert.Contains(channel.NowPlaying.Title, row.SubItems[2].Text, StringComparison.OrdinalIgnoreCase);
+                        Assert.Equal(channel.LastMessage, row.SubItems[3].Text);
+                    }
+                    finally
+                    {
+                        DLP.Player = null;
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void PlayPlaylistDialogRequestsTheChosenPlaylistWithItsOptions()
+        {
+            using (var root = new TempRoot())
+            using (var channel = ChannelLoop.Open(root, s => new SharedPlayerChannel(s)))
+            {
+                DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
+                LoadedChannel.Install(channel);
+                var early = channel.Profile.Items.First(p => p.PlaylistName == "Early");
+                try
+                {
+                    using (var dialog = new FrmPlayPlaylist { DialogData = early })
+                    {
+                        dialog.Show();
+                        ((CheckBox)Control(dialog, "ChkNextNow")).Checked = false;
+                        ((CheckBox)Control(dialog, "ChkShuffle")).Checked = false;
+                        ((CheckBox)Control(dialog, "ChkResumeTime")).Checked = true;
+                        ((ComboBox)Control(dialog, "CboResumeHours")).Text = "07";
+                        ((ComboBox)Control(dialog, "CboResumeMinutes")).Text = "30";
+                        ((Button)Control(dialog, "btnOK")).PerformClick();
+
+                        var request = (ChannelCommand)typeof(SharedPlayerChannel).GetField("_channelCommand", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
+                        Assert.Equal(PlayerCommands.LoadPlaylist, request.Command);
+                        Assert.Equal(new object[] { early, true, false, PlayerUser.LocalUser, ProfileResumeType.Time, "07:30:00", false }, request.Params);
+                        Assert.False(dialog.Visible);
+                        channel.Step("CheckCommands");
+                        Assert.Equal("Early", channel.PlaylistName);
+                    }
+                }
+                finally
+                {
+                    DLP.Player = null;
+                }
+            }
+        }
+
+        [Fact]
+        public void RemoteStartControlsTheFirstChannelOfThePlayerAtTheGivenAddress()
+        {
+            using (var root = new TempRoot())
+            {
+                LoadedChannel.Install(new LoadedChannel(root, 1, "Lobby"));
+                var server = new SharedRemoteServer();
+                var mode = DLP.AppMode;
+                try
+                {
+                    DLP.RemoteServer = server;
+                    server.Start(int.Parse(GLOBAL.REMOTE_PORT), root.Path, "127.0.0.1", new List<string> { "Lobby" }, "Test site", Guid.NewGuid(), LicenceStatus.Error, "4711");
+                    DLP.AppMode = DLP.OperatingMode.Remote;
+                    DLP.RemoteClient = new SharedRemoteClient(DLP.GeneralSettings);
+                    DLP.RemoteClient.Start(DLP.DownloaderSettings);
+                    typeof(Program).GetMethod("ConnectRemote", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "127.0.0.1" });
+                    LoadedChannel.Wait(() => DLP.RemoteClient.LastStatus?.Name == "Lobby", 10);
+
+                    Assert.Equal("Lobby", DLP.RemoteClient.LastStatus.Name);
+                    Assert.Equal(DLP.Player[1].PlaylistName, DLP.RemoteClient.LastStatus.Playlist);
+                }
+                finally
+                {
+                    DLP.RemoteClient?.Stop();
+                    DLP.RemoteClient = null;
+                    DLP.AppMode = mode;
+                    server.Stop();
+                    DLP.RemoteServer = null;
+                    DLP.Player = null;
                 }
             }
         }

@@ -256,7 +256,7 @@ namespace net.zendera.windows
                     if (channel != null)
                     {
                         ListViewItem listViewItem = displayList.Items.Add(channel.Settings.Index.ToString("00") + " " + channel.Settings.ZoneName);
-                        listViewItem.SubItems.Add(DLP.Player[channelIndex].StatusId.ToString());
+                        listViewItem.SubItems.Add(channel.StatusId.ToString());
                         string message = TextCase.ConvertCase(channel.NowPlaying.Artist, ChangeArtstTitleCase) + ", " + TextCase.ConvertCase(channel.NowPlaying.Title, ChangeArtstTitleCase);
                         // Both artist and title empty leave just the separator, which is shown as
                         // an empty cell instead.
@@ -292,9 +292,9 @@ namespace net.zendera.windows
                         // Text is only written when it has changed, which avoids needless repaints
                         // on each refresh.
                         string status = displayList.Items[index].SubItems[1].Text;
-                        if (status != DLP.Player[channelIndex].StatusId.ToString())
+                        if (status != channel.StatusId.ToString())
                         {
-                            displayList.Items[index].SubItems[1].Text = DLP.Player[channelIndex].StatusId.ToString();
+                            displayList.Items[index].SubItems[1].Text = channel.StatusId.ToString();
                         }
                         string message = TextCase.ConvertCase(channel.NowPlaying.Artist, ChangeArtstTitleCase) + ", " + TextCase.ConvertCase(channel.NowPlaying.Title, ChangeArtstTitleCase);
                         if (message.Trim() == ",")
