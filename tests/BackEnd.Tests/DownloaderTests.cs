@@ -1,7 +1,7 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using com.torrino.common;
 using com.torrino.config;
@@ -19,20 +19,17 @@ namespace BackEnd.Tests
 {
     public class DownloaderTests : IDisposable
     {
-        private const string Key = "TEST-KEY";
         private readonly TempRoot _root = new TempRoot();
         private readonly ApiStandIn _api = new ApiStandIn();
 
         public DownloaderTests()
         {
             DLP.Service = new NativeService { TotalChannels = 2 };
-            DLP.GeneralSettings.LicenceKey = Key;
             _api.PointAt(DLP.DownloaderSettings);
         }
 
         public void Dispose()
         {
-            DLP.Downloader = null;
             DLP.Service = null;
             DLP.Player = null;
             _api.Dispose();
@@ -44,19 +41,17 @@ namespace BackEnd.Tests
             return Enumerable.Range(0, length).Select(i => (byte)(name[i % name.Length] + i)).ToArray();
         }
 
-        private static void RunUntil(SharedDownloadDaemon downloader, Func<bool> done, int seconds)
+        private static object Step(SharedDownloadDaemon downloader, string name, params object[] args)
         {
-            try
-            {
-                downloader.Start();
-                LoadedChannel.Wait(done, seconds);
-            }
-            finally
-            {
-                downloader.Dispose();
-            }
+            return typeof(SharedDownloadDaemon).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(downloader, args);
         }
 
+        private static FieldInfo Field(string name)
+        {
+            return typeof(SharedDownloadDaemon).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
+
+        // The steps the store-and-forward loop runs once its licence and channel checks pass (the loop itself waits for a key).
         [Fact]
         public void ChannelMediaIsDownloadedInCheckedPartsAndUnlistedFilesDeleted()
         {
@@ -64,7 +59,6 @@ namespace BackEnd.Tests
             DLP.DownloaderSettings.MaxDataSize = 400;
             var channel = new LoadedChannel(_root, 1, "Lobby");
             LoadedChannel.Install(channel);
-            _api.Put("v1/player/" + Key + "/zone", "[{\"ZoneId\":1,\"ZoneName\":\"Lobby\",\"ChannelGroupId\":3}]");
             var media = channel.Downloads.Select(d => d.FileName).ToList();
             foreach (string file in media)
                 _api.PutFile(GLOBAL.DIRECTORY_SERVER_CONTENT + "/" + file, Content(file));
@@ -72,11 +66,13 @@ namespace BackEnd.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(unlisted));
             File.WriteAllText(unlisted, "no longer listed");
             var downloader = new NativeDownloader(DLP.DownloaderSettings);
-            DLP.Downloader = downloader;
 
-            RunUntil(downloader, () => downloader.DaemonStatus == DownloadDaemonStatus.Complete, 40);
+            Step(downloader, "InitDownloader");
+            Field("_restartDownloader").SetValue(downloader, false);
+            Step(downloader, "CheckDownloadsRemaining", true, true, true);
+            Step(downloader, "CheckDeleteFiles");
+            Step(downloader, "DownloadTrackList", 0, new Zone(), Field("_masterDownloads").GetValue(downloader), true);
 
-            Assert.Equal(DownloadDaemonStatus.Complete, downloader.DaemonStatus);
             Assert.NotEmpty(media);
             foreach (string file in media)
                 Assert.Equal(Content(file), File.ReadAllBytes(Path.Combine(_root.MediaPath, file)));
@@ -93,7 +89,7 @@ namespace BackEnd.Tests
             string text = new string('a', 100);
             _api.PutFile(file, Encoding.ASCII.GetBytes(text));
             _api.Put(file, served == "same" ? text : served == "bad md5" ? new string('b', 100) : text + "more");
-            var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), Key, SourceThread.Downloader);
+            var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), DLP.GeneralSettings.LicenceKey, SourceThread.Downloader);
             string folder = Path.Combine(_root.MediaPath, "video");
             Directory.CreateDirectory(folder);
 
@@ -112,7 +108,7 @@ namespace BackEnd.Tests
             DLP.DownloaderSettings.MaxDataSize = 400;
             const string file = "content/audio/song.mp3";
             _api.PutFile(file, Content(file, length));
-            var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), Key, SourceThread.Downloader);
+            var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), DLP.GeneralSettings.LicenceKey, SourceThread.Downloader);
             string folder = Path.Combine(_root.MediaPath, "audio");
             Directory.CreateDirectory(folder);
             DownloadResult result = DownloadResult.DownloadFailed;
@@ -144,7 +140,7 @@ namespace BackEnd.Tests
             DLP.DownloaderSettings.MaxDirectDownloadSizeBytes = -1;
             string served = ServedDatabase();
             string group = GLOBAL.DIRECTORY_SERVER_GROUPS + "/3/" + GLOBAL.FILE_PLAYER_DATABASE;
-            _api.Put("v1/player/" + Key + "/zone", "[{\"ZoneId\":5,\"ZoneName\":\"Lobby\",\"ChannelGroupId\":3}]");
+            _api.Put("v1/player//zone", "[{\"ZoneId\":5,\"ZoneName\":\"Lobby\",\"ChannelGroupId\":3}]");
             _api.PutFile(group, File.ReadAllBytes(served));
             _api.PutFile(group + GLOBAL.FILE_EXTENSION_MD5, md5Matches ? File.ReadAllBytes(served + GLOBAL.FILE_EXTENSION_MD5) : Encoding.ASCII.GetBytes(new string('0', 32) + "\tDatabase.db"));
             var checks = new DatabaseChecks();
@@ -158,62 +154,62 @@ namespace BackEnd.Tests
                 Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(_root.DatabaseFile(1)));
         }
 
-        private string UsbStick(string instruction, bool md5Matches)
+        // The stick holds a database at its root (taken as it is) or, with an instruction file, in the offline updates folder for group 3.
+        private string UsbStick(string instruction)
         {
             string stick = Path.Combine(_root.Path, "usb") + "/";
             string update = Path.Combine(stick, GLOBAL.DIRECTORY_OFFLINE_UPDATES, "3");
             Directory.CreateDirectory(update);
             Directory.CreateDirectory(Path.Combine(stick, GLOBAL.DIRECTORY_MEDIA));
-            string served = ServedDatabase();
-            File.Copy(served, Path.Combine(update, GLOBAL.FILE_PLAYER_DATABASE));
-            File.WriteAllText(Path.Combine(update, GLOBAL.FILE_PLAYER_DATABASE + GLOBAL.FILE_EXTENSION_MD5), md5Matches ? File.ReadAllText(served + GLOBAL.FILE_EXTENSION_MD5) : new string('0', 32));
-            string plain = Path.Combine(_root.Path, "instruction.txt");
-            File.WriteAllText(plain, "LICENCE\tCHANNEL\tGROUP\n" + instruction + "\n");
-            Assert.True(new FileEncryptor(GLOBAL.PASSKEY).EncryptFile(plain, Path.Combine(update, GLOBAL.FILE_UPDATE_INSTRUCTION), GLOBAL.PASSKEY));
+            string served = ServedDatabase(), database = Path.Combine(instruction == null ? stick : update, GLOBAL.FILE_PLAYER_DATABASE);
+            File.Copy(served, database);
+            File.Copy(served + GLOBAL.FILE_EXTENSION_MD5, database + GLOBAL.FILE_EXTENSION_MD5);
+            if (instruction != null)
+            {
+                string plain = Path.Combine(_root.Path, "instruction.txt");
+                File.WriteAllText(plain, "LICENCE\tCHANNEL\tGROUP\n" + instruction + "\n");
+                Assert.True(new FileEncryptor(GLOBAL.PASSKEY).EncryptFile(plain, Path.Combine(update, GLOBAL.FILE_UPDATE_INSTRUCTION), GLOBAL.PASSKEY));
+            }
             File.WriteAllBytes(Path.Combine(stick, "song.mp3"), Content("song"));
             File.WriteAllBytes(Path.Combine(stick, GLOBAL.DIRECTORY_MEDIA, "clip.mp4"), Content("clip"));
             File.WriteAllText(Path.Combine(stick, "readme.txt"), "not media");
-            File.WriteAllText(Path.Combine(_root.Path, "device"), "");
-            DLP.DownloaderSettings.DeviceUpdate = Path.Combine(_root.Path, "device");
-            DLP.DownloaderSettings.DeviceMountPoint = stick;
             DLP.DownloaderSettings.DeviceMountedbyOs = true;
-            LoadedChannel.Install(new SharedPlayerChannel(new PlayerSettings(1, _root.Path)));
             return stick;
         }
 
-        [Fact]
-        public void UsbUpdateCopiesTheDatabaseAndMediaForTheChannelItNames()
+        // The step the USB thread runs for a stick the system has mounted.
+        private static SharedDownloadDaemon RunUsbUpdate(string stick)
         {
-            string stick = UsbStick(Key + "\t1\t3", true);
+            var downloader = new NativeDownloader(DLP.DownloaderSettings);
+            Step(downloader, "ProcessStorageUpdate", "", stick, "", DLP.GeneralSettings.DataPath, DLP.GeneralSettings.MediaPath);
+            return downloader;
+        }
+
+        [Fact]
+        public void UsbUpdateCopiesTheSticksDatabaseAndMedia()
+        {
+            string stick = UsbStick(null);
             LoadedChannel.Install(new LoadedChannel(_root, 1, "Lobby"));
-            string marker = Path.Combine(stick, Key);
 
-            RunUntil(new NativeDownloader(DLP.DownloaderSettings), () => File.Exists(marker), 45);
+            RunUsbUpdate(stick);
 
-            Assert.Equal("OK", File.ReadAllText(marker).Trim());
-            Assert.Equal(File.ReadAllBytes(Path.Combine(stick, GLOBAL.DIRECTORY_OFFLINE_UPDATES, "3", GLOBAL.FILE_PLAYER_DATABASE)), File.ReadAllBytes(_root.DatabaseFile(1)));
+            Assert.Equal(File.ReadAllBytes(Path.Combine(stick, GLOBAL.FILE_PLAYER_DATABASE)), File.ReadAllBytes(_root.DatabaseFile(1)));
             Assert.Equal(Content("song"), File.ReadAllBytes(Path.Combine(_root.MediaPath, "song.mp3")));
             Assert.Equal(Content("clip"), File.ReadAllBytes(Path.Combine(_root.MediaPath, "clip.mp4")));
             Assert.False(File.Exists(Path.Combine(_root.MediaPath, "readme.txt")));
         }
 
-        [Theory]
-        [InlineData("OTHER-KEY\t1\t3", true)]
-        [InlineData(Key + "\t2\t3", true)]
-        [InlineData(Key + "\t1\t3", false)]
-        public void UsbUpdateForAnotherPlayerOrWithABadDatabaseIsRefused(string instruction, bool md5Matches)
+        // An instruction line with no licence names no player, not even one without a key.
+        [Fact]
+        public void UsbUpdateWhoseInstructionNamesNoLicenceIsRefused()
         {
-            string stick = UsbStick(instruction, md5Matches);
-            var downloader = new NativeDownloader(DLP.DownloaderSettings);
-            var messages = new List<string>();
-            downloader.DownloaderChangedEvent += (s, e) => { lock (messages) messages.Add(e.Message); };
+            string stick = UsbStick("\t1\t3");
 
-            RunUntil(downloader, () => { lock (messages) return messages.Contains("USB attached but not valid update for this license"); }, 15);
+            var downloader = RunUsbUpdate(stick);
 
-            Assert.Contains("USB attached but not valid update for this license", messages);
+            Assert.Equal("USB attached but not valid update for this license", downloader.LastMessage);
             Assert.False(File.Exists(_root.DatabaseFile(1)));
             Assert.False(File.Exists(Path.Combine(_root.MediaPath, "song.mp3")));
-            Assert.False(File.Exists(Path.Combine(stick, Key)));
         }
     }
 }

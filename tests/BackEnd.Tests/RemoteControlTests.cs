@@ -56,7 +56,7 @@ namespace BackEnd.Tests
             probe.Stop();
             LoadedChannel.Install(new LoadedChannel(_root, 1, "Lobby"));
             DLP.RemoteServer = _server;
-            _server.Start(_port, _root.Path, "127.0.0.1", new List<string> { "Lobby" }, "Test site", Guid.NewGuid(), LicenceStatus.Error, AuthCode);
+            _server.Start(_port, _root.Path, "127.0.0.1", new List<string> { "Lobby" }, "Test site", Guid.Empty, LicenceStatus.Error, AuthCode);
         }
 
         public void Dispose()

@@ -15,13 +15,11 @@ namespace BackEnd.Tests
 {
     public class ServerTests : IDisposable
     {
-        private const string Key = "TEST-KEY";
-        private const string MessagePath = "v1/player/" + Key + "/message";
+        private const string MessagePath = "v1/player//message";
         private readonly TempRoot _root = new TempRoot();
 
         public ServerTests()
         {
-            DLP.GeneralSettings.LicenceKey = Key;
             DLP.GeneralSettings.MachineKey = "00-11-22-33-44-55";
             LoadedChannel.Install(new SharedPlayerChannel(new PlayerSettings(1, _root.Path)));
         }
@@ -76,7 +74,7 @@ namespace BackEnd.Tests
                 foreach (var replies in posts.Skip(1).Take(2))
                 {
                     Assert.Equal(new[] { "7", "8" }, replies.Where(m => m.Code == PlayerMessages.CommandId).Select(m => m.Value));
-                    Assert.Contains("licence=" + Key, replies.Single(m => m.Code == PlayerMessages.PlayerSettings).Value);
+                    Assert.Contains("licence=", replies.Single(m => m.Code == PlayerMessages.PlayerSettings).Value);
                 }
                 Assert.Equal(LicenceStatus.Error, server.LicenceStatus);
                 Assert.Equal(stored, DLP.GeneralSettings.LicenceStat);
@@ -101,6 +99,26 @@ namespace BackEnd.Tests
             Assert.Single(replies, m => m.Code == PlayerMessages.PlayerSettings);
             Assert.Equal(100, DLP.Player[1].Settings.MasterVolume);
             Assert.Equal(stored, DLP.GeneralSettings.LicenceStat);
+        }
+
+        [Fact]
+        public void NextAndStatusReachTheLoadedChannelAndTheReplyCarriesItsState()
+        {
+            using (var channel = ChannelLoop.Open(_root, s => new SharedPlayerChannel(s)))
+            {
+                LoadedChannel.Install(channel);
+                channel.Step("CheckPlayback");
+                var first = channel.NowPlaying;
+
+                var replies = MessageParser.Parse(new List<PlayerCommand> { Command(1, PlayerCommands.Next, 1), Command(2, PlayerCommands.Status, 1) });
+                channel.Step("CheckCommands");
+
+                Assert.Equal(new[] { "1", "2" }, replies.Where(m => m.Code == PlayerMessages.CommandId).Select(m => m.Value));
+                var status = new JavaScriptSerializer().Deserialize<ChannelStatus>(replies.Single(m => m.Code == PlayerMessages.ChannelStatus).Value);
+                Assert.Equal("Current", status.Playlist);
+                Assert.Equal(first.FileName, status.NowPlaying.FileName);
+                Assert.NotEqual(first.FileName, channel.NowPlaying.FileName);
+            }
         }
 
         [Fact]

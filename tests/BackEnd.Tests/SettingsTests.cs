@@ -74,13 +74,14 @@ namespace BackEnd.Tests
             {
                 try
                 {
-                    DLP.GeneralSettings.LicenceKey = "settings-test";
                     var first = new SharedPlayerChannel(new PlayerSettings(1, root.Path));
                     var second = new SharedPlayerChannel(new PlayerSettings(2, root.Path));
                     DLP.Player = new List<SharedPlayerChannel> { null, first, second };
                     int firstCollision = first.Settings.ArtistCollisionDepth;
                     string port = DLP.GeneralSettings.HttpPort;
-                    api.Put("v1/player/settings-test/setting", "[" +
+                    // No rows from the server is a failure.
+                    Assert.False(DLP.DownloadConfig(api.Settings));
+                    api.Put("v1/player//setting", "[" +
                         "{\"Name\":\"artistcollision\",\"Value\":\"" + (firstCollision + 4) + "\",\"ReadOnly\":false,\"ChannelNo\":2}," +
                         "{\"Name\":\"mastervolume\",\"Value\":\"55\",\"ReadOnly\":false,\"ChannelNo\":0}," +
                         "{\"Name\":\"remoteport\",\"Value\":\"9999\",\"ReadOnly\":true,\"ChannelNo\":0}," +
@@ -97,9 +98,7 @@ namespace BackEnd.Tests
                     Assert.Equal(250000000L, DLP.DownloaderSettings.DownloadQuotaInBytes);
                     Assert.Equal("HH:mm\nddd", first.Settings.DisplayClockFormat);
 
-                    // The same rows again change nothing; no rows from the server is a failure.
-                    Assert.False(DLP.DownloadConfig(api.Settings));
-                    DLP.GeneralSettings.LicenceKey = "unknown-key";
+                    // The same rows again change nothing.
                     Assert.False(DLP.DownloadConfig(api.Settings));
                 }
                 finally

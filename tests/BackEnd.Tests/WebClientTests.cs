@@ -14,8 +14,8 @@ namespace BackEnd.Tests
 
     public class WebClientTests
     {
-        // Only a URL path segment / download id for the stand-in; nothing treats it as a licence.
-        private const string Id = "STANDIN-ID";
+        // No licence key is made: the empty key is an empty URL path segment / download id for the stand-in.
+        private const string Id = "";
         private const string Asset = "content/clip.mp4";
         private static readonly DateTime Instant = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).UtcDateTime;
 

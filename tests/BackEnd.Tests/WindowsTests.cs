@@ -258,7 +258,7 @@ namespace BackEnd.Tests
                 try
                 {
                     DLP.RemoteServer = server;
-                    server.Start(int.Parse(GLOBAL.REMOTE_PORT), root.Path, "127.0.0.1", new List<string> { "Lobby" }, "Test site", Guid.NewGuid(), LicenceStatus.Error, "4711");
+                    server.Start(int.Parse(GLOBAL.REMOTE_PORT), root.Path, "127.0.0.1", new List<string> { "Lobby" }, "Test site", Guid.Empty, LicenceStatus.Error, "4711");
                     DLP.AppMode = DLP.OperatingMode.Remote;
                     DLP.RemoteClient = new SharedRemoteClient(DLP.GeneralSettings);
                     DLP.RemoteClient.Start(DLP.DownloaderSettings);
