@@ -1,7 +1,0 @@
-namespace com.torrino.common
-{
-    public enum TFunctionMode
-    {
-        BroadcastClientMode
-    }
-}
