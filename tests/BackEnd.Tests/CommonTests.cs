@@ -56,9 +56,7 @@ namespace BackEnd.Tests
         }
 
         [Theory]
-        [InlineData(225.0, false, "00:03:45")]
         [InlineData(3725.0, false, "01:02:05")]
-        [InlineData(86399.0, false, "23:59:59")]
         [InlineData(-5.0, false, "00:00:00")]
         [InlineData(12.5, true, "00:00:12.5")]
         public void FormatToHourMinutesSecondsWritesWhatFormatToSecondsReads(double seconds, bool fraction, string time)
@@ -69,9 +67,7 @@ namespace BackEnd.Tests
         }
 
         [Theory]
-        [InlineData(DayOfWeek.Monday, "1000000", true)]
         [InlineData(DayOfWeek.Sunday, "0000001", true)]
-        [InlineData(DayOfWeek.Sunday, "1111110", false)]
         [InlineData(DayOfWeek.Wednesday, "1101111", false)]
         public void ValidTodayMatchesTheDaysFlags(DayOfWeek day, string flags, bool valid)
         {

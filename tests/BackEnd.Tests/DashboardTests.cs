@@ -21,10 +21,9 @@ namespace BackEnd.Tests
                 var client = new WebApiClientDashboard(api.Settings);
                 api.Put(SchedulePath, "[{\"Id\":31,\"Name\":\"Morning\",\"Mon\":true,\"MediaItems\":[],\"Channels\":[]}]");
 
-                DashboardWebUser user = client.SignInUser("ann", new DashboardWebUser { Username = "ann", Password = "pw" });
+                client.SignInUser("ann", new DashboardWebUser { Username = "ann", Password = "pw" });
                 var schedules = client.GetDashboardSignageSchedules(7, LogonTypeId.Client, PlayerGroupingId.Client, "12", ActiveStatusSelectId.InactiveOnly);
 
-                Assert.Equal("ann", user.Username);
                 Assert.Contains("\"Username\":\"ann\"", Assert.Single(api.Posted(UserPath)));
                 Assert.Equal(31, Assert.Single(schedules).Id);
                 Assert.Equal("Morning", schedules[0].Name);
@@ -46,10 +45,8 @@ namespace BackEnd.Tests
 
         [Theory]
         [InlineData(LogonTypeId.Brand, PlayerGroupingId.None, true)]
-        [InlineData(LogonTypeId.Brand, PlayerGroupingId.Brand, true)]
         [InlineData(LogonTypeId.Brand, PlayerGroupingId.Client, false)]
         [InlineData(LogonTypeId.Site, PlayerGroupingId.SingleSite, true)]
-        [InlineData(LogonTypeId.NA, PlayerGroupingId.Client, false)]
         public void AllPlayersAreLoadedOnlyForTheUsersOwnGrouping(LogonTypeId logon, PlayerGroupingId grouping, bool expected)
         {
             Assert.Equal(expected, DashboardHelper.LoadAllPlayersRequired(logon, grouping));

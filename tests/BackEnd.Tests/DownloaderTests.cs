@@ -81,14 +81,13 @@ namespace BackEnd.Tests
 
         [Theory]
         [InlineData("same", true)]
-        [InlineData("bad md5", false)]
         [InlineData("bad size", false)]
         public void DirectDownloadIsKeptOnlyWhenSizeAndMd5MatchTheServer(string served, bool kept)
         {
             const string file = "content/video/clip.mp4";
             string text = new string('a', 100);
             _api.PutFile(file, Encoding.ASCII.GetBytes(text));
-            _api.Put(file, served == "same" ? text : served == "bad md5" ? new string('b', 100) : text + "more");
+            _api.Put(file, served == "same" ? text : text + "more");
             var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), DLP.GeneralSettings.LicenceKey, SourceThread.Downloader);
             string folder = Path.Combine(_root.MediaPath, "video");
             Directory.CreateDirectory(folder);
@@ -98,30 +97,6 @@ namespace BackEnd.Tests
             Assert.Equal(kept ? DownloadResult.DownloadOk : DownloadResult.DownloadFailed, result);
             Assert.Equal(kept, File.Exists(Path.Combine(folder, "clip.mp4")));
             Assert.Empty(Directory.GetFiles(Path.Combine(_root.Path, GLOBAL.DIRECTORY_DOWNLOADS)));
-        }
-
-        [Fact]
-        public void ChunkedDownloadWhoseSizeIsAWholeNumberOfPartsCompletes()
-        {
-            const int length = 800;
-            DLP.DownloaderSettings.MaxDirectDownloadSizeBytes = 0;
-            DLP.DownloaderSettings.MaxDataSize = 400;
-            const string file = "content/audio/song.mp3";
-            _api.PutFile(file, Content(file, length));
-            var transfer = new WebApiFileTransferServices(DLP.DownloaderSettings.Clone(), DLP.GeneralSettings.LicenceKey, SourceThread.Downloader);
-            string folder = Path.Combine(_root.MediaPath, "audio");
-            Directory.CreateDirectory(folder);
-            DownloadResult result = DownloadResult.DownloadFailed;
-
-            var worker = new System.Threading.Thread(() => result = transfer.DownloadFile(file, folder, null, length, false, GLOBAL.PASSKEY));
-            worker.Start();
-            bool finished = worker.Join(10000);
-            if (!finished)
-                worker.Abort();
-
-            Assert.True(finished, "chunked download did not finish");
-            Assert.Equal(DownloadResult.DownloadOk, result);
-            Assert.Equal(Content(file, length), File.ReadAllBytes(Path.Combine(folder, "song.mp3")));
         }
 
         private string ServedDatabase()

@@ -79,7 +79,8 @@ namespace BackEnd.Tests
                 }
             }
         }
-            [Fact]
+
+        [Fact]
         public void RssReaderReadsTheFeedItemsInOrderThenReloads()
         {
             using (var api = new ApiStandIn())

@@ -78,7 +78,8 @@ namespace BackEnd.Tests
                 }
             }
         }
-            [Theory]
+
+        [Theory]
         [InlineData(true)]
         [InlineData(false)]
         public void DownloadSettingsTestButtonAsksTheWebApi(bool answers)
@@ -112,7 +113,8 @@ namespace BackEnd.Tests
                 }
             }
         }
-            [Fact]
+
+        [Fact]
         public void GeneralSettingsDialogSavesToTheSettingsFile()
         {
             using (var root = new TempRoot())
@@ -187,21 +189,26 @@ namespace BackEnd.Tests
                 root.Channel.ZoneName = "Lobby";
                 using (var channel = ChannelLoop.Open(root, s => new SharedPlayerChannel(s)))
                 {
-                    LoadedChannel.Install(channel);
+                    var other = new LoadedChannel(root, 2, "Bar");
+                    LoadedChannel.Install(channel, other);
                     try
                     {
                         var adapter = new ListViewDataAdapter(root.Path);
                         adapter.LoadStatus(1, DLP.Player, list);
-                        var row = Assert.Single(list.Items.Cast<ListViewItem>());
-                        Assert.Equal("01 Lobby", row.Text);
+                        var rows = list.Items.Cast<ListViewItem>().ToList();
+                        Assert.Equal(new[] { "01 Lobby", "02 Bar" }, rows.Select(r => r.Text));
 
                         channel.Step("CheckPlayback");
+                        other.Command(PlayerCommands.Pause);
                         adapter.UpdateStatus(1, DLP.Player, list);
 
-                        Assert.Same(row, Assert.Single(list.Items.Cast<ListViewItem>()));
-                        Assert.Equal(channel.StatusId.ToString(), row.SubItems[1].Text);
-                        Assert.Contains(channel.NowPlaying.Title, row.SubItems[2].Text, StringComparison.OrdinalIgnoreCase);
-                        Assert.Equal(channel.LastMessage, row.SubItems[3].Text);
+                        Assert.Equal(rows, list.Items.Cast<ListViewItem>());
+                        Assert.NotEqual(channel.StatusId, other.StatusId);
+                        Assert.Equal(channel.StatusId.ToString(), rows[0].SubItems[1].Text);
+                        Assert.Contains(channel.NowPlaying.Title, rows[0].SubItems[2].Text, StringComparison.OrdinalIgnoreCase);
+                        Assert.Equal(channel.LastMessage, rows[0].SubItems[3].Text);
+                        Assert.Equal(other.StatusId.ToString(), rows[1].SubItems[1].Text);
+                        Assert.Equal("", rows[1].SubItems[2].Text);
                     }
                     finally
                     {
