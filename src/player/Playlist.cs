@@ -249,12 +249,11 @@ namespace com.torrino.player
             var response = new PlayItem();
 
             // A pending OverrideIndex takes over the position once and is then cleared. Because
-            // the loop pre-increments, the item returned is the one after OverrideIndex. An
-            // override of 0 cannot be requested, since 0 means "no override".
-            if (OverrideIndex != 0)
+            // the loop pre-increments, the item returned is the one after OverrideIndex.
+            if (OverrideIndex != null)
             {
-                PlayIndex = OverrideIndex;
-                OverrideIndex = 0;
+                PlayIndex = OverrideIndex.Value;
+                OverrideIndex = null;
             }
 
             try
@@ -269,15 +268,12 @@ namespace com.torrino.player
                         return Items[0];
                 }
 
-                // The wrap happens before the increment, so after the last item the loop continues
-                // at 0. If PlayIndex sits exactly on the last item, the first increment reaches
-                // Items.Count and indexes past the end. The catch then returns an empty item.
-                if (PlayIndex > Items.Count - 1)
-                    PlayIndex = -1;
-
+                // After the last item the loop continues at 0.
                 for (int i = 0; i < Items.Count; i++)
                 {
                     PlayIndex++;
+                    if (PlayIndex > Items.Count - 1)
+                        PlayIndex = 0;
                     if (Items[PlayIndex] != null)
                     {
                         PlayItem playItem = Items[PlayIndex];

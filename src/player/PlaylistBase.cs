@@ -23,7 +23,7 @@ namespace com.torrino.player
 
         public Int32 PlayIndex { get; set; }
 
-        public Int32 OverrideIndex { get; set; }
+        public Int32? OverrideIndex { get; set; }
 
         public Boolean DailyPlaylist { get; set; }
 

@@ -108,7 +108,7 @@ namespace com.torrino.server
             foreach (SharedPlayerChannel player in Targets(channel))
             {
                 MasterVolumeChangedEvent?.Invoke(null, new PlayerEventArgs(player.Settings.Index, volume.ToString()));
-                player.RequestCommand(PlayerCommands.ResyncSettings);
+                player.OnSettingsChanged(EventArgs.Empty);
             }
         }
 

@@ -88,6 +88,10 @@ namespace com.torrino.video
 
         public int Play(int channelIndex)
         {
+            Bass.BASS_SetDevice(_deviceId);
+
+            Bass.BASS_ChannelPlay(_streamId, false);
+
             return 0;
         }
 
@@ -138,6 +142,10 @@ namespace com.torrino.video
 
         public bool IsPlayerFinished(int channelIndex, QueryPlaybackMethod queryMethod, ref PlayItem media)
         {
+            if (_streamId == 0)
+            {
+                return true;
+            }
             // Finished once the position enters the last crossfade window. With Duration 180 and
             // CrossFade.Duration 5, this is true from 175 s.
             if (queryMethod == QueryPlaybackMethod.GetPosition)
@@ -165,7 +173,7 @@ namespace com.torrino.video
             }
             // Ticks count 100 ns, so dividing by 10,000,000 gives whole seconds since
             // DateTime.MinValue. EndTimeInSeconds has to be on that same scale.
-            if (DateTime.Now.Ticks / 10000000 < NowPlaying.EndTimeInSeconds - NowPlaying.CrossFade)
+            if (DateTime.Now.Ticks / 10000000 >= NowPlaying.EndTimeInSeconds - NowPlaying.CrossFade)
             {
                 return true;
             }
@@ -255,6 +263,10 @@ namespace com.torrino.video
 
         public int Pause()
         {
+            Bass.BASS_SetDevice(_deviceId);
+
+            Bass.BASS_ChannelPause(_streamId);
+
             return 0;
         }
 

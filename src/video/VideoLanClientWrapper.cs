@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Threading;
 using com.torrino.common;
 using com.torrino.config;
 using com.torrino.dlp;
@@ -192,7 +193,49 @@ namespace com.torrino.video
         /// </summary>
         /// <param name="requestFade">The request fade.</param>
         /// <param name="crossfadeDirection">Crossfade direction</param>
-        public void Fade(CrossfadeType requestFade, CrossfadeDirection crossfadeDirection) { }
+        public void Fade(CrossfadeType requestFade, CrossfadeDirection crossfadeDirection)
+        {
+            VlcMediaPlayer player = _mediaPlayer;
+            if (player == null || !player.IsPlaying())
+            {
+                return;
+            }
+
+            // Ten steps of 10% span the crossfade duration; fading down to zero stops the player.
+            int sleep = CrossfadeSettings.Duration * 1000 / 10;
+
+            switch (requestFade)
+            {
+                case CrossfadeType.Mute:
+                case CrossfadeType.FadeDownNow:
+                    player.Audio.Volume = 0;
+                    break;
+
+                case CrossfadeType.NoFade:
+                case CrossfadeType.FadeUpNow:
+                    player.Audio.Volume = 100;
+                    break;
+
+                case CrossfadeType.FadeDown:
+                    for (int volume = 90; volume > 0; volume -= 10)
+                    {
+                        player.Audio.Volume = volume;
+                        Thread.Sleep(sleep);
+                    }
+                    player.Audio.Volume = 0;
+                    player.Stop();
+                    break;
+
+                case CrossfadeType.FadeUp:
+                    for (int volume = 10; volume < 100; volume += 10)
+                    {
+                        player.Audio.Volume = volume;
+                        Thread.Sleep(sleep);
+                    }
+                    player.Audio.Volume = 100;
+                    break;
+            }
+        }
 
         /// <summary>
         ///     Sets the audio fade.

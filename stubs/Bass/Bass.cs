@@ -275,6 +275,12 @@ namespace Un4seen.Bass
             }
         }
 
+        // A paused stream keeps its position, as a stopped one does here.
+        public static bool BASS_ChannelPause(int handle)
+        {
+            return BASS_ChannelStop(handle);
+        }
+
         public static long BASS_ChannelGetLength(int handle)
         {
             lock (Sync)

@@ -27,9 +27,11 @@ namespace BackEnd.Tests
             return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
-        // A deck sounds while its DirectShow graph runs or its BASS stream exists and moves on.
-        private static bool Sounding(IVideoMediaPlayer deck)
+        // A deck sounds while its VLC player or DirectShow graph runs or its BASS stream exists and moves on.
+        internal static bool Sounding(IVideoMediaPlayer deck)
         {
+            if (deck is VideoLanClientWrapper)
+                return ((Vlc.DotNet.Core.VlcMediaPlayer)Field(deck, "_mediaPlayer"))?.IsPlaying() == true;
             if (deck is DirectXAudioVideo2)
             {
                 var state = FilterState.Stopped;
@@ -138,7 +140,12 @@ namespace BackEnd.Tests
                         Thread.Sleep(100);
 
                     PlayItem clip = Item(root.MediaPath, "clip.mp4", true);
+                    engine.Play(mode, PlaylistSource.Music, Item(root.MediaPath, "first.mp4", true), settings, new CrossFade(1));
+                    IVideoMediaPlayer outgoing = engine.GetCurrentPlayer(false);
                     engine.Play(mode, PlaylistSource.Music, clip, settings, new CrossFade(1));
+                    for (int i = 0; i < 25 && Sounding(outgoing); i++)
+                        Thread.Sleep(100);
+                    Assert.False(Sounding(outgoing), "the outgoing video has faded out");
                     var image = new PlayItem { FileName = "back.png", ServerPath = "", MediaType = PlayItemType.Image, DurationInSeconds = 10, IsParent = false };
                     engine.Display.Play(image, PlaylistSource.VisualSecondary);
                     for (int i = 0; i < 100 && (engine.Display.IsSecondaryFinished()); i++)

@@ -71,6 +71,8 @@ namespace BackEnd.Tests
                 var posts = api.Posted(MessagePath).Select(Messages).ToList();
                 Assert.Contains(posts[0], m => m.Code == PlayerMessages.PlayerVersion);
                 Assert.Equal(35, DLP.Player[1].Settings.MasterVolume);
+                DLP.Player[1].Step("CheckCommands");
+                Assert.Equal(35, new PlayerSettings(1, _root.Path).MasterVolume);
                 foreach (var replies in posts.Skip(1).Take(2))
                 {
                     Assert.Equal(new[] { "7", "8" }, replies.Where(m => m.Code == PlayerMessages.CommandId).Select(m => m.Value));

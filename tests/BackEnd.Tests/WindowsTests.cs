@@ -144,11 +144,15 @@ namespace BackEnd.Tests
                 var form = new FrmMain();
                 var timer = new System.Windows.Forms.Timer { Interval = 200 };
                 int opened = 0, ticks = 0;
+                string label = null;
                 timer.Tick += (s, e) =>
                 {
                     var dialog = Application.OpenForms.OfType<FrmSettingsPlayer>().FirstOrDefault();
                     if (dialog != null)
+                    {
                         opened = dialog.ChannelIndex;
+                        label = Control(dialog, "LblChannelName").Text;
+                    }
                     foreach (var open in Application.OpenForms.Cast<Form>().Where(f => f != form && (dialog != null || ++ticks > 25)).ToList())
                         open.Close();
                 };
@@ -166,6 +170,7 @@ namespace BackEnd.Tests
                         .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(settings, MouseButtons.Left, 1, 0, 0) });
 
                     Assert.Equal(2, opened);
+                    Assert.Equal("bar", label);
                     Assert.Equal(2, DLP.ChannelIndex);
                 }
                 finally

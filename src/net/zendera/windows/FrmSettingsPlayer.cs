@@ -50,8 +50,8 @@ namespace net.zendera.windows
         private Label LblChannelCardInUse;
 
         /// <summary>
-        /// SetSkinForView runs here, before a caller can set ChannelIndex, so the zone name label
-        /// starts from zone 1.
+        /// SetSkinForView runs here, before a caller can set ChannelIndex; the zone name label is
+        /// set on Load.
         /// </summary>
         public FrmSettingsPlayer()
         {
@@ -86,6 +86,7 @@ namespace net.zendera.windows
                     ChkGPU.Enabled = false;
                     ChkAutoBlend.Enabled = false;
                 }
+                LblChannelName.Text = DLP.Player[ChannelIndex].Settings.ZoneName.ToLower();
             }
             catch (Exception ex)
             {
@@ -103,8 +104,6 @@ namespace net.zendera.windows
 
                 UiHelper.SkinControl(LblChannelName, UiHelper.UiFromSkinColor(DLP.Skin.TextColor1),
                     DLP.Skin.FontHeading1);
-                // A null zone name throws here, and the rest of the skinning is skipped.
-                LblChannelName.Text = DLP.Player[ChannelIndex].Settings.ZoneName.ToLower();
 
                 UiHelper.SkinControl(lblSoundCard, UiHelper.UiFromSkinColor(DLP.Skin.TextColor1),
                     DLP.Skin.FontHeading1);
