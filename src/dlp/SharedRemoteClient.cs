@@ -164,6 +164,7 @@ namespace com.torrino.dlp
             try {
                 string connectionString = FindNetwork(connection);
                 RemoteConnection = connection;
+                SelectedConnection = connection;
                 RemoteConnectionString = connectionString;
                 // A connection with no channel list falls back to channel 1.
                 if (connection.Channels == null) DLP.ChannelIndex = 1;

@@ -221,31 +221,107 @@ namespace BackEnd.Tests
         [Fact]
         public void PlayPlaylistDialogRequestsTheChosenPlaylistWithItsOptions()
         {
+            WithChannel(channel =>
+            {
+                var early = channel.Profile.Items.First(p => p.PlaylistName == "Early");
+                using (var dialog = new FrmPlayPlaylist { DialogData = early })
+                {
+                    dialog.Show();
+                    ((CheckBox)Control(dialog, "ChkNextNow")).Checked = false;
+                    ((CheckBox)Control(dialog, "ChkShuffle")).Checked = false;
+                    ((CheckBox)Control(dialog, "ChkResumeTime")).Checked = true;
+                    ((ComboBox)Control(dialog, "CboResumeHours")).Text = "07";
+                    ((ComboBox)Control(dialog, "CboResumeMinutes")).Text = "30";
+                    ((Button)Control(dialog, "btnOK")).PerformClick();
+
+                    var request = Request(channel);
+                    Assert.Equal(PlayerCommands.LoadPlaylist, request.Command);
+                    Assert.Equal(new object[] { early, true, false, PlayerUser.LocalUser, ProfileResumeType.Time, "07:30:00", false }, request.Params);
+                    Assert.False(dialog.Visible);
+                    channel.Step("CheckCommands");
+                    Assert.Equal("Early", channel.PlaylistName);
+                }
+            });
+        }
+
+        [Fact]
+        public void RemoteStartControlsTheFirstChannelOfThePlayerAtTheGivenAddress()
+        {
+            AsRemoteControlOf(channel =>
+            {
+                LoadedChannel.Wait(() => DLP.RemoteClient.LastStatus?.Name == "Lobby", 10);
+
+                Assert.Equal("Lobby", DLP.RemoteClient.LastStatus.Name);
+                Assert.Equal(channel.PlaylistName, DLP.RemoteClient.LastStatus.Playlist);
+            });
+        }
+
+        [Fact]
+        public void RemoteStartListsTheControlledChannelsPlaylistAndItsTilePlaysThere()
+        {
+            AsRemoteControlOf(channel =>
+            {
+                DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
+                using (var form = new FrmMain())
+                {
+                    form.Show();
+                    var menu = (TreeView)Control(form, "TvwMenu");
+                    var list = (ListView)Control(form, "LvwData");
+                    Assert.Equal(new[] { "Lobby" }, menu.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                    Click(form, menu, DialogMenuType.Playlist);
+                    LoadedChannel.Wait(() => { Application.DoEvents(); return list.Items.Count > 0; }, 20);
+
+                    Assert.Equal(channel.PlayListItems.Select(i => i.Title), list.Items.Cast<ListViewItem>().Select(r => r.SubItems[3].Text));
+
+                    Click(form, menu, DialogMenuType.TimeTable);
+                    var tiles = ((PictureBox)Control(form, "PicCanvas")).Controls.Cast<Control>().Select(t => t.Text).ToList();
+                    ((ContextMenuStrip)Control(form, "MnuProfileItem")).Items[0].PerformClick();
+                    LoadedChannel.Wait(() => Request(channel).Command == PlayerCommands.LoadPlaylist, 10);
+
+                    Assert.Equal(channel.Profile.Items.Select(p => p.PlaylistName), tiles);
+                    Assert.Equal(tiles[0], ((ProfileItem)Request(channel).Params[0]).PlaylistName);
+                }
+            });
+        }
+
+        [Fact]
+        public void TrackMenuRatesTheRowAndPlaysItsIndexOnTheChannel()
+        {
+            WithChannel(channel =>
+            {
+                using (var form = new FrmMain())
+                {
+                    form.Show();
+                    var menu = (TreeView)Control(form, "TvwMenu");
+                    var list = (ListView)Control(form, "LvwData");
+                    Click(form, menu, DialogMenuType.Playlist);
+                    var track = channel.PlayListItems[2];
+                    list.Items[2].Selected = true;
+                    Entry(list, DialogMenuType.TrackFavourite).PerformClick();
+                    channel.Step("CheckCommands");
+                    Entry(list, DialogMenuType.PlayTrackNext).PerformClick();
+
+                    Assert.Equal(ListViewDataAdapter.ImageFavourite, list.Items[2].ImageIndex);
+                    Assert.True(track.Favorite);
+                    Assert.Equal(PlayerCommands.PlayNextByIndex, Request(channel).Command);
+                    Assert.Equal(new object[] { track.Index }, Request(channel).Params);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Runs the test with channel 1 of the player as the channel loop opens it.
+        /// </summary>
+        private static void WithChannel(Action<SharedPlayerChannel> test)
+        {
             using (var root = new TempRoot())
             using (var channel = ChannelLoop.Open(root, s => new SharedPlayerChannel(s)))
             {
                 DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
                 LoadedChannel.Install(channel);
-                var early = channel.Profile.Items.First(p => p.PlaylistName == "Early");
                 try
                 {
-                    using (var dialog = new FrmPlayPlaylist { DialogData = early })
-                    {
-                        dialog.Show();
-                        ((CheckBox)Control(dialog, "ChkNextNow")).Checked = false;
-                        ((CheckBox)Control(dialog, "ChkShuffle")).Checked = false;
-                        ((CheckBox)Control(dialog, "ChkResumeTime")).Checked = true;
-                        ((ComboBox)Control(dialog, "CboResumeHours")).Text = "07";
-                        ((ComboBox)Control(dialog, "CboResumeMinutes")).Text = "30";
-                        ((Button)Control(dialog, "btnOK")).PerformClick();
-
-                        var request = (ChannelCommand)typeof(SharedPlayerChannel).GetField("_channelCommand", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
-                        Assert.Equal(PlayerCommands.LoadPlaylist, request.Command);
-                        Assert.Equal(new object[] { early, true, false, PlayerUser.LocalUser, ProfileResumeType.Time, "07:30:00", false }, request.Params);
-                        Assert.False(dialog.Visible);
-                        channel.Step("CheckCommands");
-                        Assert.Equal("Early", channel.PlaylistName);
-                    }
+                    test(channel);
                 }
                 finally
                 {
@@ -254,12 +330,16 @@ namespace BackEnd.Tests
             }
         }
 
-        [Fact]
-        public void RemoteStartControlsTheFirstChannelOfThePlayerAtTheGivenAddress()
+        /// <summary>
+        /// Runs the test as Program.Main runs with an address: the remote client of the player served
+        /// on loopback at the remote-control port (its channel 1 "Lobby"), connected by ConnectRemote.
+        /// </summary>
+        private static void AsRemoteControlOf(Action<SharedPlayerChannel> test)
         {
             using (var root = new TempRoot())
             {
-                LoadedChannel.Install(new LoadedChannel(root, 1, "Lobby"));
+                var channel = new LoadedChannel(root, 1, "Lobby");
+                LoadedChannel.Install(channel);
                 var server = new SharedRemoteServer();
                 var mode = DLP.AppMode;
                 try
@@ -270,10 +350,7 @@ namespace BackEnd.Tests
                     DLP.RemoteClient = new SharedRemoteClient(DLP.GeneralSettings);
                     DLP.RemoteClient.Start(DLP.DownloaderSettings);
                     typeof(Program).GetMethod("ConnectRemote", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { "127.0.0.1" });
-                    LoadedChannel.Wait(() => DLP.RemoteClient.LastStatus?.Name == "Lobby", 10);
-
-                    Assert.Equal("Lobby", DLP.RemoteClient.LastStatus.Name);
-                    Assert.Equal(DLP.Player[1].PlaylistName, DLP.RemoteClient.LastStatus.Playlist);
+                    test(channel);
                 }
                 finally
                 {
@@ -283,8 +360,26 @@ namespace BackEnd.Tests
                     server.Stop();
                     DLP.RemoteServer = null;
                     DLP.Player = null;
+                    DLP.ChannelIndex = 1;
                 }
             }
+        }
+
+        private static void Click(FrmMain form, TreeView menu, DialogMenuType menuType)
+        {
+            TreeNode node = All(menu.Nodes[0].Nodes).First(n => new JavaScriptSerializer().Deserialize<DialogMenuItem>((string)n.Tag).MenuType == menuType);
+            typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
+        }
+
+        private static ToolStripItem Entry(ListView list, DialogMenuType menuType)
+        {
+            return list.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => (i.Tag as DialogMenuItem)?.MenuType == menuType);
+        }
+
+        private static ChannelCommand Request(SharedPlayerChannel channel)
+        {
+            return (ChannelCommand)typeof(SharedPlayerChannel).GetField("_channelCommand", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(channel);
         }
 
         private static Control Control(Form form, string name)

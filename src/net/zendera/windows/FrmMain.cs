@@ -10,6 +10,7 @@ namespace net.zendera.windows
     using com.torrino.database;
     using com.torrino.dlp;
     using com.torrino.player;
+    using com.torrino.remote;
     using com.torrino.ui;
     using com.torrino.web;
 
@@ -27,12 +28,14 @@ namespace net.zendera.windows
         private PlaylistTileAdapter _tileAdapter;
         private TimeTableAdapter _timeTableAdapter;
         private Func<ProfileItem> _contextItem;
+        private DialogMenuItem _shown;
         private bool _statusView;
 
         private TreeView TvwMenu;
         private ListView LvwData;
         private PictureBox PicCanvas;
         private ContextMenuStrip MnuProfileItem;
+        private ContextMenuStrip MnuTrack;
         private ToolTip TipItem;
         private Timer TmrStatus;
         private ImageList ImgMenu;
@@ -45,6 +48,8 @@ namespace net.zendera.windows
         }
 
         private static List<SharedPlayerChannel> Channels => DLP.Player ?? new List<SharedPlayerChannel>();
+
+        private static bool Remote => DLP.AppMode == DLP.OperatingMode.Remote;
 
         /// <summary>
         /// The channel of that index, or null: without a licence no channel was started.
@@ -60,6 +65,15 @@ namespace net.zendera.windows
             {
                 _listAdapter = new ListViewDataAdapter(DLP.GeneralSettings.ApplicationPath);
                 _libraryAdapter = new LibraryViewAdapter(DLP.GeneralSettings.ApplicationPath);
+                if (DLP.RemoteClient != null)
+                {
+                    // The remote client's thread raises these; the menu and the open view follow
+                    // on the UI thread.
+                    DLP.RemoteClient.NetworkSelectedEvent += (s, a) => BeginInvoke((Action)(() => _menu.Refresh(TvwMenu)));
+                    DLP.RemoteClient.CurrentPlaylistLoadedEvent += (s, a) => ShowRemote(DialogMenuType.Playlist);
+                    DLP.RemoteClient.AdvertPlaylistLoadedEvent += (s, a) => ShowRemote(DialogMenuType.Adverts);
+                    DLP.RemoteClient.PlaylistChangedEvent += (s, a) => ShowRemote(DialogMenuType.TimeTable, DialogMenuType.Playlists);
+                }
                 if (DLP.Player != null)
                 {
                     _menu.Refresh(TvwMenu);
@@ -104,6 +118,7 @@ namespace net.zendera.windows
 
         private void Open(DialogMenuItem item)
         {
+            _shown = item;
             // Zone nodes carry the channel's index; the dialogs work on DLP.ChannelIndex.
             if (Channel(item.Index) != null)
             {
@@ -116,10 +131,10 @@ namespace net.zendera.windows
                     ShowStatus();
                     break;
                 case DialogMenuType.Playlist:
-                    ShowList().LoadMusicView(item.Index, player?.PlayListItems, LvwData, true, true);
+                    ShowTracks(item.Index, Remote ? RemoteUtils.ConvertPlayItemBase(DLP.RemoteClient.RemotePlaylist) : player?.PlayListItems);
                     break;
                 case DialogMenuType.Adverts:
-                    ShowList().LoadMusicView(item.Index, player?.Adverts, LvwData, true, true);
+                    ShowTracks(item.Index, Remote ? RemoteUtils.ConvertPlayItemBase(DLP.RemoteClient.RemoteAdvertPlaylist) : player?.Adverts);
                     break;
                 case DialogMenuType.PrimaryVisuals:
                     ShowList().LoadMusicView(item.Index, player?.PrimaryVisuals, LvwData, true, true);
@@ -147,14 +162,17 @@ namespace net.zendera.windows
                     profile.DisplayUserProfile(item.Index, LvwData, ProfileType.User);
                     break;
                 case DialogMenuType.TimeTable:
-                    ShowTimeTable(item.Index, player);
+                    if (Remote)
+                    {
+                        ShowTiles(RemoteUtils.ConvertZonePlaylist(DLP.RemoteClient.RemoteTimetableZonePlaylist));
+                    }
+                    else
+                    {
+                        ShowTimeTable(item.Index, player);
+                    }
                     break;
                 case DialogMenuType.Playlists:
-                    ShowCanvas();
-                    List<ProfileItem> events = player?.UserEvents ?? new List<ProfileItem>();
-                    _tileAdapter = new PlaylistTileAdapter(events, PicCanvas, MnuProfileItem, TipItem, DLP.GeneralSettings.PlaylistPath);
-                    _contextItem = () => events[_tileAdapter.Index];
-                    _tileAdapter.Draw(DLP.Skin);
+                    ShowTiles(Remote ? RemoteUtils.ConvertZonePlaylist(DLP.RemoteClient.RemoteEventZonePlaylist, ProfileType.Events) : player?.UserEvents ?? new List<ProfileItem>());
                     break;
                 case DialogMenuType.Playback:
                     ShowList().LoadLogView(item.Index, LvwData, DLP.GeneralSettings.ApplicationPath);
@@ -206,6 +224,38 @@ namespace net.zendera.windows
         }
 
         /// <summary>
+        /// The playlist and adverts lists, with the track menu. The files of a controlled player
+        /// are not on this machine, so only a local list shows their download state.
+        /// </summary>
+        private void ShowTracks(int channelIndex, List<PlayItem> playItems)
+        {
+            ShowList().LoadMusicView(channelIndex, playItems, LvwData, !Remote, true);
+            LvwData.ContextMenuStrip = MnuTrack;
+        }
+
+        private void ShowTiles(List<ProfileItem> playlists)
+        {
+            ShowCanvas();
+            _tileAdapter = new PlaylistTileAdapter(playlists, PicCanvas, MnuProfileItem, TipItem, DLP.GeneralSettings.PlaylistPath);
+            _contextItem = () => playlists[_tileAdapter.Index];
+            _tileAdapter.Draw(DLP.Skin);
+        }
+
+        /// <summary>
+        /// Shows the open view again when it is one of these, with the remote client's new lists.
+        /// </summary>
+        private void ShowRemote(params DialogMenuType[] views)
+        {
+            BeginInvoke((Action)(() =>
+            {
+                if (_shown != null && views.Contains(_shown.MenuType))
+                {
+                    Open(_shown);
+                }
+            }));
+        }
+
+        /// <summary>
         /// The week is drawn when the timetable has one; otherwise its items are listed.
         /// </summary>
         private void ShowTimeTable(int channelIndex, SharedPlayerChannel player)
@@ -241,6 +291,7 @@ namespace net.zendera.windows
             _statusView = false;
             PicCanvas.Visible = false;
             LvwData.Visible = true;
+            LvwData.ContextMenuStrip = null;
             return _listAdapter;
         }
 
@@ -263,12 +314,96 @@ namespace net.zendera.windows
         {
             try
             {
-                UiHelper.ShowProfileItemDialog(this, _contextItem());
+                // The dialog requests from a local channel; a controlled player is sent the
+                // playlist's name.
+                if (!Remote)
+                {
+                    UiHelper.ShowProfileItemDialog(this, _contextItem());
+                }
+                else if (PlayPermitted())
+                {
+                    DLP.RequestPlaylistSelection(_contextItem(), true, true, ProfileResumeType.Day, "00:00:00", false);
+                }
             }
             catch (Exception ex)
             {
                 LogWriter.WriteLine("Play " + ex.Message, LogMode.Error, SourceThread.Ui);
             }
+        }
+
+        /// <summary>
+        /// For the entries that start playing at once: a controlled player's status says whether
+        /// a remote may.
+        /// </summary>
+        private static bool PlayPermitted()
+        {
+            return !Remote || RemoteUtils.PermissionGranted(PlayerCommands.Play);
+        }
+
+        /// <summary>
+        /// The track menu's entries act on the first selected row, in both modes through DLP's
+        /// requests.
+        /// </summary>
+        private void MnuTrack_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                ListViewItem row = LvwData.SelectedItems.Count > 0 ? LvwData.SelectedItems[0] : null;
+                PlayItem playItem = row != null ? _listAdapter.Items[row.Index] : null;
+                DialogMenuType menuType = ((DialogMenuItem)((ToolStripItem)sender).Tag).MenuType;
+                switch (menuType)
+                {
+                    case DialogMenuType.PlayTrackNow:
+                        if (PlayPermitted())
+                        {
+                            DLP.RequestChangeTrackStatus(PlayerCommands.PlayByPlayItem, playItem, playItem.Favorite, playItem.Enabled);
+                        }
+                        break;
+                    case DialogMenuType.PlayTrackNext:
+                        DLP.RequestChangeTrackStatus(PlayerCommands.PlayNextByIndex, playItem, playItem.Favorite, playItem.Enabled);
+                        break;
+                    case DialogMenuType.PlayAdvertNow:
+                        if (PlayPermitted())
+                        {
+                            DLP.RequestAdvertPlayback(PlayerCommands.PlayAdvertByName, playItem);
+                        }
+                        break;
+                    case DialogMenuType.TrackFavourite:
+                    case DialogMenuType.TrackDisabled:
+                    case DialogMenuType.TrackNormal:
+                        // The row is marked with the new rating; the channel is sent what it shows.
+                        if (menuType == DialogMenuType.TrackFavourite)
+                        {
+                            _listAdapter.SetToggleFavourite(row);
+                        }
+                        else if (menuType == DialogMenuType.TrackDisabled)
+                        {
+                            _listAdapter.SetToggleDisabled(row);
+                        }
+                        else
+                        {
+                            _listAdapter.SetNormal(row);
+                        }
+                        DLP.RequestChangeTrackStatus(PlayerCommands.RatingChange, playItem, row.ImageIndex == ListViewDataAdapter.ImageFavourite, row.ImageIndex != ListViewDataAdapter.ImageDisable);
+                        break;
+                    case DialogMenuType.Random:
+                        DLP.RequestShufflePlaylist(PlayerCommands.Shuffle, PlaylistSortType.None);
+                        break;
+                    case DialogMenuType.BuildTempoUp:
+                    case DialogMenuType.BuildTempoDown:
+                        DLP.RequestShufflePlaylist(PlayerCommands.ShuffleBpm, menuType == DialogMenuType.BuildTempoUp ? PlaylistSortType.BpmUp : PlaylistSortType.BpmDown);
+                        break;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogWriter.WriteLine("Track " + ex.Message, LogMode.Error, SourceThread.Ui);
+            }
+        }
+
+        private void AddTrackEntry(string text, DialogMenuType menuType)
+        {
+            MnuTrack.Items.Add(new ToolStripMenuItem(text, null, MnuTrack_Click) { Tag = new DialogMenuItem(0, text, "", menuType) });
         }
 
         private void InitializeComponent()
@@ -277,6 +412,7 @@ namespace net.zendera.windows
             LvwData = new ListView();
             PicCanvas = new PictureBox();
             MnuProfileItem = new ContextMenuStrip();
+            MnuTrack = new ContextMenuStrip();
             TipItem = new ToolTip();
             TmrStatus = new Timer();
             ImgMenu = new ImageList();
@@ -302,6 +438,16 @@ namespace net.zendera.windows
             PicCanvas.Dock = DockStyle.Fill;
             PicCanvas.Visible = false;
             MnuProfileItem.Items.Add("Play", null, MnuPlay_Click);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuPlayTrack, DialogMenuType.PlayTrackNow);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuPlayTrackNext, DialogMenuType.PlayTrackNext);
+            AddTrackEntry("Play advert", DialogMenuType.PlayAdvertNow);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuRateFavourite, DialogMenuType.TrackFavourite);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuRateDisable, DialogMenuType.TrackDisabled);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuRateNormal, DialogMenuType.TrackNormal);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuShuffle, DialogMenuType.Random);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuShuffleTempoLowHigh, DialogMenuType.BuildTempoUp);
+            AddTrackEntry(DLP.Skin.Language.ContextMenuShuffleTempoHighLow, DialogMenuType.BuildTempoDown);
+            MnuTrack.Items.Add("Select all", null, (s, e) => _listAdapter.SelectAll(DLP.ChannelIndex, LvwData));
             TmrStatus.Interval = 1000;
             TmrStatus.Tick += new EventHandler(TmrStatus_Tick);
             BackColor = Color.FromArgb(38, 43, 56);

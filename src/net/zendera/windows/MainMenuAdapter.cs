@@ -1,4 +1,5 @@
 using com.torrino.dlp;
+using com.torrino.player;
 using com.torrino.ui;
 using com.torrino.video;
 using com.torrino.web;
@@ -28,7 +29,7 @@ namespace net.zendera.windows
             // loop position.
             foreach (SharedPlayerChannel player in DLP.Player)
             {
-                if (player != null)
+                if (player != null && DLP.AppMode == DLP.OperatingMode.Player)
                 {
                     List<TreeNode> settingsNodes = new List<TreeNode>();
                     // In BassAsio mode the card label shows both renderer and device number, and
@@ -113,6 +114,21 @@ namespace net.zendera.windows
                     zone.Tag = serializer.Serialize(new DialogMenuItem(player.Settings.Index, "Zone", player.Settings.ZoneName, DialogMenuType.Nop));
                     zones.Add(zone);
                 }
+            }
+            // In remote mode the only zone is the channel of the player this one controls, with its
+            // lists; the local channels are left out.
+            PlayerConnectionIndex remote = DLP.RemoteClient?.SelectedConnection;
+            if (remote != null)
+            {
+                TreeNode zone = new TreeNode(remote.ChannelName, new TreeNode[]
+                {
+                    AddNode(remote.Index, DLP.Skin.Language.MainMenuPlayerPlaylist,  "", DialogMenuType.Playlist),
+                    AddNode(remote.Index, DLP.Skin.Language.MainMenuPlayerAdverts,   "", DialogMenuType.Adverts),
+                    AddNode(remote.Index, DLP.Skin.Language.MainMenuPlayerTimeTable, "", DialogMenuType.TimeTable),
+                    AddNode(remote.Index, DLP.Skin.Language.MainMenuPlayerEvents,    "", DialogMenuType.Playlists)
+                });
+                zone.Tag = serializer.Serialize(new DialogMenuItem(remote.Index, "Zone", remote.ChannelName, DialogMenuType.Nop));
+                zones.Add(zone);
             }
 
             // When every player is null this root is still added, with no children. Its tag uses
