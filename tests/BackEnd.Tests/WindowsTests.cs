@@ -35,9 +35,7 @@ namespace BackEnd.Tests
 
                     LogWriter.WriteLine("zone1.zip downloaded", LogMode.Information, SourceThread.Downloader);
                     LogWriter.WriteLine("checked in", LogMode.Information, SourceThread.Server);
-                    TreeNode downloads = All(menu.Nodes).First(n => n.Tag is string tag && new JavaScriptSerializer().Deserialize<DialogMenuItem>(tag).MenuType == DialogMenuType.DownloadLogs);
-                    typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(downloads, MouseButtons.Left, 1, 0, 0) });
+                    Click(form, menu, menu.Nodes, DialogMenuType.DownloadLogs);
                     var list = (ListView)Control(form, "LvwData");
                     var shown = list.Items.Cast<ListViewItem>().SelectMany(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>()).Select(i => i.Text).ToList();
 
@@ -162,12 +160,9 @@ namespace BackEnd.Tests
                     Application.DoEvents();
                     var menu = (TreeView)Control(form, "TvwMenu");
                     Assert.Equal(new[] { "Lobby", "Bar" }, menu.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                    var serializer = new JavaScriptSerializer();
-                    TreeNode settings = All(menu.Nodes[0].Nodes[1].Nodes).First(n => serializer.Deserialize<DialogMenuItem>((string)n.Tag).MenuType == DialogMenuType.PlayerSettings);
 
                     timer.Start();
-                    typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(settings, MouseButtons.Left, 1, 0, 0) });
+                    Click(form, menu, menu.Nodes[0].Nodes[1].Nodes, DialogMenuType.PlayerSettings);
 
                     Assert.Equal(2, opened);
                     Assert.Equal("bar", label);
@@ -273,12 +268,12 @@ namespace BackEnd.Tests
                     var menu = (TreeView)Control(form, "TvwMenu");
                     var list = (ListView)Control(form, "LvwData");
                     Assert.Equal(new[] { "Lobby" }, menu.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
-                    Click(form, menu, DialogMenuType.Playlist);
+                    Click(form, menu, menu.Nodes[0].Nodes, DialogMenuType.Playlist);
                     LoadedChannel.Wait(() => { Application.DoEvents(); return list.Items.Count > 0; }, 20);
 
                     Assert.Equal(channel.PlayListItems.Select(i => i.Title), list.Items.Cast<ListViewItem>().Select(r => r.SubItems[3].Text));
 
-                    Click(form, menu, DialogMenuType.TimeTable);
+                    Click(form, menu, menu.Nodes[0].Nodes, DialogMenuType.TimeTable);
                     var tiles = ((PictureBox)Control(form, "PicCanvas")).Controls.Cast<Control>().Select(t => t.Text).ToList();
                     ((ContextMenuStrip)Control(form, "MnuProfileItem")).Items[0].PerformClick();
                     LoadedChannel.Wait(() => Request(channel).Command == PlayerCommands.LoadPlaylist, 10);
@@ -299,7 +294,7 @@ namespace BackEnd.Tests
                     form.Show();
                     var menu = (TreeView)Control(form, "TvwMenu");
                     var list = (ListView)Control(form, "LvwData");
-                    Click(form, menu, DialogMenuType.Playlist);
+                    Click(form, menu, menu.Nodes[0].Nodes, DialogMenuType.Playlist);
                     var track = channel.PlayListItems[2];
                     list.Items[2].Selected = true;
                     Entry(list, DialogMenuType.TrackFavourite).PerformClick();
@@ -370,9 +365,9 @@ namespace BackEnd.Tests
             }
         }
 
-        private static void Click(FrmMain form, TreeView menu, DialogMenuType menuType)
+        private static void Click(FrmMain form, TreeView menu, TreeNodeCollection within, DialogMenuType menuType)
         {
-            TreeNode node = All(menu.Nodes[0].Nodes).First(n => new JavaScriptSerializer().Deserialize<DialogMenuItem>((string)n.Tag).MenuType == menuType);
+            TreeNode node = All(within).First(n => n.Tag is string tag && new JavaScriptSerializer().Deserialize<DialogMenuItem>(tag).MenuType == menuType);
             typeof(FrmMain).GetMethod("TvwMenu_NodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(form, new object[] { menu, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 1, 0, 0) });
         }
