@@ -798,6 +798,10 @@ namespace com.torrino.database
                                     oQueryRecords.Add(oQueryRecord);
                                     previousEra = era;
                                 }
+                                else
+                                {
+                                    oQueryRecords[oQueryRecords.Count - 1].TrackCount += Convert.ToInt32(dbReader["TOTALTRACKS"]);
+                                }
                             }
                         }
                     }
