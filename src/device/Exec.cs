@@ -150,15 +150,17 @@ namespace com.torrino.device
         }
 
         /// <summary>
-        /// Copies the program into /tmp under its own file name, marks the copy executable and runs
-        /// the copy, not the original. An earlier file of that name in /tmp is overwritten.
+        /// Copies the program under its own file name into a new, uniquely named folder in /tmp,
+        /// marks the copy executable and runs the copy, not the original. Each call uses a fresh folder.
         /// </summary>
         static public void RunInTmpAsRoot(string applicationName, int execWaitMilliseconds)
         {
             if (!File.Exists(applicationName))
                 return;
 
-            string tmpFileName = "/tmp/" + Path.GetFileName(applicationName);
+            string tmpDir = "/tmp/" + Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(tmpDir);
+            string tmpFileName = tmpDir + "/" + Path.GetFileName(applicationName);
             File.Copy(applicationName, tmpFileName,true);
 
             Chmod(tmpFileName,"+x");
@@ -472,9 +474,9 @@ namespace com.torrino.device
         {
             try
             {
-                if (!File.Exists(ApplicationKillall))
+                if (!File.Exists(ApplicationKill))
                 {
-                   System.Console.Write("\n Application Required doesn't exist " + ApplicationKillall + " please install it.\n");
+                   System.Console.Write("\n Application Required doesn't exist " + ApplicationKill + " please install it.\n");
                     return;
                 }
 
@@ -493,7 +495,7 @@ namespace com.torrino.device
             }
             catch(Exception E)
             {
-                Console.Write("Error " + ApplicationKillall + E.Message);
+                Console.Write("Error " + ApplicationKill + E.Message);
             }
         }
 
@@ -660,9 +662,8 @@ namespace com.torrino.device
         }
 
         /// <summary>
-        /// Builds "chmod &lt;arguments&gt; &lt;folder&gt;" with no quoting, so a path containing
-        /// spaces splits into several arguments. Returns true once chmod was started, not when it
-        /// succeeded.
+        /// Builds "chmod &lt;arguments&gt; &lt;folder&gt;" with the path quoted. Returns true once
+        /// chmod was started, not when it succeeded.
         /// </summary>
         static public bool Chmod(string folder,string arguments)
         {
@@ -676,7 +677,7 @@ namespace com.torrino.device
 
                 ProcessStartInfo psi = new ProcessStartInfo(ApplicationChmod);
 
-                psi.Arguments = " " + arguments + " " + folder;
+                psi.Arguments = " " + arguments + " \"" + folder + "\"";
                 psi.RedirectStandardError = true;
                 psi.RedirectStandardOutput = true;
                 psi.UseShellExecute = false;
@@ -789,7 +790,7 @@ namespace com.torrino.device
         
         /// <summary>
         /// Deletes through rm -f, falling back to File.Delete only when rm is missing. The file
-        /// name is not quoted.
+        /// name is quoted.
         /// </summary>
         static public void DeleteFile(string filename)
         {
@@ -803,7 +804,7 @@ namespace com.torrino.device
 
             ProcessStartInfo psi = new ProcessStartInfo(ApplicationRm);
 
-            psi.Arguments = "-f " + filename;
+            psi.Arguments = "-f \"" + filename + "\"";
             psi.RedirectStandardError = true;
             psi.RedirectStandardOutput = true;
             psi.UseShellExecute = false;
