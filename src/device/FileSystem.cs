@@ -258,13 +258,13 @@ namespace com.torrino.device
                         try
                         {
                             // The copy overwrites the destination before the source is deleted. If
-                            // the copy fails, the delete still runs, so the source file can be
-                            // lost.
+                            // the copy fails, the source file is kept.
                             File.Copy(files[i], destinationFile, true);
                         }
                         catch (Exception ex)
                         {
                             LogWriter.WriteLine("Copy " + files[i] + " " + ex, LogMode.Error, SourceThread.System);
+                            continue;
                         }
 
                         try
@@ -282,11 +282,11 @@ namespace com.torrino.device
                 //Remove source folder if neccessary
                 if (deleteSource)
                 {
-                    // With deleteSource, the whole source tree is removed, including subfolders
-                    // that were never merged.
+                    // With deleteSource, the source folder is removed only when it is empty, so
+                    // unmerged files and subfolders are kept.
                     try
                     {
-                        Directory.Delete(sourceFolder, true);
+                        Directory.Delete(sourceFolder, false);
                     }
                     catch (Exception ex)
                     {
