@@ -74,15 +74,15 @@ namespace com.torrino.discover
             {
                 try
                 {
-                    // Each comparison casts d to the same type as the queued item, so d is
-                    // expected to be of the matching type. Any exception is written to the
+                    // Each comparison is made only when d has the same type as the queued
+                    // item. Any exception is written to the
                     // console, and the method then returns true.
                     if (checkExists)
                     {
                         foreach (object item in TransactionObject)
                         {
 
-                            if (item is DownloadTransaction)
+                            if (item is DownloadTransaction && d is DownloadTransaction)
                             {
                                 if ((item as DownloadTransaction).Source == (d as DownloadTransaction).Source)
                                 {
@@ -90,7 +90,7 @@ namespace com.torrino.discover
                                 }
 
                             }
-                            else if (item is TrackTransaction)
+                            else if (item is TrackTransaction && d is TrackTransaction)
                             {
                                 if ((item as TrackTransaction).TrackId == (d as TrackTransaction).TrackId)
                                 {
@@ -122,9 +122,9 @@ namespace com.torrino.discover
                     if (TransactionObject.Count > 0)
                     {
 
-                        for (int i = TransactionObject.Count - 1; i > 0; i--)
+                        for (int i = TransactionObject.Count - 1; i >= 0; i--)
                         {
-                            if (((DownloadTransaction)TransactionObject[i]).TransactionMode != DataTransationMode.GetBrand)
+                            if ((TransactionObject[i] as DownloadTransaction)?.TransactionMode != DataTransationMode.GetBrand)
                             {
                                 TransactionObject.RemoveAt(i);
                             }
