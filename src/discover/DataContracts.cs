@@ -11,21 +11,37 @@ namespace com.torrino.discover
     [DataContract(Name = "ProfileTypeId")]
     public enum ProfileType
     {
+        [EnumMember]
         NotApplicable = 0,
+        [EnumMember]
         ProfiledMusic = 1,
+        [EnumMember]
         AdvertSchedule = 2,
+        [EnumMember]
         SpecialEvent = 3,
+        [EnumMember]
         VisualSchedule = 4,
+        [EnumMember]
         UserPlaylist = 5,
+        [EnumMember]
         Stations = 6,
+        [EnumMember]
         Blocks = 7,
+        [EnumMember]
         Genres = 8,
+        [EnumMember]
         Favourites = 9,
+        [EnumMember]
         Dayparts = 10,
+        [EnumMember]
         Timeslots = 11,
+        [EnumMember]
         UserFavourites = 12,
+        [EnumMember]
         UserDisabled = 13,
+        [EnumMember]
         UserDisabledArtists = 14,
+        [EnumMember]
         UserSkipped = 15
     }
 
@@ -61,13 +77,16 @@ namespace com.torrino.discover
     [DataContract(Name = "ArtworkDisplayType")]
     public enum ArtworkDisplayType
     {
+        [EnumMember]
         NotApplicable = 0,
+        [EnumMember]
         StyleImages = 1,
+        [EnumMember]
         TrackArtwork = 2
     }
     /// <summary>
-    /// Every member but QueueMaxReached carries EnumMember, so the data contract serializer fails
-    /// on QueueMaxReached until it gets the attribute too.
+    /// Every member carries EnumMember, so the data contract serializer accepts each of these
+    /// values.
     /// </summary>
     [DataContract]
     public enum TrackRejectionMessage
@@ -90,6 +109,7 @@ namespace com.torrino.discover
         ServerRejected = 7,
         [EnumMember]
         UserDisabled = 8,
+        [EnumMember]
         QueueMaxReached = 9
     }
 
