@@ -777,7 +777,9 @@ namespace com.torrino.discover
                     return Skin.Language.ServiceMessageRequestRejected;
                 case TrackRejectionMessage.UserDisabled:
                     return Skin.Language.RejectionMessageUserDisabled;
-                // Reasons with no text, such as NotApplicable and QueueMaxReached, give an empty
+                case TrackRejectionMessage.QueueMaxReached:
+                    return Skin.Language.RejectionMessageQueueFull;
+                // Reasons with no text, such as NotApplicable, give an empty
                 // string.
                 default:
                     return string.Empty;
@@ -1078,6 +1080,10 @@ namespace com.torrino.discover
                     b = new List<DiscoverStyle>();
                     i = 0;
                 }
+            }
+            if (b.Count > 0)
+            {
+                a.Add(b);
             }
             return a;
         }

@@ -99,6 +99,7 @@ namespace BackEnd.Tests
             };
 
             Assert.Equal(expected, Discover.ValidateRequest(trackId));
+            Assert.Equal(expected == TrackRejectionMessage.NotApplicable, Discover.TrackRejectionIdToMessage(expected) == string.Empty);
         }
 
         [Theory]
