@@ -114,7 +114,7 @@ namespace com.torrino.discover
         public DateTime LocalDateAccessed { get; set; }
 
         /// <summary>
-        /// Joins every member with ", ", Password included; null strings come out empty because
+        /// Joins every member with ", ", Password masked when set; null strings come out empty because
         /// string concatenation treats null as empty.
         /// </summary>
         public override string ToString()
@@ -123,7 +123,7 @@ namespace com.torrino.discover
             {
                 return UserId + ", " + DiscoverId + ", " + Username + ", " + Forename + ", " + Surname + ", " +
                     UserGender + ", " + UserStatusId + ", " + LastUsedLanguageId + ", " + ResetPassword.ToString() + ", " +
-                    ShareContactDetails.ToString() + ", " + Password + ", " + LocalDateAccessed;
+                    ShareContactDetails.ToString() + ", " + (string.IsNullOrEmpty(Password) ? string.Empty : "********") + ", " + LocalDateAccessed;
             }
             catch
             {
