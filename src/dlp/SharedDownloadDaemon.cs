@@ -1336,6 +1336,7 @@ namespace com.torrino.dlp
             catch (Exception ex)
             {
                 LogMessage("CalculateDownloadsRemaining " + ex.Message, LogMode.Error, SourceThread.Downloader);
+                return false;
             }
             return true;
         }
@@ -1826,7 +1827,7 @@ namespace com.torrino.dlp
             }
             catch (Exception ex)
             {
-                LogMessage("UpdateUI " + ex.Message, LogMode.Error, SourceThread.Downloader);
+                LogWriter.WriteLine("UpdateUI " + ex.Message, LogMode.Error, SourceThread.Downloader);
             }
         }
     }
