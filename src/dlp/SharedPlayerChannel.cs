@@ -223,7 +223,7 @@ namespace com.torrino.dlp
             Name = AppSettings.ZoneName,
             NowPlaying = NowPlaying,
             Playlist = PlaylistName,
-            PlayIndex = MusicTimeTable.PlayList.PlayIndex,
+            PlayIndex = PlayIndex,
             Volume = AppSettings.MasterVolume,
             RemoteVolumeAllowed = AppSettings.RemoteVolumeAllowed,
             RemotePauseAllowed = AppSettings.RemotePauseAllowed,
@@ -1303,9 +1303,10 @@ namespace com.torrino.dlp
                     }
                 PlayerInitRunFirstTime = true;
                 Initalising = false;
-                // This is raised even when loading failed part way. If the timetable never loaded,
-                // it throws here.
-                OnPlaylistChanged(new PlaylistEventArgs(MusicTimeTable.PlayList.ShortName,
+                // This is raised even when loading failed part way, unless the timetable never
+                // loaded.
+                if (MusicTimeTable?.PlayList?.Items != null)
+                    OnPlaylistChanged(new PlaylistEventArgs(MusicTimeTable.PlayList.ShortName,
                         MusicTimeTable.PlayList.Items.Count));
             }
         }
