@@ -237,7 +237,8 @@ namespace com.torrino.dlp
 
                 }
 
-                if (DLP.Player[DLP.ChannelIndex].Settings.InterruptEnabled
+                if (DLP.ChannelIndex < DLP.Player.Count
+                    && DLP.Player[DLP.ChannelIndex]?.Settings.InterruptEnabled == true
                     && DLP.CurrentPlatform == SupportedPlatforms.Linux
                     | DLP.CurrentPlatform == SupportedPlatforms.Osx)
                 {
