@@ -53,7 +53,7 @@ namespace com.torrino.downloader
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return this.FileName == null ? 0 : this.FileName.GetHashCode();
         }
     }
 }
