@@ -2,24 +2,24 @@ using System.Runtime.Serialization;
 namespace com.torrino.downloader
 {
     /// <summary>
-    /// Members lack EnumMember, so the data contract serializer cannot carry these values despite
+    /// Members carry EnumMember, so the data contract serializer can carry these values under
     /// the DataContract name.
     /// </summary>
     [DataContract(Name = "DistributionProjectStatus")]
     public enum DistributionProjectStatus
     {
-        Unassigned = 0,
-        Created = 1,
-        Disabled = 2,
-        Cancelled = 3,
-        Caching = 4,
-        Delivering = 5,
-        Delivered = 6,
-        Delayed = 7,
-        Undeliverable= 8,
-        Warning = 9,
-        Failed = 10,
-        Completed = 11
+        [EnumMember] Unassigned = 0,
+        [EnumMember] Created = 1,
+        [EnumMember] Disabled = 2,
+        [EnumMember] Cancelled = 3,
+        [EnumMember] Caching = 4,
+        [EnumMember] Delivering = 5,
+        [EnumMember] Delivered = 6,
+        [EnumMember] Delayed = 7,
+        [EnumMember] Undeliverable= 8,
+        [EnumMember] Warning = 9,
+        [EnumMember] Failed = 10,
+        [EnumMember] Completed = 11
     }
 
     /// <summary>
