@@ -151,6 +151,8 @@ namespace com.torrino.encryption
 
         public bool DecryptFile(string inputfile, string outputfile, string passwd)
         {
+            FileStream fsInput = null;
+            FileStream fsOut = null;
             try
             {
 
@@ -172,10 +174,10 @@ namespace com.torrino.encryption
 
                 byte[] saltBytes = new UnicodeEncoding().GetBytes(Password);
 
-                FileStream fsInput = new FileStream(inputfile, FileMode.Open);
+                fsInput = new FileStream(inputfile, FileMode.Open);
                 RijndaelManaged rmCrypto = new RijndaelManaged();
                 CryptoStream csDecrypt = new CryptoStream(fsInput, rmCrypto.CreateDecryptor(saltBytes, saltBytes), CryptoStreamMode.Read);
-                FileStream fsOut = new FileStream(outputfile, FileMode.Create);
+                fsOut = new FileStream(outputfile, FileMode.Create);
                 
                 int data;
                 while ((data = csDecrypt.ReadByte()) != -1)
@@ -195,6 +197,8 @@ namespace com.torrino.encryption
             }
             catch
             {
+                if (fsOut != null) fsOut.Close();
+                if (fsInput != null) fsInput.Close();
                 return false;
             }
 
