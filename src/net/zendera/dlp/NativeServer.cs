@@ -106,9 +106,9 @@ namespace net.zendera.dlp
                 try
                 {
                     message.Add(channel, PlayerMessages.PlatformVersion, Environment.OSVersion.Version.Major + "." +
-                        Environment.OSVersion.Version.MajorRevision + "." +
                         Environment.OSVersion.Version.Minor + "." +
-                        Environment.OSVersion.Version.MinorRevision
+                        Environment.OSVersion.Version.Build + "." +
+                        Environment.OSVersion.Version.Revision
                         );
                 }
                 catch (Exception ex)
