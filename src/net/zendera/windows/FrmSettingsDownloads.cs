@@ -143,9 +143,22 @@ namespace net.zendera.windows
         {
           CboDownloadSpeed.Items.Add(limit.Item2);
         }
-        // Index 7 is the "10 Mbps " entry. The saved rate is not read back here, so the combo
-        // opens on that entry each time, and saving in curl mode writes "1024K".
+        // Index 7 is the "10 Mbps " entry. The combo opens on it when the saved rate after
+        // "--limit-rate" matches no entry in _downloadLimit.
         CboDownloadSpeed.SelectedIndex = 7;
+        var savedArgs = (DLP.DownloaderSettings.ExternalDownloaderArgs ?? "").Split(' ');
+        for (var i = 0; i < savedArgs.Length - 1; i++)
+        {
+          if (savedArgs[i] == WebModeCurlLimitRate)
+          {
+            var savedRate = savedArgs[i + 1];
+            var savedIndex = _downloadLimit.FindIndex(l => l.Item1 + "K" == savedRate);
+            if (savedIndex >= 0)
+            {
+              CboDownloadSpeed.SelectedIndex = savedIndex;
+            }
+          }
+        }
 
         CboWebMode.Items.Clear();
         CboWebMode.Items.Add(WebModeHttp);
