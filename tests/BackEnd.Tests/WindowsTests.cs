@@ -139,9 +139,10 @@ namespace BackEnd.Tests
                 DLP.SetDefaultSkin(DLP.GeneralSettings.Language);
                 LogWriter.PlayerLogs = new LogFile(5000);
                 LoadedChannel.Install(new LoadedChannel(root, 1, "Lobby"), new LoadedChannel(root, 2, "Bar"));
+                DLP.Player[2].Settings.CrossFade.Duration = 12;
                 var form = new FrmMain();
                 var timer = new System.Windows.Forms.Timer { Interval = 200 };
-                int opened = 0, ticks = 0;
+                int opened = 0, ticks = 0, crossfade = 0;
                 string label = null;
                 timer.Tick += (s, e) =>
                 {
@@ -150,6 +151,7 @@ namespace BackEnd.Tests
                     {
                         opened = dialog.ChannelIndex;
                         label = Control(dialog, "LblChannelName").Text;
+                        crossfade = ((TrackBar)Control(dialog, "TkbCrossfade")).Value;
                     }
                     foreach (var open in Application.OpenForms.Cast<Form>().Where(f => f != form && (dialog != null || ++ticks > 25)).ToList())
                         open.Close();
@@ -166,6 +168,7 @@ namespace BackEnd.Tests
 
                     Assert.Equal(2, opened);
                     Assert.Equal("bar", label);
+                    Assert.Equal(12, crossfade);
                     Assert.Equal(2, DLP.ChannelIndex);
                 }
                 finally

@@ -231,9 +231,11 @@ namespace net.zendera.windows
                         break;
                 }
 
-                // The TrackBar keeps its default range of 0 to 10, so a stored duration of 12
-                // throws ArgumentOutOfRangeException. The outer catch then skips every later step
-                // of loading.
+                // The TrackBar range is widened when the stored duration lies above it.
+                if (DLP.Player[ChannelIndex].Settings.CrossFade.Duration > TkbCrossfade.Maximum)
+                {
+                    TkbCrossfade.Maximum = DLP.Player[ChannelIndex].Settings.CrossFade.Duration;
+                }
                 TkbCrossfade.Value = DLP.Player[ChannelIndex].Settings.CrossFade.Duration;
                 lblCrossfade.Text = DLP.Skin.Language.SettingsPlayerCrossfade + " " + TkbCrossfade.Value;
                 ChkAutoCrossfade.Checked = DLP.Player[ChannelIndex].Settings.AutoDetectCrossfade;
@@ -315,12 +317,15 @@ namespace net.zendera.windows
                     case PlayerOutputMode.Vmr9:
                     case PlayerOutputMode.IVideo:
                         DLP.Player[ChannelIndex].Settings.AudioRenderer = cboSoundCard.Text;
-                        // Enum.Parse throws on empty or unknown text, and an engine change leaves
-                        // this field empty. The catch then skips the mode change, the save command
+                        // Empty text keeps the stored balance. Enum.Parse throws on unknown text,
+                        // and the catch then skips the mode change, the save command
                         // and the restart. The crossfade, advert, screen and video values above
                         // are already written to the in-memory settings by then.
-                        DLP.Player[ChannelIndex].Settings.Balance = (StereoChannel)
-                            Enum.Parse(typeof (StereoChannel), cboSoundBalance.Text, true);
+                        if (!string.IsNullOrEmpty(cboSoundBalance.Text))
+                        {
+                            DLP.Player[ChannelIndex].Settings.Balance = (StereoChannel)
+                                Enum.Parse(typeof (StereoChannel), cboSoundBalance.Text, true);
+                        }
                         break;
                     case PlayerOutputMode.Bass:
                     case PlayerOutputMode.BassAsio:
@@ -593,10 +598,10 @@ namespace net.zendera.windows
                                         DLP.Player[i].Settings.VideoOutputMode = configure;
                                         DLP.Player[i].Settings.AudioRenderer = cboSoundCard.Text;
                                         DLP.Player[i].Settings.BassDeviceId = cboSoundCard.SelectedIndex;
-                                        // The stored channel is i - 1 rather than the running
-                                        // index, so with ChannelIndex 3 zone 3 gets channel 2 and
-                                        // zone 4 gets channel 3.
-                                        DLP.Player[i].Settings.BassChannelId = (i - 1);
+                                        // The stored channel is the running index, as shown in
+                                        // the preview, so with ChannelIndex 3 zone 3 gets channel 0
+                                        // and zone 4 gets channel 1.
+                                        DLP.Player[i].Settings.BassChannelId = index;
                                         DLP.Player[i].RequestCommand(PlayerCommands.SaveSettings);
                                         message += "Zone " + i + " " + DLP.Player[i].Settings.ZoneName + " -> " +
                                                    DLP.Player[i].Settings.AudioRenderer + " -> " +
