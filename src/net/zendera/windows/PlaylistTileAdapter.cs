@@ -67,6 +67,15 @@ namespace net.zendera.windows
 				cols = 8;
 			}
 
+			foreach ( Control old in _container.Controls.Cast<Control>().ToList() )
+			{
+				Image oldImage = old.BackgroundImage;
+				old.Dispose();
+				if ( oldImage != null )
+				{
+					oldImage.Dispose();
+				}
+			}
 			_container.Controls.Clear();
 			_container.BackColor = UiHelper.UiFromSkinColor( skin.BackgroundControlColor1 );
 
@@ -117,7 +126,10 @@ namespace net.zendera.windows
 					// this channel.
 					if ( File.Exists( cachePath ) )
 					{
-						pb.BackgroundImage = Image.FromFile( cachePath );
+						using ( Image fileImage = Image.FromFile( cachePath ) )
+						{
+							pb.BackgroundImage = new Bitmap( fileImage );
+						}
 					}
 
 					string playlistInfo =
