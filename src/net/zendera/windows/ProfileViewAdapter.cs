@@ -162,7 +162,6 @@ namespace net.zendera.windows
                             itemX.SubItems.Add(ConvertUtils.BoolToYesNo(item.ValidFriday.ToString()));
                             itemX.SubItems.Add(ConvertUtils.BoolToYesNo(item.ValidSaturday.ToString()));
                             itemX.SubItems.Add(ConvertUtils.BoolToYesNo(item.ValidSunday.ToString()));
-                            itemX.SubItems.Add(ConvertUtils.BoolToYesNo(item.Id.ToString()));
                             itemX.SubItems.Add(item.SortNumber.ToString());
                             itemX.SubItems.Add(item.Id.ToString());
                             itemX.SubItems.Add(item.PlaylistFileName);
