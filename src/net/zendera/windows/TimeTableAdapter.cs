@@ -40,7 +40,13 @@ namespace net.zendera.windows
 
 		public void Draw( ProfileItem currentTimeSlot )
 		{
+			Control[] oldControls = new Control[ _container.Controls.Count ];
+			_container.Controls.CopyTo( oldControls, 0 );
 			_container.Controls.Clear();
+			foreach ( Control oldControl in oldControls )
+			{
+				oldControl.Dispose();
+			}
 			// Each day row gets an equal share of the height left under the 12-pixel hour header;
 			// an empty day list divides by zero.
 			int y = ( _container.Height - 12 ) / TimeTableDays.Count;
