@@ -816,11 +816,12 @@ namespace net.zendera.windows
                 SetStatus(LabelStopped);
                 SetPlayStop(LabelButtonPlay);
 
-                // Labels are updated even when there is no active player.
-                if (!PlayerValid())
+                // Labels are updated even when there is no active or paused player.
+                if (!PlayerValid() && !_paused)
                     return;
 
                 _mediaPlayer.Stop();
+                _paused = false;
             }
             catch (Exception ex)
             {
