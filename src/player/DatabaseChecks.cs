@@ -249,6 +249,7 @@ namespace com.torrino.player
                         {
                             LogWriter.WriteLine(channelConfig.Index, "DownloadDatabase Downloaded Database failed",
                                 LogMode.Error, SourceThread.Player);
+                            return false;
                         }
 
                         // File downloaded, so lets check the md5 if possible
@@ -271,6 +272,7 @@ namespace com.torrino.player
                             {
                                 LogWriter.WriteLine(channelConfig.Index, "DownloadDatabase Invalidated Database, Commit Aborted",
                                     LogMode.Warning, SourceThread.Player);
+                                commitOverWrite = false;
                             }
                         }
                     }

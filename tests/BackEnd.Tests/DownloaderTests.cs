@@ -129,6 +129,17 @@ namespace BackEnd.Tests
                 Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(_root.DatabaseFile(1)));
         }
 
+        [Fact]
+        public void LiveDatabaseIsKeptWhenTheServedOneCannotBeFetched()
+        {
+            string live = ChannelDatabase.Create(_root.DatabaseFile(1));
+            byte[] before = File.ReadAllBytes(live);
+            _api.Put("v1/player//zone", "[{\"ZoneId\":5,\"ZoneName\":\"Lobby\",\"ChannelGroupId\":3}]");
+
+            Assert.False(new DatabaseChecks().DownloadDatabase(true, _root.Path, new PlayerSettings(1, _root.Path), DLP.DownloaderSettings, DLP.GeneralSettings));
+            Assert.Equal(before, File.ReadAllBytes(live));
+        }
+
         // The stick holds a database at its root (taken as it is) or, with an instruction file, in the offline updates folder for group 3.
         private string UsbStick(string instruction)
         {
