@@ -26,7 +26,7 @@ namespace com.torrino.player
                     while (!reader.EndOfStream)
                     {
                         var items = reader.ReadLine()?.Split('\t');
-                        if (items != null)
+                        if (items != null && items.Length >= 2)
                         {
                             //
                             // We are being prudent here by checking the number of items to avoid crashing
