@@ -18,7 +18,7 @@ namespace com.torrino.player
                     return null;
                 }
 
-                return this.Items[this.Items.Count - 1];
+                return this.Items[this.Items.Count - 2];
             }
         }
 
