@@ -308,14 +308,19 @@ namespace com.torrino.player
                 IsVisual = false;
             }
 
-            // Reached for Unknown and Streaming. An unreadable file throws, because this read has
-            // no catch.
+            // Reached for Unknown and Streaming. An unreadable file leaves the text empty.
             if (SupportedMedia.NowNext.IndexOf(extension) != -1)
             {
                 String nowNextType = "";
-                using (StreamReader reader = new StreamReader(Path.Combine(mediaPath, fileName)))
+                try
                 {
-                    nowNextType = reader.ReadToEnd().Replace('\n', ' ').Trim();
+                    using (StreamReader reader = new StreamReader(Path.Combine(mediaPath, fileName)))
+                    {
+                        nowNextType = reader.ReadToEnd().Replace('\n', ' ').Trim();
+                    }
+                }
+                catch  // catch all exceptions
+                {
                 }
                 if (String.Equals(nowNextType, MODEL.PlayingNowTag, StringComparison.CurrentCultureIgnoreCase))
                 {
