@@ -31,6 +31,11 @@ namespace com.torrino.player
 
         public InterruptItem Find(String interrupt)
         {
+            if (this.InterruptTable == null)
+            {
+                return null;
+            }
+
             foreach (var item in this.InterruptTable)
             {
                 if (item.Interrupt.ToLower() == interrupt.ToLower())
