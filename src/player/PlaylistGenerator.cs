@@ -132,6 +132,7 @@ namespace com.torrino.player
             }
 
             DailyPlaylist = false;
+            resultList = new List<PlayItem>();
 
             //=============================================
             if ((profileOrder == PlaylistGenerator.NullProfileOrder) || (profileOrder == PlaylistGenerator.EmptyProfileOrder))
@@ -708,8 +709,8 @@ namespace com.torrino.player
                 // aborting GenerateState.
                 playList.PlayOrderId = Convert.ToInt16(order);
                 playList.ProfileId = profileId;
-                // Each sub-list records the totals for the whole profile, so with three sub-lists
-                // the sums below count the same profile three times, tripling the derived depths.
+                // Each sub-list records the totals for the whole profile, so the totals below are
+                // taken once rather than summed across sub-lists.
                 playList.TotalCount = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountTracksFromTimeTable, profileId.ToString());
                 playList.TotalArtists = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountArtistsFromPlaylist, profileId.ToString());
 
@@ -723,8 +724,8 @@ namespace com.torrino.player
 
             foreach (Playlist item in playLists)
             {
-                totalCount += item.TotalCount;
-                totalArtists += item.TotalArtists;
+                totalCount = item.TotalCount;
+                totalArtists = item.TotalArtists;
             }
 
             // Set default settings
@@ -744,7 +745,7 @@ namespace com.torrino.player
         private List<string> LoadDistinctOrder(string profileOrder)
         {
             List<string> distinctList = new List<string>();
-            string[] playOrder = profileOrder.Split(',');
+            string[] playOrder = profileOrder.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
 
             foreach (String playItem in playOrder)
             {
@@ -1011,8 +1012,7 @@ namespace com.torrino.player
 
                 LogWriter.WriteLine(channelIndex, "PlaylistGeneration() complete " + resultList.Count(), LogMode.Information, SourceThread.Player);
 
-                // A null from the catch below reaches GenerateState, where the later calls can
-                // fail and the empty starting list is returned.
+                // A null from the catch below is replaced with an empty list in GenerateState.
                 return resultList;
             }
             catch (Exception ex)
@@ -1050,13 +1050,12 @@ namespace com.torrino.player
                 }
 
                 List<string> distinctOrder = LoadDistinctOrder(profileOrder);
-                // Empty entries are dropped here but not in LoadDistinctOrder, so an order such as
-                // "3,,4" yields sub-lists for "3", "" and "4" while only "3" and "4" are ever
-                // visited; the Convert of "" in LoadState throws.
+                // Empty entries are dropped here as in LoadDistinctOrder, so an order such as
+                // "3,,4" yields sub-lists for "3" and "4" only.
                 string[] playOrderItems = profileOrder.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
                 List<Playlist> playLists = LoadState(channelIndex, localDatabase, distinctOrder, profileId, shuffle, distinct, insertAudioRatio);
 
-                resultList = GenerateTimeSlot(channelIndex, localDatabase, playLists, playOrderItems, profileId, shuffle, profileTypeId, distinct, evenChristmas, playHistory, featuredArtist, insertAudioRatio, playlistDuration);
+                resultList = GenerateTimeSlot(channelIndex, localDatabase, playLists, playOrderItems, profileId, shuffle, profileTypeId, distinct, evenChristmas, playHistory, featuredArtist, insertAudioRatio, playlistDuration) ?? new List<PlayItem>();
 
                 // State is saved after generation so each sub-list keeps only the tracks not yet
                 // drawn; the next call resumes from the remainders instead of reloading full
