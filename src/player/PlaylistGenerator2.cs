@@ -25,22 +25,24 @@ namespace com.torrino.player
             InitRnd();
 
             _playlistSimple = new List<Tuple<int, int>>();
-            _playlistMusic = music;
+            _playlistMusic = new List<PlaylistGeneratorItem>(music);
+            List<int> remaining = new List<int>();
             bool isfull = false;
             int duration = 0;
             while (isfull == false)
             {
-                // The constructor removes chosen tracks from the list it was given, so the
-                // caller's list is emptied as the order fills.
-                if (music.Count < 1)
-                    music = _playlistMusic;
-                int track = 0;
+                // Chosen tracks are removed from a pool of library indices, which is refilled
+                // once every track has been used.
+                if (remaining.Count < 1)
+                    remaining = Enumerable.Range(0, _playlistMusic.Count).ToList();
+                int pick = 0;
                 // With a single track left, index 0 is used without touching the generator.
-                if (music.Count > 1)
-                    track = _randomiser.Next(music.Count);
+                if (remaining.Count > 1)
+                    pick = _randomiser.Next(remaining.Count);
+                int track = remaining[pick];
                 _playlistSimple.Add(new Tuple<int, int>(track, duration));
-                duration += music[track].Duration;
-                music.RemoveAt(track);
+                duration += _playlistMusic[track].Duration;
+                remaining.RemoveAt(pick);
                 // The last track may run past the day length; the loop stops only once the running
                 // total reaches it.
                 if (duration >= PlaylistDuration)
