@@ -383,8 +383,8 @@ namespace com.torrino.player
                 {
                     PlayItemTimed tt = PlayItems[item];
                     PlayItemTimed ti = new PlayItemTimed();
-                    // The last item is returned as soon as it is reached, with no time check and
-                    // no change to the index or the now and next tracks.
+                    // The last item is returned once its slot is reached, with no change to the
+                    // index or the now and next tracks.
                     if (item < PlayItems.Count - 1)
                     {
                         if (PlayItems.Count > 1)
@@ -392,24 +392,31 @@ namespace com.torrino.player
                         else
                             ti = new PlayItemTimed();
                     }
-                    else
+                    else if (playTimeInSeconds >= tt.PlayTimeInSeconds - buffer)
                         return tt;
+                    else
+                        break;
                     if (playTimeInSeconds >= tt.PlayTimeInSeconds - buffer)
                     {
                         // The time has already reached the next item's slot, so playback moves on
                         // to that item and the seek is measured from its start.
                         if (playTimeInSeconds >= ti.PlayTimeInSeconds - buffer)
                         {
+                            if (item + 2 < PlayItems.Count && playTimeInSeconds >= PlayItems[item + 2].PlayTimeInSeconds - buffer)
+                            {
+                                if (tt.MediaType == PlayItemType.Rss)
+                                    LastRssFeed = tt;
+                                continue;
+                            }
                             PlayIndex = item + 1;
                             TrackPlayingNow = PlayItems[item + 1];
                             // Seek is the distance in seconds from the item's scheduled start, for
                             // example 36100 against 36000 gives 100. Abs makes a start reached
                             // early through the buffer give a positive offset as well.
                             TrackPlayingNow.Seek = Math.Abs(playTimeInSeconds - ti.PlayTimeInSeconds);
-                            // This is always true, so TrackPlayingNext ends up set to the same
-                            // item as TrackPlayingNow.
-                            if (item + 1 < PlayItems.Count)
-                                TrackPlayingNext = PlayItems[item + 1];
+                            // The next track is the item after the one now playing.
+                            if (item + 2 < PlayItems.Count)
+                                TrackPlayingNext = PlayItems[item + 2];
                             else
                                 TrackPlayingNext = new PlayItemTimed();
                             return TrackPlayingNow;
