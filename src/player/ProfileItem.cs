@@ -134,7 +134,7 @@ namespace com.torrino.player
         /// </summary>
         public void Init()
         {
-            this.Id = new Guid();
+            this.Id = Guid.NewGuid();
             this.PlaylistName = "";
             this.PlaylistFileName = "";
             this.ResumeProfile = ProfileResumeType.Day;
