@@ -44,6 +44,7 @@ namespace com.torrino.player
         public ProfileResumeType ResumeProfileType { get; set; }
         public ProfileOverrideType OverrideProfile { get; set; }
         public string ProfileResumeTime { get; set; }
+        private DateTime _resumeSetAt = DateTime.Now;
         public string PlaylistName
         {
             get
@@ -237,6 +238,7 @@ namespace com.torrino.player
                 // in CheckTimeSlotChanged does not throw.
                 if (string.IsNullOrEmpty(ProfileResumeTime))
                     ProfileResumeTime = "00:00:00";
+                _resumeSetAt = DateTime.Now;
             }
             catch (Exception ex)
             {
@@ -419,11 +421,14 @@ namespace com.torrino.player
                     switch (ResumeProfileType)
                     {
                         case ProfileResumeType.Time:
-                            // Only the time of day is compared, so a resume time earlier than the
-                            // current time triggers at once. A resume time set for after midnight
-                            // is not reached until the clock passes it on that same day. A string
-                            // that cannot be parsed throws, is logged, and returns false.
-                            if (DateTime.Now.TimeOfDay >= Convert.ToDateTime(ProfileResumeTime).TimeOfDay)
+                            // The resume time is the next occurrence of that time of day after the
+                            // playlist was loaded, so a time earlier than the load time falls on
+                            // the following day. A string that cannot be parsed throws, is logged,
+                            // and returns false.
+                            DateTime resumeAt = _resumeSetAt.Date + Convert.ToDateTime(ProfileResumeTime).TimeOfDay;
+                            if (resumeAt <= _resumeSetAt)
+                                resumeAt = resumeAt.AddDays(1);
+                            if (DateTime.Now >= resumeAt)
                             {
                                 LogWriter.WriteLine(settings.Index, "Resume time reached, loading timetable.", LogMode.Information, SourceThread.Player);
                                 return CheckIfTimeSlotChanged(settings, database, true, mediaPath, ref history);
