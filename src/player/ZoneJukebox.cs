@@ -229,10 +229,9 @@ namespace com.torrino.player
                                 if (playerCurrentMedia.Genre1 != "SILENCE")
                                 {
                                     int intTrackId;
-                                    // The check parses the current media's Reference, not the
-                                    // history item's. Convert.ToInt32(item.Reference) can still
-                                    // throw, and that aborts the whole snapshot.
-                                    if (Int32.TryParse(playerCurrentMedia.Reference, out intTrackId))
+                                    // The check parses the history item's Reference, so a
+                                    // non-numeric reference skips only that item.
+                                    if (Int32.TryParse(item.Reference, out intTrackId))
                                     {
 
                                         playList.Add(new DiscoverPlaylistTrack(Convert.ToInt64(item.TrackId),
