@@ -112,7 +112,7 @@ namespace com.torrino.server
         {
             try
             {
-                if ((url.Split('/'.ToString(CultureInfo.CurrentCulture).ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[PositionVersion]) == validcode)
+                if ((url.Split('/'.ToString(CultureInfo.CurrentCulture).ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[PositionApikey]) == validcode)
                 {
                     ValidAuthorisationCode = true;
                     return true;
