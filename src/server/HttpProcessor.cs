@@ -140,7 +140,9 @@ namespace com.torrino.server
                 int pos = 0;
                 while ((pos = _url.IndexOf("%", pos, StringComparison.Ordinal)) != -1)
                 {
+                    int start = pos;
                     _url = _url.Substring(0, pos) + Uri.HexUnescape(_url, ref pos) + _url.Substring(pos);
+                    pos = start + 1;
                 }
 
                 _protocol = tokens[2];
