@@ -25,9 +25,9 @@ namespace com.torrino.utilities
         }
         public static string RemoveInvalidChars(string filename)
         {
-            char[] invalid = Path.GetInvalidPathChars();
-            // Trim removes invalid characters only at the ends, not in the middle.
-            return filename.Trim(invalid);
+            char[] invalid = Path.GetInvalidFileNameChars();
+            // Split removes invalid characters wherever they occur in the name.
+            return string.Concat(filename.Split(invalid));
         }
     }
 }
