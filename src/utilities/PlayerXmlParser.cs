@@ -48,15 +48,15 @@ namespace com.torrino.utilities
         {
             string xml = XmlHeader;
             xml += XmlTorrinoHeader;
-            // SkinName, ChannelName and Duration are not escaped in this message, unlike in
+            // SkinName, ChannelName and Duration are escaped in this message, as in
             // XmlPlayItem.
-            xml += "<SkinName>" + skinname + "</SkinName>\n";
-            xml += "<ChannelName>" + channelname + "</ChannelName>\n";
+            xml += "<SkinName>" + XmlUtils.StringToXml(skinname) + "</SkinName>\n";
+            xml += "<ChannelName>" + XmlUtils.StringToXml(channelname) + "</ChannelName>\n";
             xml += "\t<ProfileName>\n\t\t" + XmlUtils.StringToXml(profilename) + "\n\t</ProfileName>\n";
             xml += "\t<Artist>\n\t\t" + XmlUtils.StringToXml(artist) + "\n\t</Artist>\n";
             xml += "\t<Title>\n\t\t" + XmlUtils.StringToXml(title) + "\n\t</Title>\n";
             xml += "\t<Ref>\n\t\t" + XmlUtils.StringToXml(filename) + "\n\t</Ref>\n";
-            xml += "\t<Duration>\n\t\t" + duration + "\n\t</Duration>\n";
+            xml += "\t<Duration>\n\t\t" + XmlUtils.StringToXml(duration) + "\n\t</Duration>\n";
             xml += "\t<FileName>\n\t\t" + XmlUtils.StringToXml(filename) + "\n\t</FileName>\n";
             xml += "\t<StartTime>\n\t\t" + playtime24 + "\n\t</StartTime>\n";
             xml += "\t<EndTime>\n\t\t" + endplaytime24 + "\n\t</EndTime>\n";
