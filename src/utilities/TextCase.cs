@@ -99,8 +99,12 @@ namespace com.torrino.utilities
             }
 
             String[] words = theString.Split(new char[] { }, StringSplitOptions.RemoveEmptyEntries);
-            // Whitespace-only input of two or more characters yields no words, and words[0] then
-            // throws.
+            // Whitespace-only input of two or more characters yields no words, giving an empty
+            // string.
+            if (words.Length == 0)
+            {
+                return string.Empty;
+            }
             String result = words[0].ToLower();
             for (int i = 1; i < words.Length; i++)
             {
