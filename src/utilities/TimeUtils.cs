@@ -57,8 +57,9 @@ namespace com.torrino.utilities
             {
                 int minutes = 0;
                 int hours = 0;
-                // The value is rounded to whole seconds before splitting into h:m:s.
-                int totalSeconds = Convert.ToInt32(value);
+                // The value is rounded to whole seconds before splitting into h:m:s; with milliseconds
+                // shown it is rounded to whole milliseconds and the seconds are the whole part.
+                int totalSeconds = showMilliseconds ? Convert.ToInt32(Math.Floor(Math.Round(value * 1000) / 1000)) : Convert.ToInt32(value);
 
                 if (totalSeconds <= 0)
                 {
@@ -86,14 +87,10 @@ namespace com.torrino.utilities
 
                 if (showMilliseconds)
                 {
-                    // The fraction comes from the invariant text of the double, so 12.5 gives ".5"
-                    // and 12.05 gives ".05" written as "5"; it is not a millisecond count.
-                    string valueText = value.ToString(CultureInfo.InvariantCulture);
-                    int separatorIndex = valueText.IndexOf('.');
-                    // A long fraction overflows Int32 and falls to the catch, returning
-                    // "00:00:00".
-                    int milliseconds = separatorIndex < 0 ? 0 : Convert.ToInt32(valueText.Substring(separatorIndex + 1));
-                    return hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00") + "." + milliseconds;
+                    // The fraction is a millisecond count written with three digits, so 12.5 gives ".500"
+                    // and 12.05 gives ".050".
+                    int milliseconds = Convert.ToInt32(Math.Round(value * 1000) % 1000);
+                    return hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00") + "." + milliseconds.ToString("000");
                 }
                 return hours.ToString("00") + ":" + minutes.ToString("00") + ":" + seconds.ToString("00");
             }

@@ -58,7 +58,7 @@ namespace BackEnd.Tests
         [Theory]
         [InlineData(3725.0, false, "01:02:05")]
         [InlineData(-5.0, false, "00:00:00")]
-        [InlineData(12.5, true, "00:00:12.5")]
+        [InlineData(12.5, true, "00:00:12.500")]
         public void FormatToHourMinutesSecondsWritesWhatFormatToSecondsReads(double seconds, bool fraction, string time)
         {
             Assert.Equal(time, seconds.FormatToHourMinutesSeconds(fraction));
