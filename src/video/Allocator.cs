@@ -177,6 +177,7 @@ namespace com.torrino.video
                 if (_unmanagedSurface != IntPtr.Zero)
                 {
                     Marshal.Release(_unmanagedSurface);
+                    _unmanagedSurface = IntPtr.Zero;
                 }
             }
             catch (Exception ex)
@@ -379,7 +380,7 @@ namespace com.torrino.video
             {
                 LogWriter.WriteLine(ex.Message, LogMode.Error, SourceThread.MediaPlayer);
                 lplpSurface = IntPtr.Zero;
-                return 0;
+                return EFail;
             }
         }
 
