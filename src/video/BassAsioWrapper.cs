@@ -195,18 +195,20 @@ namespace com.torrino.video
 				BASS_CHANNELINFO chInfo = Un4seen.Bass.Bass.BASS_ChannelGetInfo(_streamId);
 				LogWriter.WriteLine(ChannelId, "Stream Format " + chInfo, LogMode.Verbose, SourceThread.MediaPlayer);
 
+				int mixFreq = Un4seen.Bass.Bass.BASS_ChannelGetInfo(this._mixerId).freq;
 				double mRate = BassAsio.BASS_ASIO_GetRate();
-				LogWriter.WriteLine(ChannelId, "Set Device Rate " + mRate + " -> " + chInfo.freq, LogMode.Verbose, SourceThread.MediaPlayer);
-				// The device rate is set to the file's rate, which also changes it for any other
+				LogWriter.WriteLine(ChannelId, "Set Device Rate " + mRate + " -> " + mixFreq, LogMode.Verbose, SourceThread.MediaPlayer);
+				// The device rate is set to the mixer's rate, which also changes it for any other
 				// stream already playing on that device.
-				BassAsio.BASS_ASIO_SetRate(chInfo.freq);
+				BassAsio.BASS_ASIO_SetRate(mixFreq);
 
-				if ((int)BassAsio.BASS_ASIO_ChannelGetRate(false, this.ChannelId) != chInfo.freq)
+				if ((int)BassAsio.BASS_ASIO_ChannelGetRate(false, this.ChannelId) != mixFreq)
 				{
-					BassAsio.BASS_ASIO_ChannelSetRate(false, this.ChannelId, chInfo.freq);
-					LogWriter.WriteLine(ChannelId, "Set Channel Frequency " + chInfo.freq, LogMode.Verbose, SourceThread.MediaPlayer);
+					BassAsio.BASS_ASIO_ChannelSetRate(false, this.ChannelId, mixFreq);
+					LogWriter.WriteLine(ChannelId, "Set Channel Frequency " + mixFreq, LogMode.Verbose, SourceThread.MediaPlayer);
 				}
 
+				BassAsio.BASS_ASIO_ChannelReset(false, this.ChannelId, BASSASIOReset.BASS_ASIO_RESET_PAUSE);
 				_isPlaying = true;
 
 				return 0;
@@ -259,7 +261,7 @@ namespace com.torrino.video
 				this.Position = (long)Bass.BASS_ChannelBytes2Seconds(_streamId, pos);
 				// Reports the track finished one crossfade duration early, so the next track can
 				// fade in over the tail. For example, a 200 s track with a 5 s fade ends at 195 s.
-				if (this.Position >= (this.Duration - this.Settings.CrossFade.Duration))
+				if (this.Position >= (this.Duration - this.CrossfadeSettings.Duration))
 				{
 					return true;
 				}
@@ -416,11 +418,12 @@ namespace com.torrino.video
 
 		public void SetAudioFade(int channelIndex, MediaType mType)
 		{
-			// If CrossfadeSettings is null, the Music case below still dereferences it and throws
-			// after this call.
+			// If CrossfadeSettings is null, the stream is faded up at once and the media type is
+			// not consulted.
 			if (this.CrossfadeSettings == null)
 			{
 				Fade(CrossfadeType.FadeUpNow, CrossfadeDirection.Both);
+				return;
 			}
 
 			switch (mType)
@@ -455,10 +458,12 @@ namespace com.torrino.video
 			if (_isPlaying)
 			{
 				BassAsio.BASS_ASIO_ChannelPause(false, this.ChannelId);
+				_isPlaying = false;
 			}
 			else
 			{
 				BassAsio.BASS_ASIO_ChannelReset(false, this.ChannelId, BASSASIOReset.BASS_ASIO_RESET_PAUSE);
+				_isPlaying = true;
 			}
 			return 0;
 		}
