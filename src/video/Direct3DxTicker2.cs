@@ -388,7 +388,9 @@ namespace com.torrino.video
                 if (_reinitgraphics)
                 {
                     _reinitgraphics = false;
-                    Dispose();
+                    _direct3DFontTicker?.Dispose();
+                    _backColourTexture?.Dispose();
+                    _backColourSprite?.Dispose();
                     InitializeGraphics(channelIndex, ref device, _windowSize, _windowLocation, _visualobj);
                 }
                 else
