@@ -173,13 +173,16 @@ namespace com.torrino.video
         #endregion
 
         /// <summary>
-        /// Must run only after InitGraph, since _mediaControl is read without a null check.
+        /// Does nothing before InitGraph or after an earlier stop, when _mediaControl is null.
         /// _mediaControl is the graph builder seen through another interface, so Stop has to come
         /// before the graph is released.
         /// </summary>
         public void StopRecord()
         {
+            if (_mediaControl == null)
+                return;
             _mediaControl.Stop();
+            _mediaControl = null;
             Marshal.ReleaseComObject(_graphBuilder);
             _graphBuilder = null;
 
@@ -413,8 +416,11 @@ namespace com.torrino.video
             DsError.ThrowExceptionForHR(hr);
 
             // Applies the vertical flip to the first capture pin after every channel change.
-            IPin pPin = DsFindPin.ByCategory(_theDevice, PinCategory.Capture, 0);
-            _videoControl.SetMode(pPin, VideoControlFlags.FlipVertical);
+            if (_videoControl != null)
+            {
+                IPin pPin = DsFindPin.ByCategory(_theDevice, PinCategory.Capture, 0);
+                _videoControl.SetMode(pPin, VideoControlFlags.FlipVertical);
+            }
 
         }
 
