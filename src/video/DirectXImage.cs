@@ -76,6 +76,10 @@ namespace com.torrino.video
 
             try
             {
+                ImageSprite?.Dispose();
+                ImageSprite = null;
+                ImageTexture?.Dispose();
+                ImageTexture = null;
                 Dev = null;
             }
             catch (Exception ex)
@@ -123,11 +127,10 @@ namespace com.torrino.video
         {
             try
             {
-                // Releases the file stream left open by a previous load.
+                // Releases the file stream, texture and sprite left by a previous load.
                 Dispose();
 
-                // When the file is missing nothing is logged and the texture and sprite from any
-                // earlier load are kept.
+                // When the file is missing nothing is logged and nothing is drawn.
                 if (File.Exists(obj.BackImage))
                 {
                     // The cross-fade value replaces FadeInSeconds only when the file exists.
@@ -197,17 +200,22 @@ namespace com.torrino.video
                 if (ImageSprite != null && ImageTexture != null)
                 {
                     ImageSprite.Begin(SpriteFlags.AlphaBlend);
+                    try
+                    {
+                        // The sprite is tinted white, so only the alpha from Alpha.FadeIn changes the
+                        // picture. Color.FromArgb throws for an alpha outside 0 to 255, and that frame
+                        // is then only logged.
+                        ImageSprite.Draw(ImageTexture, desRectangle, new Microsoft.DirectX.Vector3(), new Microsoft.DirectX.Vector3((float)Motion.X, Motion.Y, 0), Color.FromArgb(Alpha.FadeIn, 255, 255, 255).ToArgb());
 
-                    // The sprite is tinted white, so only the alpha from Alpha.FadeIn changes the
-                    // picture. Color.FromArgb throws for an alpha outside 0 to 255, and that frame
-                    // is then only logged.
-                    ImageSprite.Draw(ImageTexture, desRectangle, new Microsoft.DirectX.Vector3(), new Microsoft.DirectX.Vector3((float)Motion.X, Motion.Y, 0), Color.FromArgb(Alpha.FadeIn, 255, 255, 255).ToArgb());
-
-                    // The fade and motion advance after drawing, so the first frame uses their
-                    // starting values.
-                    Alpha.Update();
-                    Motion.Update();
-                    ImageSprite.End();
+                        // The fade and motion advance after drawing, so the first frame uses their
+                        // starting values.
+                        Alpha.Update();
+                        Motion.Update();
+                    }
+                    finally
+                    {
+                        ImageSprite.End();
+                    }
                 }
             }
             catch (Exception ex)
