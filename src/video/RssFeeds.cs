@@ -224,6 +224,10 @@ namespace com.torrino.video
         {
             try
             {
+                // Only one load runs per instance. A load still in progress is aborted, and
+                // waited for, before the flags and list are reset and the new thread starts.
+                _asyncTickerThread?.Abort();
+                _asyncTickerThread?.Join();
                 // The flags are set before the thread starts, so IsAsyncLoading reports true
                 // straight away.
                 AsyncTickerLoaded = false;
@@ -241,9 +245,6 @@ namespace com.torrino.video
                 // The start value comes from the local clock's HH:mm:ss only, with no date.
                 // IsAsyncLoading compares it against the timeout.
                 AsyncLoadingTime = TimeUtils.FormatToSeconds(DateTime.Now.ToString("HH:mm:ss"));
-                // Only one load runs per instance. A load still in progress is aborted before the
-                // new thread starts.
-                _asyncTickerThread?.Abort();
                 _asyncTickerThread = new Thread(LoadTickersProcess);
                 _asyncTickerThread.Start();
                 // Yields the rest of the time slice so the new thread can begin.
