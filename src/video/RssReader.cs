@@ -111,10 +111,11 @@ namespace com.torrino.video
                     }
                     // The feed can still be empty after a reload, so this returns an empty string
                     // rather than indexing.
-                    if ((ItemIndex >= 0) && (ItemIndex < ItemFeeds.Count))
+                    var feeds = ItemFeeds;
+                    if ((ItemIndex >= 0) && (ItemIndex < feeds.Count))
                     {
                         // get the item from the current index
-                        item = ItemFeeds[ItemIndex];
+                        item = feeds[ItemIndex];
                     }
                     return item;
                 }
@@ -147,6 +148,7 @@ namespace com.torrino.video
         /// </summary>
         void ReadRssFeed()
         {
+            List<string> items = null;
             try
             {
                 // initialise the flag to indicate the RSS data is freshly changed
@@ -184,9 +186,9 @@ namespace com.torrino.video
                     // Load the XML data into the document...
                     doc.Load(reader);
 
-                    // The list is always replaced after a successful load, so the append flag
-                    // above has no lasting effect.
-                    ItemFeeds = new List<string>();
+                    // Items are collected into a separate list, keeping the current items when
+                    // appending, and published when the read ends.
+                    items = Rssappend ? new List<string>(ItemFeeds) : new List<string>();
 
                     for (int childNodeIndex = 0; childNodeIndex < doc.ChildNodes.Count; childNodeIndex++)
                     {
@@ -220,11 +222,15 @@ namespace com.torrino.video
                             {
                                 itemNode = channelNode.ChildNodes[itemChildIndex];
 
-                                // Each item needs both a title and a description. One missing
-                                // element throws and ends the read, keeping only the items before
+                                // Each item needs a title; the description is optional. A missing
+                                // title throws and ends the read, keeping only the items before
                                 // it.
-                                ItemFeeds.Add(itemNode["title"].InnerText + ": " + itemNode["description"].InnerText);
-                                Console.WriteLine(itemNode["title"].InnerText + ": " + itemNode["description"].InnerText);
+                                var descriptionNode = itemNode["description"];
+                                var text = descriptionNode != null
+                                    ? itemNode["title"].InnerText + ": " + descriptionNode.InnerText
+                                    : itemNode["title"].InnerText;
+                                items.Add(text);
+                                Console.WriteLine(text);
                             }
                         }
                     }
@@ -236,11 +242,11 @@ namespace com.torrino.video
                     doc = null;
                 }
 
-                if (Rssrandom)
+                if (Rssrandom && items != null)
                 {
                     // Shuffling runs after every successful read, including reloads from Next, so
                     // the order changes on each pass.
-                    ItemFeeds = ListManipulation.Randomise(ItemFeeds, ItemFeeds.Count);
+                    items = ListManipulation.Randomise(items, items.Count);
                 }
             }
             catch (Exception e)
@@ -249,6 +255,10 @@ namespace com.torrino.video
             }
             finally
             {
+                if (items != null)
+                {
+                    ItemFeeds = items;
+                }
 
                 // FeedReady becomes true only when at least one item exists, even if the read
                 // failed partway.
