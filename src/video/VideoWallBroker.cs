@@ -24,6 +24,8 @@ namespace com.torrino.video
                     lock (_surfaceCopy)
                         _surfaceCopy = s;
                 }
+                else
+                    _surfaceCopy = s;
             }
             catch (Exception f)
             {
