@@ -101,17 +101,25 @@ namespace com.torrino.video
         /// </summary>
         public void Dispose()
         {
-            try
-            {
-                VisualFont?.Dispose();
-                BackgroundImage?.Dispose();
-                BackgroundImage = null;
-            }
-            catch (Exception ex)
-            {
-                LogWriter.WriteLine(0, ex.Message, LogMode.Error, SourceThread.MediaPlayer);
-            }
             base.Dispose();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                try
+                {
+                    VisualFont?.Dispose();
+                    BackgroundImage?.Dispose();
+                    BackgroundImage = null;
+                }
+                catch (Exception ex)
+                {
+                    LogWriter.WriteLine(0, ex.Message, LogMode.Error, SourceThread.MediaPlayer);
+                }
+            }
+            base.Dispose(disposing);
         }
 
         /// <summary>
