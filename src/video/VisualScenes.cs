@@ -195,8 +195,9 @@ namespace com.torrino.video
                     VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
                     if (scene.Enabled)
                     {
-                        // _sceneIndex is not moved to i, so the next call restarts one past the
-                        // old index rather than past the scene returned.
+                        // _sceneIndex is moved to i, so the next call restarts just past the
+                        // scene returned.
+                        _sceneIndex = i;
                         return scene.Filename;
                     }
                 }
@@ -212,6 +213,7 @@ namespace com.torrino.video
                         VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
                         if (scene.Enabled)
                         {
+                            _sceneIndex = i;
                             return scene.Filename;
                         }
                     }
