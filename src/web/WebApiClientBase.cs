@@ -61,7 +61,7 @@ namespace com.torrino.web
                 return url + quote;
             }
             
-            return url + ":" + AppSettings.AltPort + quote;
+            return url.TrimEnd('/') + ":" + AppSettings.AltPort + "/";
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace com.torrino.web
                     return BaseUrl + quote + Module + addquote;
                 }
                 
-                return BaseUrl + ":" + AppSettings.AltPort + quote + Module + addquote;
+                return BaseUrl.TrimEnd('/') + ":" + AppSettings.AltPort + "/" + Module + addquote;
             }
         }
 
@@ -181,15 +181,15 @@ namespace com.torrino.web
                 {
                     pInfo.Arguments += " -k";
                 }
-                pInfo.Arguments += " -u " + QuoteArgument(AppSettings.Username + ":" + AppSettings.Password);
+                pInfo.Arguments += " -K -";
                 pInfo.Arguments += " -H \"Content-Type: application/json; charset=utf-8\"";
                 if (!string.IsNullOrEmpty(jsonBody))
                 {
-                    pInfo.Arguments += " -d @" + tempInputFile;
+                    pInfo.Arguments += " -d " + QuoteArgument("@" + tempInputFile);
                 }
                 
                 if (timeoutInMilliSeconds != 0)
-                { pInfo.Arguments += " --connect-timeout " + timeoutInMilliSeconds; }
+                { pInfo.Arguments += " --connect-timeout " + ((timeoutInMilliSeconds + 999) / 1000); }
 
                 pInfo.Arguments += " -X " + httpMethod;
                 
@@ -197,10 +197,12 @@ namespace com.torrino.web
                 pInfo.Arguments += " " + QuoteArgument(FormatUrl(EndPoint, methodEndpoint).ToString());
 
                 // Add the temp txt output file
-                pInfo.Arguments += " -o " + tempOutputFile;
+                pInfo.Arguments += " -o " + QuoteArgument(tempOutputFile);
 
                 pInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 pInfo.CreateNoWindow = true;
+                pInfo.UseShellExecute = false;
+                pInfo.RedirectStandardInput = true;
 
                 LogWriter.WriteLine(0,MaskSecrets(pInfo.FileName + " " + pInfo.Arguments), LogMode.Verbose, _sourceThread);
 Console.WriteLine(MaskSecrets(pInfo.FileName + " " + pInfo.Arguments));
@@ -212,6 +214,9 @@ Console.WriteLine(MaskSecrets(pInfo.FileName + " " + pInfo.Arguments));
                     {
                         return String.Empty;
                     }
+
+                    p.StandardInput.WriteLine("user = \"" + (AppSettings.Username + ":" + AppSettings.Password).Replace("\\", "\\\\").Replace("\"", "\\\"") + "\"");
+                    p.StandardInput.Close();
 
                     p.WaitForExit(CurlMaximumWait); // Maximum duration of asset download from the feed in this case
                     if (!p.HasExited)
