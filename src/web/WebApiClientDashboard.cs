@@ -208,7 +208,7 @@ namespace com.torrino.web
         /// <summary>
         /// Returns one page of players. The page start index is sent under the query name
         /// pageSizeStart, and the page size under pageSizeMax. Connectivity is sent as its enum
-        /// integer, country as a plain integer, and the text filter verbatim.
+        /// integer, country as a plain integer, and the text filter escaped as a query value.
         /// </summary>
         public com.torrino.dashboard.DashboardPlayerPage GetDashboardPlayers(int webUserId, com.torrino.dashboard.LogonTypeId logonTypeId, bool livePlayersOnly, com.torrino.dashboard.PlayerGroupingId playerGroupingId, string playerGroupingDetail, int pageStartIndex, int pageSizeMax, com.torrino.dashboard.ConnectivityStatusFilter filterConnectivity, int filterCountry, string filterText)
         {
@@ -226,10 +226,10 @@ namespace com.torrino.web
             url = url.Replace("{pageSizeMax}", pageSizeMax.ToString());
             url = url.Replace("{filterConnectivity}", Convert.ToString((int)filterConnectivity));
             url = url.Replace("{filterCountry}", filterCountry.ToString());
-            // The filter text is inserted as typed. Spaces or characters such as & or # inside it
-            // change how the query string is split. A null filter text sends an empty filterText
+            // The filter text is escaped before it is inserted, so spaces or characters such as &
+            // or # inside it stay part of the value. A null filter text sends an empty filterText
             // parameter.
-            url = url.Replace("{filterText}", filterText);
+            url = url.Replace("{filterText}", Uri.EscapeDataString(filterText ?? string.Empty));
 
             return serializer.Deserialize<com.torrino.dashboard.DashboardPlayerPage>(this.Request("GET", url, string.Empty));
         }
