@@ -42,21 +42,31 @@ namespace com.torrino.web
         }
 
         /// <summary>
-        /// The baseUrl argument is accepted but not used here, so BaseUrl and Module stay as the
-        /// base constructor leaves them, with no default.
+        /// When the base has not set BaseUrl from the connection settings, the baseUrl argument is
+        /// used (or the built-in host when it is empty) together with the default module.
         /// </summary>
         public WebApiClientDiscover(WebApiClientConnectionSettings connectionSettings, string baseUrl, SourceThread thread)
             : base(connectionSettings, thread)
         {
+            if (string.IsNullOrEmpty(BaseUrl))
+            {
+                BaseUrl = string.IsNullOrEmpty(baseUrl) ? "https://api-discover.musicservice.example" : baseUrl;
+                Module = "v1/discover/";
+            }
         }
 
         /// <summary>
-        /// Neither baseUrl nor module is used here, and no default is applied even when BaseUrl is
-        /// empty.
+        /// When the base has not set BaseUrl from the connection settings, baseUrl and module are
+        /// used, falling back to the built-in host and module when they are empty.
         /// </summary>
         public WebApiClientDiscover(WebApiClientConnectionSettings connectionSettings, string baseUrl, string module, SourceThread thread)
             : base(connectionSettings, thread)
         {
+            if (string.IsNullOrEmpty(BaseUrl))
+            {
+                BaseUrl = string.IsNullOrEmpty(baseUrl) ? "https://api-discover.musicservice.example" : baseUrl;
+                Module = string.IsNullOrEmpty(module) ? "v1/discover/" : module;
+            }
         }
 
         #endregion
@@ -88,9 +98,8 @@ namespace com.torrino.web
             // The template has no path segment, so the request goes to the module root with
             // discoverUrl as a query value.
             string url = @"?apiKey={apiKey}&discoverUrl={discoverUrl}";
-            // discoverUrl is inserted without URL encoding, so a value holding '&' or '?' would
-            // change the query string.
-            url = url.Replace("{discoverUrl}", discoverUrl);
+            // discoverUrl is URL encoded, so a value holding '&' or '?' stays a single query value.
+            url = url.Replace("{discoverUrl}", Uri.EscapeDataString(discoverUrl));
 
             //run the web request
             string response = Request("GET", url, string.Empty);
@@ -274,8 +283,8 @@ namespace com.torrino.web
             url = url.Replace("{discoverId}", Convert.ToString(discoverId));
             url = url.Replace("{longitude}", string.Empty);
             url = url.Replace("{latitude}", string.Empty);
-            // searchString is not URL encoded. Spaces or '&' in the text are sent raw.
-            url = url.Replace("{searchString}", searchString);
+            // searchString is URL encoded, so spaces or '&' in the text are sent escaped.
+            url = url.Replace("{searchString}", Uri.EscapeDataString(searchString));
 
             //run the web request
             string response = Request("GET", url, string.Empty);
