@@ -65,10 +65,10 @@ namespace com.torrino.web
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                 string url = @"{downloadId}/file/hash/?apiKey={apiKey}&fileName={fileName}";
-                // downloadId and fileName are not URL encoded. A file name with spaces, '&' or '#'
-                // will break the query.
-                url = url.Replace("{downloadId}", downloadId);
-                url = url.Replace("{fileName}", fileName);
+                // downloadId and fileName are URL encoded, so a file name with spaces, '&' or '#'
+                // keeps the query intact.
+                url = url.Replace("{downloadId}", Uri.EscapeDataString(downloadId));
+                url = url.Replace("{fileName}", Uri.EscapeDataString(fileName));
 
                 string response = Request("GET", url, string.Empty);
 
@@ -96,8 +96,8 @@ namespace com.torrino.web
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                 string url = @"{downloadId}/file/size/?apiKey={apiKey}&fileName={fileName}";
-                url = url.Replace("{downloadId}", downloadId);
-                url = url.Replace("{fileName}", fileName);
+                url = url.Replace("{downloadId}", Uri.EscapeDataString(downloadId));
+                url = url.Replace("{fileName}", Uri.EscapeDataString(fileName));
 
                 string response = Request("GET", url, string.Empty);
 
@@ -125,8 +125,8 @@ namespace com.torrino.web
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                 string url = @"{downloadId}/file/?apiKey={apiKey}&fileName={fileName}&offsetInBytes={offsetInBytes}&sizeInBytes={sizeInBytes}";
-                url = url.Replace("{downloadId}", downloadId);
-                url = url.Replace("{fileName}", filename);
+                url = url.Replace("{downloadId}", Uri.EscapeDataString(downloadId));
+                url = url.Replace("{fileName}", Uri.EscapeDataString(filename));
                 // A long offset lets files beyond 2 GB be addressed, while the chunk size is
                 // limited to int.
                 url = url.Replace("{offsetInBytes}", offsetInBytes.ToString());
@@ -157,8 +157,8 @@ namespace com.torrino.web
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
 
                 string url = @"{downloadId}/file/info/?apiKey={apiKey}&fileName={fileName}";
-                url = url.Replace("{downloadId}", downloadId);
-                url = url.Replace("{fileName}", filename);
+                url = url.Replace("{downloadId}", Uri.EscapeDataString(downloadId));
+                url = url.Replace("{fileName}", Uri.EscapeDataString(filename));
 
                 string response = Request("GET", url, string.Empty);
 
