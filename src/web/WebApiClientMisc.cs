@@ -39,6 +39,9 @@ namespace com.torrino.web
         public WebApiClientMisc(WebApiClientConnectionSettings connectionSettings, string baseUrl, SourceThread thread)
             : base(connectionSettings, thread)
         {
+            BaseUrl = baseUrl;
+            if (string.IsNullOrEmpty(Module))
+                Module = "v1/remote/";
         }
 
         /// <summary>
@@ -47,6 +50,8 @@ namespace com.torrino.web
         public WebApiClientMisc(WebApiClientConnectionSettings connectionSettings, string baseUrl, string module, SourceThread thread)
             : base(connectionSettings, thread)
         {
+            BaseUrl = baseUrl;
+            Module = module;
         }
 
         #endregion
