@@ -344,10 +344,10 @@ namespace com.torrino.web
                 JavaScriptSerializer serializer = new JavaScriptSerializer();
                 string resource = "{licenceKey}/track/?apiKey={apiKey}&artist={artist}&title={title}&genreId={genreId}";
                 resource = resource.Replace("{licenceKey}", licenceKey);
-                // Artist and title go into the query as given, without URL encoding. A null value
+                // Artist and title go into the query URL encoded. A null value
                 // makes Replace drop the placeholder, so the parameter is sent empty.
-                resource = resource.Replace("{artist}", artist);
-                resource = resource.Replace("{title}", title);
+                resource = resource.Replace("{artist}", WebUtility.UrlEncode(artist));
+                resource = resource.Replace("{title}", WebUtility.UrlEncode(title));
                 // genreId is always sent; the service decides how values such as zero are treated.
                 resource = resource.Replace("{genreId}", genreId.ToString());
 
