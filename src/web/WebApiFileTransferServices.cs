@@ -330,9 +330,9 @@ namespace com.torrino.web
                 // 1,200,000/500,000 + 1 = 3 parts, with the last part 200,000 bytes.
                 Max = Convert.ToInt32((sourceFileInfo.Size / BufferSize) + 1);
                 Value = 0;
-                // Casting Size to int wraps for files over 2 GB. When Size divides exactly by
-                // BufferSize, the extra last part works out to 0 bytes.
-                int lastPartSize = ((int)sourceFileInfo.Size - ((Max - 1) * BufferSize));
+                // The sum is worked out in long, so files over 2 GB do not wrap. When Size divides
+                // exactly by BufferSize, the extra last part works out to 0 bytes.
+                int lastPartSize = (int)(sourceFileInfo.Size - ((long)(Max - 1) * BufferSize));
                 // Keeps going round the parts until every one exists on disk. A part that keeps
                 // failing makes this loop run for ever, because nothing here limits retries.
                 while (PartsDownloaded(destinationPath, fileName, Max) == false)
