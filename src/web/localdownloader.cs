@@ -115,6 +115,8 @@ namespace com.torrino.web
 
             if(WebClientDownload == null)
                 WebClientDownload = new WebClient();
+            if (webServerUser != null)
+                WebClientDownload.Credentials = webServerUser;
 
             Uri tempUri;
             if (reDirectFileOutput == "")
@@ -130,9 +132,9 @@ namespace com.torrino.web
                 if(File.Exists(destinationFolder + destinationFileName))
                 {
                     fiDestinationFile = new FileInfo(destinationFolder + destinationFileName);
-                    // Only clears the read-only attribute when it is the only attribute set.
-                    if (fiDestinationFile.Attributes == FileAttributes.ReadOnly)
-                        fiDestinationFile.Attributes = FileAttributes.Normal;
+                    // Clears the read-only attribute whenever it is set.
+                    if ((fiDestinationFile.Attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
+                        fiDestinationFile.Attributes &= ~FileAttributes.ReadOnly;
                 }
             }
             catch (Exception exception)
