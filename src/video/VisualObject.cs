@@ -99,11 +99,6 @@ namespace com.torrino.video
         /// with other controls must not be assigned here. Errors are logged so that base.Dispose
         /// still runs.
         /// </summary>
-        public void Dispose()
-        {
-            base.Dispose();
-        }
-
         protected override void Dispose(bool disposing)
         {
             if (disposing)
