@@ -9,7 +9,7 @@ namespace BackEnd.Tests
     using com.torrino.player;
     using Xunit;
 
-    // Job 4: adverts and visual playlists on a channel (the front end is a flag saying whether a track still plays).
+    // Adverts and visual playlists on a channel (the front end is a flag saying whether a track still plays).
     public class AdvertTests
     {
         [Fact]

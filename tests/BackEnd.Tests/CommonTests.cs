@@ -1,4 +1,4 @@
-// Common core rules the jobs rest on: .md5 files, time conversions, the download window and disk usage levels.
+// Common core rules: .md5 files, time conversions, the download window and disk usage levels.
 namespace BackEnd.Tests
 {
     using System;

@@ -11,7 +11,7 @@ namespace BackEnd.Tests
     using com.torrino.web;
     using Xunit;
 
-    // Job 20: media encryption (download -> RAM-disk cache), the USB instruction file, the RAM-disk cache rules.
+    // Media encryption (download -> RAM-disk cache), the USB instruction file, the RAM-disk cache rules.
     // The proxy password (Des) is covered by SettingsTests.
     public class EncryptionTests
     {

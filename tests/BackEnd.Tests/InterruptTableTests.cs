@@ -6,7 +6,7 @@ namespace BackEnd.Tests
     using com.torrino.player;
     using Xunit;
 
-    // Job 12 (the channel's part): a key found in the channel's INTERRUPTS table runs that interrupt's action.
+    // A key found in the channel's INTERRUPTS table runs that interrupt's action.
     public class InterruptTableTests
     {
         [Fact]

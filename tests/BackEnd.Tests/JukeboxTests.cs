@@ -9,7 +9,7 @@ namespace BackEnd.Tests
     using com.torrino.player;
     using Xunit;
 
-    // Job 15: the channel's jukebox sends a snapshot to the Discover API; requests it gets back play before the playlist.
+    // The channel's jukebox sends a snapshot to the Discover API; requests it gets back play before the playlist.
     public class JukeboxTests
     {
         [Fact]

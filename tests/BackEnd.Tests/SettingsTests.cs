@@ -10,7 +10,7 @@ namespace BackEnd.Tests
     using com.torrino.web;
     using Xunit;
 
-    // Job 2: settings files and server-pushed settings.
+    // Settings files and server-pushed settings.
     public class SettingsTests
     {
         [Fact]
