@@ -62,7 +62,7 @@ namespace BackEnd.Tests
             var media = channel.Downloads.Select(d => d.FileName).ToList();
             foreach (string file in media)
                 _api.PutFile(GLOBAL.DIRECTORY_SERVER_CONTENT + "/" + file, Content(file));
-            string unlisted = Path.Combine(_root.MediaPath, ChannelDatabase.Path, "old.mp3");
+            string unlisted = Path.Combine(_root.MediaPath, ChannelDatabase.MediaFolder, "old.mp3");
             Directory.CreateDirectory(Path.GetDirectoryName(unlisted));
             File.WriteAllText(unlisted, "no longer listed");
             var downloader = new NativeDownloader(DLP.DownloaderSettings);
@@ -117,7 +117,7 @@ namespace BackEnd.Tests
             string group = GLOBAL.DIRECTORY_SERVER_GROUPS + "/3/" + GLOBAL.FILE_PLAYER_DATABASE;
             _api.Put("v1/player//zone", "[{\"ZoneId\":5,\"ZoneName\":\"Lobby\",\"ChannelGroupId\":3}]");
             _api.PutFile(group, File.ReadAllBytes(served));
-            _api.PutFile(group + GLOBAL.FILE_EXTENSION_MD5, md5Matches ? File.ReadAllBytes(served + GLOBAL.FILE_EXTENSION_MD5) : Encoding.ASCII.GetBytes(new string('0', 32) + "\tDatabase.db"));
+            _api.PutFile(group + GLOBAL.FILE_EXTENSION_MD5, md5Matches ? File.ReadAllBytes(served + GLOBAL.FILE_EXTENSION_MD5) : Encoding.ASCII.GetBytes(new string('0', 32) + "\t" + GLOBAL.FILE_PLAYER_DATABASE));
             var checks = new DatabaseChecks();
 
             bool taken = checks.DownloadDatabase(true, _root.Path, new PlayerSettings(1, _root.Path), DLP.DownloaderSettings, DLP.GeneralSettings);

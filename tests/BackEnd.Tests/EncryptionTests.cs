@@ -33,7 +33,7 @@ namespace BackEnd.Tests
                 Assert.Equal(DownloadResult.DownloadOk, transfer.DownloadFile("content/track1.mp3", destination, null, media.Length, true, GLOBAL.PASSKEY));
                 Assert.NotEqual(media, File.ReadAllBytes(destination + "track1.mp3"));
 
-                var ramDisk = Path.Combine(root.Path, "RamDisk");
+                var ramDisk = Path.Combine(root.Path, GLOBAL.DIRECTORY_RAM);
                 using (var cache = new RamDiskHelper(1, root.MediaPath, ramDisk, true))
                 {
                     var track = new PlayItem { FileName = "track1.mp3", ServerPath = "content", BaseMediaType = 1 };
@@ -49,7 +49,7 @@ namespace BackEnd.Tests
         {
             using (var root = new TempRoot())
             {
-                var ramDisk = Path.Combine(root.Path, "RamDisk");
+                var ramDisk = Path.Combine(root.Path, GLOBAL.DIRECTORY_RAM);
                 var channelCache = Path.Combine(ramDisk, "1");
                 Directory.CreateDirectory(channelCache);
                 File.WriteAllText(Path.Combine(channelCache, "old.mp3"), "left from the last run");

@@ -45,7 +45,7 @@ namespace BackEnd.Tests
         }
 
         [Theory]
-        [InlineData(PlayerOutputMode.Audio, "Default DirectSound Device")]
+        [InlineData(PlayerOutputMode.Audio, ChannelLoop.Renderer)]
         [InlineData(PlayerOutputMode.Bass, "Default")]
         [InlineData(PlayerOutputMode.BassAsio, "ASIO Default")]
         public void CrossfadeHandsTheChannelToTheOtherDeck(PlayerOutputMode mode, string renderer)
@@ -127,7 +127,7 @@ namespace BackEnd.Tests
                     + Visual("ticker", 0, 560, 800, 40, "RSSName=\"News\" RSSSpeed=\"5\"")
                     + Visual("datetime", 0, 480, 200, 40)
                     + "</visuals></Scene>");
-                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = mode, HasVideo = true, AudioRenderer = "Default DirectSound Device", SizeX = 800, SizeY = 600 };
+                var settings = new PlayerSettings(1, root.Path) { VideoOutputMode = mode, HasVideo = true, AudioRenderer = ChannelLoop.Renderer, SizeX = 800, SizeY = 600 };
                 var engine = new PlaybackEngine(settings.Index) { Settings = settings };
                 DLP.Player = new System.Collections.Generic.List<SharedPlayerChannel> { null };
                 try

@@ -4,6 +4,7 @@ namespace BackEnd.Tests
     using System.Collections.Generic;
     using System.IO;
     using BackEnd.Tests.Support;
+    using com.torrino.common;
     using com.torrino.config;
     using com.torrino.dlp;
     using com.torrino.player;
@@ -28,7 +29,7 @@ namespace BackEnd.Tests
                 download.WebServiceMode = WebClientMode.HttpRequest;
                 download.DiskSpaceThreshold = 90;
                 Assert.True(download.Write(root.Path));
-                Assert.DoesNotContain("pa55-word", File.ReadAllText(Path.Combine(root.Path, "Settings", "Download.ini")));
+                Assert.DoesNotContain("pa55-word", File.ReadAllText(Path.Combine(root.Path, GLOBAL.SETTINGS_DIR, "Download" + GLOBAL.SETTING_FILE_EXTENSION)));
 
                 var general = new GeneralSettings(root.Path);
                 Assert.Equal("8123", general.HttpPort);

@@ -15,7 +15,7 @@ namespace BackEnd.Tests
     public class WebClientTests
     {
         // No licence key is made: the empty key is an empty URL path segment / download id for the stand-in.
-        private const string Id = "";
+        private const string LicenceKey = "";
         private const string Asset = "content/clip.mp4";
         private static readonly DateTime Instant = DateTimeOffset.FromUnixTimeMilliseconds(1700000000000).UtcDateTime;
 
@@ -25,10 +25,10 @@ namespace BackEnd.Tests
             using (new TempRoot())
             using (var api = new ApiStandIn())
             {
-                api.Put("v1/player/" + Id + "/zone",
+                api.Put("v1/player/" + LicenceKey + "/zone",
                     "[{\"ZoneId\":7,\"ZoneNo\":2,\"ZoneName\":\"Bar\",\"HasVideo\":true,\"LastUpdated\":\"\\/Date(1700000000000)\\/\",\"TotalContentBytes\":3000000000}]");
 
-                var zone = Assert.Single(new WebApiClientPlayer(api.Settings, SourceThread.Downloader).GetPlayerZones(Id));
+                var zone = Assert.Single(new WebApiClientPlayer(api.Settings, SourceThread.Downloader).GetPlayerZones(LicenceKey));
 
                 Assert.Equal(7, zone.ZoneId);
                 Assert.Equal(2, zone.ZoneNo);
@@ -91,7 +91,7 @@ namespace BackEnd.Tests
             using (new TempRoot())
             using (var api = new ApiStandIn())
             {
-                Assert.Equal(LicenceStatus.Error, new WebApiClientPlayer(api.Settings, SourceThread.Service).GetLicenceStatus(Id, "00:00:00:00:00:00"));
+                Assert.Equal(LicenceStatus.Error, new WebApiClientPlayer(api.Settings, SourceThread.Service).GetLicenceStatus(LicenceKey, "00:00:00:00:00:00"));
             }
         }
 
@@ -122,7 +122,7 @@ namespace BackEnd.Tests
             api.PointAt(settings);
             settings.MaxDataSize = 1000;
             settings.MaxDirectDownloadSizeBytes = maxDirect;
-            return new WebApiFileTransferServices(settings, Id, SourceThread.Downloader);
+            return new WebApiFileTransferServices(settings, LicenceKey, SourceThread.Downloader);
         }
 
         private static byte[] Data(int size, int seed)

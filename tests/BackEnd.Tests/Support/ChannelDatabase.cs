@@ -6,10 +6,11 @@ namespace BackEnd.Tests.Support
     using System;
     using System.Data.SQLite;
     using System.IO;
+    using com.torrino.common;
 
     public static class ChannelDatabase
     {
-        public const string Path = "content";
+        public const string MediaFolder = GLOBAL.DIRECTORY_SERVER_CONTENT;
 
         // Profiles: 1 "Early" (00:00:00), 2 "Current" (a minute ago), 3 "Late" (23:59:59) are music;
         // 4 "Event" is an event profile (type 3); 5 "Visuals" a primary visual timetable (type 6).
@@ -43,7 +44,7 @@ CREATE TABLE daily_playlist_item (playlistid INT, playitem TEXT, playtime INT);"
         /// </summary>
         public static string Create(string file, bool rows = true)
         {
-            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(file));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
             if (File.Exists(file)) File.Delete(file);
             Execute(file, Schema);
             if (!rows) return file;
@@ -92,7 +93,7 @@ CREATE TABLE daily_playlist_item (playlistid INT, playitem TEXT, playtime INT);"
         {
             Execute(file, "INSERT INTO LIBRARY VALUES (@p0,@p1,@p2,@p3,@p4,@p5,@p6,@p7,@p8,@p9,@p10,@p11,@p12,@p13,@p14,@p15)",
                 id, mediaType, title, artist, genre, era.ToString(), duration, "REF" + id, Code(artist),
-                bpm, Code(genre), fileName ?? "track" + id + ".mp3", Path, hasAudio, hasVideo, 1024L);
+                bpm, Code(genre), fileName ?? "track" + id + ".mp3", MediaFolder, hasAudio, hasVideo, 1024L);
         }
 
         private static int Code(string text)
@@ -144,8 +145,8 @@ CREATE TABLE daily_playlist_item (playlistid INT, playitem TEXT, playtime INT);"
                 {
                     while (reader.Read())
                     {
-                        var target = System.IO.Path.Combine(mediaPath, reader.GetString(0), reader.GetString(1));
-                        Directory.CreateDirectory(System.IO.Path.GetDirectoryName(target));
+                        var target = Path.Combine(mediaPath, reader.GetString(0), reader.GetString(1));
+                        Directory.CreateDirectory(Path.GetDirectoryName(target));
                         File.WriteAllBytes(target, new byte[1024]);
                     }
                 }
