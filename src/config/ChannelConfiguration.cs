@@ -1,5 +1,6 @@
 namespace com.torrino.config
 {
+    using com.torrino.common;
     using com.torrino.discover;
     using com.torrino.player;
     using com.torrino.ui;
@@ -16,7 +17,7 @@ namespace com.torrino.config
         {
             this.ZoneName = "";
             this.HasAudio = true;
-            this.LastUpdated = new DateTime(1900, 1, 1);
+            this.LastUpdated = MODEL.DefaultDateTime;
             this.CheckForUpdatesInSeconds = 3600;
             this.PlaylistSourceTypes = "";
             this.UserInterfaceMode = UserInterfaceType.Interactive;

@@ -28,7 +28,7 @@ namespace com.torrino.config {
 			this.HttpIp = "";
 			// The port is kept as a string, so "8080" must be parsed to a number before it can be
 			// used as a port.
-			this.HttpPort = "8080";
+			this.HttpPort = GLOBAL.REMOTE_PORT;
 			this.ShowInTaskBar = false;
 			this.SendPlaybackReports = false;
 			this.HttpdAuthorisationNumber = "1234567890";

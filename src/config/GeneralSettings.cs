@@ -132,7 +132,7 @@ namespace com.torrino.config
                     this.MinimiseOnStartup = Convert.ToBoolean(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("MINIMISEONSTARTUP", bool.FalseString));
                     this.Password = Convert.ToString(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("PASSWORD", ""));
                     this.HttpIp = Convert.ToString(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("HTTPDIP", "127.0.0.1"));
-                    this.HttpPort = Convert.ToString(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("HTTPDPORT", "8080"));
+                    this.HttpPort = Convert.ToString(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("HTTPDPORT", GLOBAL.REMOTE_PORT));
                     this.HttpdAutoStart = Convert.ToBoolean(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("HTTPDENABLED", bool.FalseString));
                     this.HttpdAuthorisationNumber = Convert.ToString(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("HTTPDAUTHCODE", "1234567890"));
                     this.AudioCompressor = Convert.ToBoolean(source.Configs[GLOBAL.SETTINGS_SECTION_TORRINO].Get("AUDIOCOMPRESSOR", bool.TrueString));

@@ -27,8 +27,8 @@ namespace com.torrino.dashboard
 
             // The 1900-01-01 value is the default for dates that have not been set, rather than
             // the DateTime minimum.
-            LastCheckedIn = new DateTime(1900, 1, 1);
-            LastCheckedInLocal = new DateTime(1900, 1, 1);
+            LastCheckedIn = MODEL.DefaultDateTime;
+            LastCheckedInLocal = MODEL.DefaultDateTime;
 
             ConnectivityMessage = String.Empty;
             ConnectivityToolTip = String.Empty;
@@ -49,7 +49,7 @@ namespace com.torrino.dashboard
             DownloadToolTip = String.Empty;
 
             // Same 1900-01-01 default as the check-in dates.
-            LastUpdateSent = new DateTime(1900, 1, 1);
+            LastUpdateSent = MODEL.DefaultDateTime;
 
             StorageMessage = String.Empty;
             StorageHighlight = StatusHighlight.Normal;

@@ -1,4 +1,5 @@
 using System;
+using com.torrino.common;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
 
@@ -24,18 +25,18 @@ namespace com.torrino.dashboard
             NoOfChannels = 0;
             LicenceKey = string.Empty;
             InstallCode = string.Empty;
-            LastCheckIn = new DateTime(1900, 1, 1);
+            LastCheckIn = MODEL.DefaultDateTime;
             ProductTypeId = 0;
             // Latest and current versions are strings, so any comparison between them is textual
             // unless the caller parses them.
             LatestPlayerVersion = string.Empty;
             CurrentPlayerVersion = string.Empty;
-            LocalSystemTime = new DateTime(1900, 1, 1);
+            LocalSystemTime = MODEL.DefaultDateTime;
             TotalMedia = 0;
             DownloadProgress = 0;
             StoragePercentageUsed = 0;
             SystemUptime = 0;
-            MediaLastUpdated = new DateTime(1900, 1, 1);
+            MediaLastUpdated = MODEL.DefaultDateTime;
             ChannelsPlaying = new List<ChannelPlaying>();
             ServiceCallSummary = new DashboardPlayerServiceCallSummary();
             PlayerKpis = new List<DashboardKpi>();

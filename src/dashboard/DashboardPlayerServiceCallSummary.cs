@@ -1,4 +1,5 @@
 using System;
+using com.torrino.common;
 using System.Runtime.Serialization;
 
 namespace com.torrino.dashboard
@@ -18,9 +19,9 @@ namespace com.torrino.dashboard
         {
             OpenCallCount = 0;
             CallCountMessage = string.Empty;
-            LastCallLogged = new DateTime(1900, 1, 1);
+            LastCallLogged = MODEL.DefaultDateTime;
             LastCallLoggedMessage = string.Empty;
-            LastServiceSiteVisit = new DateTime(1900, 1, 1);
+            LastServiceSiteVisit = MODEL.DefaultDateTime;
             LastServiceSiteVisitMessage = string.Empty;
         }
 

@@ -253,7 +253,7 @@ namespace com.torrino.player
                         }
 
                         // File downloaded, so lets check the md5 if possible
-                        if (File.Exists(localCheckStorageFinal + ".md5") == false)
+                        if (File.Exists(localCheckStorageFinal + GLOBAL.FILE_EXTENSION_MD5) == false)
                         {
                             LogWriter.WriteLine(channelConfig.Index,
                                 "DownloadDatabase Database downloaded but no md5 file found, commiting anyway.",

@@ -152,7 +152,7 @@ namespace com.torrino.video
                     VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
                     if (scene.Enabled)
                     {
-						if ((Path.GetFileName(scene.Filename) == "Full Screen.xml") && (File.Exists(scene.Filename))) {
+						if ((Path.GetFileName(scene.Filename) == GLOBAL.FILE_SCENE_FULL_SCREEN) && (File.Exists(scene.Filename))) {
 							return scene.Filename;
 						}
                     }

@@ -25,7 +25,7 @@ namespace com.torrino.web
             if (string.IsNullOrEmpty(this.BaseUrl))
             {
                 this.BaseUrl = "https://api-dashboard.example";
-                this.Module = "v1/dashboard/";
+                this.Module = WebApiReferenceLibrary.Dashboard.Url;
             }
         }
 

@@ -35,7 +35,7 @@ namespace com.torrino.web
                 BaseUrl = "https://api-discover.musicservice.example"; //external 
                 // Module ends with a slash, so relative templates such as "test/" append directly
                 // to BaseUrl + Module.
-                Module = "v1/discover/";
+                Module = WebApiReferenceLibrary.Discover.Url;
 
                 LogWriter.WriteLine("WebApiClientDiscover " + BaseUrl + Module, LogMode.Verbose, _sourceThread);
             }
@@ -51,7 +51,7 @@ namespace com.torrino.web
             if (string.IsNullOrEmpty(BaseUrl))
             {
                 BaseUrl = string.IsNullOrEmpty(baseUrl) ? "https://api-discover.musicservice.example" : baseUrl;
-                Module = "v1/discover/";
+                Module = WebApiReferenceLibrary.Discover.Url;
             }
         }
 
@@ -65,7 +65,7 @@ namespace com.torrino.web
             if (string.IsNullOrEmpty(BaseUrl))
             {
                 BaseUrl = string.IsNullOrEmpty(baseUrl) ? "https://api-discover.musicservice.example" : baseUrl;
-                Module = string.IsNullOrEmpty(module) ? "v1/discover/" : module;
+                Module = string.IsNullOrEmpty(module) ? WebApiReferenceLibrary.Discover.Url : module;
             }
         }
 

@@ -27,7 +27,7 @@ namespace com.torrino.web
             {
                 //DNS
                 BaseUrl = "https://api-download.musicservice.example"; //external
-                Module = "v1/download/";
+                Module = WebApiReferenceLibrary.Download.Url;
 
                 LogWriter.WriteLine("WebApiClientDownload " + BaseUrl + Module, LogMode.Verbose, _sourceThread);
             }

@@ -27,7 +27,7 @@ namespace com.torrino.web
             {
                 //DNS
                 BaseUrl = "https://api.musicservice.example"; //external                
-                Module = "v1/remote/";
+                Module = WebApiReferenceLibrary.RemoteControl.Url;
 
                 LogWriter.WriteLine("WebApiClientMisc " + BaseUrl + Module, LogMode.Verbose, _sourceThread);
             }
@@ -41,7 +41,7 @@ namespace com.torrino.web
         {
             BaseUrl = baseUrl;
             if (string.IsNullOrEmpty(Module))
-                Module = "v1/remote/";
+                Module = WebApiReferenceLibrary.RemoteControl.Url;
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace com.torrino.web
             if (String.IsNullOrEmpty(this.BaseUrl))
             {
                 this.BaseUrl = "https://api-player.example";
-                this.Module = "v1/player/";
+                this.Module = WebApiReferenceLibrary.Player.Url;
                 LogWriter.WriteLine("WebApiClientPlayer " + this.BaseUrl + this.Module, LogMode.Verbose, this._sourceThread);
             }
         }
