@@ -362,9 +362,9 @@ namespace com.torrino.discover {
                             }
                             // The download runs only when a forced override applies or the file is
                             // missing. The completion event fires only when DownloadFile returns
-                            // 0. A failed or skipped download raises no event, and the item is not
+                            // DownloadOk. A failed or skipped download raises no event, and the item is not
                             // re-queued.
-                            if ((_override || !File.Exists(_destinationFile)) && (int)_wsTransfer.DownloadFile(_transactionDownload.Source, _transactionDownload.Desination, string.Empty, 0L, false, string.Empty) == 0) {
+                            if ((_override || !File.Exists(_destinationFile)) && _wsTransfer.DownloadFile(_transactionDownload.Source, _transactionDownload.Desination, string.Empty, 0L, false, string.Empty) == DownloadResult.DownloadOk) {
                                 switch (_transactionDownload.TransactionMode) {
                                     case DataTransationMode.GetProperties:
                                         OnPropertyImageDownloaded(new EventArgs());

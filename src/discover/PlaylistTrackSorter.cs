@@ -38,16 +38,14 @@ namespace com.torrino.discover
             // end.
             if (x != null && y != null)
             {
-                DiscoverPlaylistTrack t1 = (DiscoverPlaylistTrack)x;
-                DiscoverPlaylistTrack t2 = (DiscoverPlaylistTrack)y;
 
                 switch (sortType)
                 {
                     case SortType.ArtistAZ:
-                        return t1.Artist.CompareTo(t2.Artist);
+                        return x.Artist.CompareTo(y.Artist);
 
                     case SortType.TitleAZ:
-                        return t1.Title.CompareTo(t2.Title);
+                        return x.Title.CompareTo(y.Title);
 
                     default:
                         return 0;

@@ -1251,10 +1251,10 @@ namespace com.torrino.dlp
                                 ProfileType.SecondaryVisuals);
                  
                         LogMessage("Loading Primary Visuals", LogMode.Information, SourceThread.Player);
-                        _visualsTimeTablePrimary.Load((ChannelConfiguration)AppSettings, _playerDatabase);
+                        _visualsTimeTablePrimary.Load(AppSettings, _playerDatabase);
 
                         LogMessage("Loading Secondary Visuals", LogMode.Information, SourceThread.Player);
-                        _visualTimeTableSecondary.Load((ChannelConfiguration)AppSettings, _playerDatabase);
+                        _visualTimeTableSecondary.Load(AppSettings, _playerDatabase);
 
                         if (AppSettings.LayoutPresetEnabled)
                         {
@@ -1383,7 +1383,7 @@ namespace com.torrino.dlp
                 CheckRssEvent();
                 if (VisualModeOn && _visualsTimeTablePrimary.IsVisualFinished(AppSettings))
                 {
-                    _visualsTimeTablePrimary.CheckIfTimeSlotChanged((ChannelConfiguration)AppSettings, _playerDatabase, false);
+                    _visualsTimeTablePrimary.CheckIfTimeSlotChanged(AppSettings, _playerDatabase, false);
                     Play(_visualsTimeTablePrimary.PrepareNextPlayItem(AppSettings, DLP.GeneralSettings.MediaPath,
                             DLP.GeneralSettings.LicenceKey, PlayingNowParent.DurationInSeconds), 0,
                         PlaylistSource.VisualPrimary);
@@ -1393,7 +1393,7 @@ namespace com.torrino.dlp
                     return;
                 if (!_visualTimeTableSecondary.IsVisualFinished(AppSettings))
                     return;
-                _visualTimeTableSecondary.CheckIfTimeSlotChanged((ChannelConfiguration)AppSettings, _playerDatabase, false);
+                _visualTimeTableSecondary.CheckIfTimeSlotChanged(AppSettings, _playerDatabase, false);
                 Play(
                     _visualTimeTableSecondary.PrepareNextPlayItem(AppSettings, DLP.GeneralSettings.MediaPath,
                         DLP.GeneralSettings.LicenceKey, PlayingNowParent.DurationInSeconds), 0,
@@ -1575,7 +1575,7 @@ namespace com.torrino.dlp
                 case PlayerCommands.LoadPlaylist:
                     var profile = _playlistHandler.PlayerEvents.SelectProfileByName(interrupt.AssetId);
                     LogMessage("Interrupt request " + profile, LogMode.Information, SourceThread.Player);
-                    MusicTimeTable.LoadPlaylist(profile, true, profile.Shuffle, (ChannelConfiguration)AppSettings,
+                    MusicTimeTable.LoadPlaylist(profile, true, profile.Shuffle, AppSettings,
                         _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath,_playlistHandler, 
                         ProfileResumeType.Day, "00:00:00",false);
                     Play(MusicTimeTable.PlayList.RequestNextTrack(AppSettings.Index, true,
@@ -1834,7 +1834,7 @@ namespace com.torrino.dlp
                         LogMessage("ReturnToTimeTable ", LogMode.Information, SourceThread.Player);
                         MusicTimeTable.OverrideProfile = ProfileOverrideType.Profile;
                         //resume flag is passed because in music modes, we need to return to the playlist.
-                        MusicTimeTable.CheckIfTimeSlotChanged((ChannelConfiguration)AppSettings, _playerDatabase, true, DLP.GeneralSettings.MediaPath, ref _playerMusicHistory);
+                        MusicTimeTable.CheckIfTimeSlotChanged(AppSettings, _playerDatabase, true, DLP.GeneralSettings.MediaPath, ref _playerMusicHistory);
                         if (nextTrack)
                         {
                             Play(MusicTimeTable.PlayList.RequestNextTrack(AppSettings.Index, true,
@@ -1875,7 +1875,7 @@ namespace com.torrino.dlp
                         ClearLibrarySelection();
                         var loadUser = _playlistHandler.SelectUserPlaylistByName(name);
                         MusicTimeTable.LoadPlaylist(loadUser, true, 
-                            true, (ChannelConfiguration)AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath, _playlistHandler,
+                            true, AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath, _playlistHandler,
                         ProfileResumeType.Never, string.Empty, false);
                         Play(MusicTimeTable.PlayList.RequestNextTrack(AppSettings.Index, true,
                             AppSettings.ArtistCollisionDepth, AppSettings.TrackCollisionDepth, AppSettings.EvenChristmas, AppSettings.InsertRatioAudio),
@@ -1917,7 +1917,7 @@ namespace com.torrino.dlp
                         catch
                         {
                         }
-                        MusicTimeTable.LoadPlaylist(loadPlayList, loadPlayset, shuffle, (ChannelConfiguration)AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath, _playlistHandler, resumeFlag, playSetTime, resumeFlagOverride);
+                        MusicTimeTable.LoadPlaylist(loadPlayList, loadPlayset, shuffle, AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath, _playlistHandler, resumeFlag, playSetTime, resumeFlagOverride);
                         if (loadPlayset)
                             Play(MusicTimeTable.PlayList.RequestNextTrack(AppSettings.Index, true,
                                 AppSettings.ArtistCollisionDepth, AppSettings.TrackCollisionDepth,
@@ -1959,7 +1959,7 @@ namespace com.torrino.dlp
                                    " by user " + playerUser, LogMode.Information,
                             SourceThread.Player);
                         MusicTimeTable.LoadPlaylist(profile, profileUpdated, shuffle,
-                            (ChannelConfiguration)AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath,_playlistHandler, resumeFlag, playSetTime, resumeFlagOverride);
+                            AppSettings, _playerDatabase, ref _playerMusicHistory, DLP.GeneralSettings.MediaPath,_playlistHandler, resumeFlag, playSetTime, resumeFlagOverride);
                         if (profileUpdated)
                         Play(
                             MusicTimeTable.PlayList.RequestNextTrack(AppSettings.Index, true,
@@ -2250,7 +2250,7 @@ namespace com.torrino.dlp
                                     if (_visualsTimeTablePrimary != null &&
                                         _visualsTimeTablePrimary.IsVisualFinished(AppSettings))
                                     {
-                                        _visualsTimeTablePrimary.CheckIfTimeSlotChanged((ChannelConfiguration)AppSettings, _playerDatabase, false);
+                                        _visualsTimeTablePrimary.CheckIfTimeSlotChanged(AppSettings, _playerDatabase, false);
                                         Play(_visualsTimeTablePrimary.PrepareNextPlayItem(AppSettings,
                                                 DLP.GeneralSettings.MediaPath,
                                                 DLP.GeneralSettings.LicenceKey, PlayingNowParent.DurationInSeconds),

@@ -105,7 +105,7 @@ namespace com.torrino.player
             PositionInMilliSeconds = position;
             double s = (position / 1000);
             PositionInSeconds = (Int32)s;
-            double d = (Double)this.DurationInSeconds;
+            double d = this.DurationInSeconds;
             // With DurationInSeconds at 0 the ratio is not finite, so Progress has no meaningful
             // value.
             double p = (s / d) * 100;

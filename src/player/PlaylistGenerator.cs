@@ -893,7 +893,7 @@ namespace com.torrino.player
                     for (int index2 = 0; index2 < playLists.Count; index2++)
                     {
 
-                        if ((playLists[index2] as Playlist).PlayOrderId.ToString() == nextOrder)
+                        if (playLists[index2].PlayOrderId.ToString() == nextOrder)
                         {
                             PlayItem newItem = null;
                             int currentIndex = 0;
@@ -902,15 +902,15 @@ namespace com.torrino.player
                             for (songcount = 0; songcount < PlaylistGenerator.MaxDeadlockCount; songcount++)
                             {
                                 //Reload playlist if zero
-                                if ((playLists[index2] as Playlist).Items.Count == 0)
+                                if (playLists[index2].Items.Count == 0)
                                 {
-                                   (playLists[index2] as Playlist).LoadPlaylist(channelIndex, localDatabase, (playLists[index2] as Playlist).ProfileId, false, ProfileType.Music, distinct, _artistCollisionDepth, _trackCollisionDepth, false, (playLists[index2] as Playlist).PlayOrderId, insertAudioRatio);
+                                   playLists[index2].LoadPlaylist(channelIndex, localDatabase, playLists[index2].ProfileId, false, ProfileType.Music, distinct, _artistCollisionDepth, _trackCollisionDepth, false, playLists[index2].PlayOrderId, insertAudioRatio);
 
-                                    LogWriter.WriteLine(channelIndex, "Reloaded list " + (playLists[index2] as Playlist).ProfileId + " items " + (playLists[index2] as Playlist).Count, LogMode.Information, SourceThread.Player);
+                                    LogWriter.WriteLine(channelIndex, "Reloaded list " + playLists[index2].ProfileId + " items " + playLists[index2].Count, LogMode.Information, SourceThread.Player);
                                 }
 
-                                currentIndex = r.Next((playLists[index2] as Playlist).Items.Count);
-                                newItem = (playLists[index2] as Playlist).Items[currentIndex];
+                                currentIndex = r.Next(playLists[index2].Items.Count);
+                                newItem = playLists[index2].Items[currentIndex];
 
 
                                 //Pass checkCollision as true to force collision detection against the generator
@@ -936,9 +936,9 @@ namespace com.torrino.player
                                         resultList.Add(newItem);
                                         duration += newItem.DurationInSeconds;
 
-                                        LogWriter.WriteLine(channelIndex, "Profiled From: " + (playLists[index2] as Playlist).ProfileId + " Current Duration " + duration, LogMode.Verbose, SourceThread.Player);
+                                        LogWriter.WriteLine(channelIndex, "Profiled From: " + playLists[index2].ProfileId + " Current Duration " + duration, LogMode.Verbose, SourceThread.Player);
 
-                                        (playLists[index2] as Playlist).Items.RemoveAt(currentIndex);
+                                        playLists[index2].Items.RemoveAt(currentIndex);
 
                                         break; // break if added to result
                                     }
@@ -953,7 +953,7 @@ namespace com.torrino.player
                                 }
 
                                 //Remove on fail to add
-                                (playLists[index2] as Playlist).Items.RemoveAt(currentIndex);
+                                playLists[index2].Items.RemoveAt(currentIndex);
                             }
 
                             if (songcount >= PlaylistGenerator.MaxDeadlockCount)

@@ -690,7 +690,7 @@ namespace com.torrino.player
                         {
                             // Empty fields are dropped, so the positions below hold only when
                             // every field is non-empty.
-                            var items = str.Split(Convert.ToString("\t").ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                            var items = str.Split(new[] { '\t' }, StringSplitOptions.RemoveEmptyEntries);
 
                             profile.Id = new Guid(items[0]);
                             profile.PlaylistName = Convert.ToString(items[1]);

@@ -67,7 +67,7 @@ namespace com.torrino.player
                             if (channelIndex >= 3)
                             {
                                 // (E.g. if outputs = 5 then (5/2 = 2.5 -1) rounded (2)
-                                double calcChannelIndex = ((double)(channelIndex) / 2.0) - 1;
+                                double calcChannelIndex = (channelIndex / 2.0) - 1;
                                 calcChannelIndex = Math.Round(calcChannelIndex, MidpointRounding.AwayFromZero);
                                 deviceName = (String)audioList[Convert.ToInt32(calcChannelIndex)];
                             }

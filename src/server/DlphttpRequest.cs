@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Net.Sockets;
 using System.Timers;
@@ -32,7 +31,7 @@ namespace com.torrino.server
                     return false;
                 }
 
-                string[] urlSplit = FullUrl.Split('?'.ToString(CultureInfo.CurrentCulture).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] urlSplit = FullUrl.Split(new[] { '?' }, StringSplitOptions.RemoveEmptyEntries);
                 string code = urlSplit[1];
 
                 // magic remote control key which overrides the authentication code for use by newer clients
@@ -55,7 +54,7 @@ namespace com.torrino.server
 
                 urlSplit[0] = urlSplit[0].Substring(HttpVersion.Length);
 
-                string[] urlArguments = urlSplit[0].Split('/'.ToString(CultureInfo.CurrentCulture).ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
+                string[] urlArguments = urlSplit[0].Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
 
                 Command = new PlayerCommand
                               {
@@ -112,7 +111,7 @@ namespace com.torrino.server
         {
             try
             {
-                if ((url.Split('/'.ToString(CultureInfo.CurrentCulture).ToCharArray(), StringSplitOptions.RemoveEmptyEntries)[PositionApikey]) == validcode)
+                if ((url.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries)[PositionApikey]) == validcode)
                 {
                     ValidAuthorisationCode = true;
                     return true;

@@ -383,7 +383,7 @@ namespace com.torrino.video
             DsError.ThrowExceptionForHR(hr2);
 
             // Create and display the OlePropertyFrame
-            object oDevice = (object)dev;
+            object oDevice = dev;
             int hr3 = OleCreatePropertyFrame(parentForm.Handle, 0, 0, filterInfo.achName, 1, ref oDevice, caGuid.cElems, caGuid.pElems, 0, 0, IntPtr.Zero);
             DsError.ThrowExceptionForHR(hr3);
 

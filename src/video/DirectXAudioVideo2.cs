@@ -160,7 +160,7 @@ namespace com.torrino.video
                         catch (Exception e)
                         {
                             Console.WriteLine(e.ToString());
-                            return Convert.ToDouble(0);
+                            return 0;
                         }
                     }
                     else
@@ -917,7 +917,7 @@ namespace com.torrino.video
                 DsError.ThrowExceptionForHR(_mediaSeek.SetPositions(num, AMSeekingSeekingFlags.AbsolutePositioning, val, AMSeekingSeekingFlags.IncrementalPositioning));
                 // Set just below the seek target so the next poll sees the new position as
                 // progress rather than a stall.
-                _lastPosition = (double)num - 1.0;
+                _lastPosition = num - 1.0;
             }
             catch (Exception e)
             {
@@ -1003,7 +1003,7 @@ namespace com.torrino.video
                     long num4 = DateTime.Now.Ticks / 10000000;
                     Console.WriteLine("PlayerFinished " + num4 + " " + media.EndTimeInSeconds);
 
-                    if (num4 > (long)media.EndTimeInSeconds - media.CrossFade)
+                    if (num4 > media.EndTimeInSeconds - media.CrossFade)
                     {
                         return true;
                     }
@@ -1015,12 +1015,12 @@ namespace com.torrino.video
                 // crossfade, so the next item can start fading in. Example: duration 200 s and
                 // crossfade 5 s finish at 195 s. Adverts use no crossfade, so num2 stays 0 for
                 // them.
-                if (num == (long)media.DurationInSeconds - num2)
+                if (num == media.DurationInSeconds - num2)
                 {
                     LogWriter.WriteLine(channelIndex, "PlayerFinished() Position equals duration less crossFade. Position In Secs: " + num + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + num2, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
-                if (num > (long)media.DurationInSeconds - num2)
+                if (num > media.DurationInSeconds - num2)
                 {
                     LogWriter.WriteLine(channelIndex, "PlayerFinished() Position greater than duration less crossFade. Position In Secs: " + num + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + num2, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
@@ -1042,7 +1042,7 @@ namespace com.torrino.video
                 // poll interval must be long enough for playback to advance.
                 if (val3 > _lastPosition)
                 {
-                    _lastPosition = (double)val3;
+                    _lastPosition = val3;
                 }
                 else
                 {

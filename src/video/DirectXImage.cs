@@ -205,7 +205,7 @@ namespace com.torrino.video
                         // The sprite is tinted white, so only the alpha from Alpha.FadeIn changes the
                         // picture. Color.FromArgb throws for an alpha outside 0 to 255, and that frame
                         // is then only logged.
-                        ImageSprite.Draw(ImageTexture, desRectangle, new Microsoft.DirectX.Vector3(), new Microsoft.DirectX.Vector3((float)Motion.X, Motion.Y, 0), Color.FromArgb(Alpha.FadeIn, 255, 255, 255).ToArgb());
+                        ImageSprite.Draw(ImageTexture, desRectangle, new Microsoft.DirectX.Vector3(), new Microsoft.DirectX.Vector3(Motion.X, Motion.Y, 0), Color.FromArgb(Alpha.FadeIn, 255, 255, 255).ToArgb());
 
                         // The fade and motion advance after drawing, so the first frame uses their
                         // starting values.

@@ -63,7 +63,7 @@ namespace com.torrino.video
 
                 // The font height is 7% of the visual height. For a 400 px tall object it is 28
                 // px.
-                double fontHeight = ((double)vo.Height / (double)100) * (double)7;
+                double fontHeight = vo.Height / 100.0 * 7;
 
                 _title = title;
                 ParentObject = vo;
@@ -139,7 +139,7 @@ namespace com.torrino.video
                 e.Graphics.Clear(BackColor);
 
                 double curY = 0;
-                double fontHeight = (double)ParentObject.Height / (double)100 * (double)7;
+                double fontHeight = ParentObject.Height / 100.0 * 7;
 
                 var sense = StringAlignment.Center;
 

@@ -37,7 +37,7 @@ namespace com.torrino.video
             TextReader = new RssReader(rssName, rssUrl, false, false, true);
             // User text is preloaded into the list. Because Next reloads only when it runs past
             // the end, the preset lines are shown once before the URL is read.
-            TextReader.ItemFeeds.AddRange(((string[]) userText.ToArray()));
+            TextReader.ItemFeeds.AddRange(userText);
         }
         public string Name { get; set; }
         public string Url { get; set; }

@@ -295,10 +295,7 @@ namespace com.torrino.video
                 {
                     // An asynchronous read runs ReadRssFeed on a new thread. That thread replaces
                     // ItemFeeds while Next may be reading it from another thread.
-                    var stet = new ThreadStart(ReadRssFeed);
-                    var thrd = new Thread(stet);
-                    thrd.Name = "RSSReader: " + url;
-                    thrd.Start();
+                    new Thread(ReadRssFeed) { Name = "RSSReader: " + url }.Start();
                     Thread.Sleep(0);
                 }
                 else

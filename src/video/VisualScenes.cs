@@ -149,7 +149,7 @@ namespace com.torrino.video
             {
                 for (int i = _sceneIndex; i < _sceneCollection.Count; i++)
                 {
-                    VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
+                    VisualScenePropeties scene = _sceneCollection[i];
                     if (scene.Enabled)
                     {
 						if ((Path.GetFileName(scene.Filename) == GLOBAL.FILE_SCENE_FULL_SCREEN) && (File.Exists(scene.Filename))) {
@@ -192,7 +192,7 @@ namespace com.torrino.video
                 // Search for any more enabled items
                 for (int i = _sceneIndex; i < _sceneCollection.Count; i++)
                 {
-                    VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
+                    VisualScenePropeties scene = _sceneCollection[i];
                     if (scene.Enabled)
                     {
                         // _sceneIndex is moved to i, so the next call restarts just past the
@@ -210,7 +210,7 @@ namespace com.torrino.video
                 {
                     for (int i = _sceneIndex; i < _sceneCollection.Count; i++)
                     {
-                        VisualScenePropeties scene = (VisualScenePropeties)_sceneCollection[i];
+                        VisualScenePropeties scene = _sceneCollection[i];
                         if (scene.Enabled)
                         {
                             _sceneIndex = i;
@@ -223,7 +223,7 @@ namespace com.torrino.video
                 _sceneIndex = 0;
                 // Reached only when no scene is enabled. With an empty list, the indexer throws,
                 // and the catch returns "".
-                VisualScenePropeties item = (VisualScenePropeties)_sceneCollection[_sceneIndex];
+                VisualScenePropeties item = _sceneCollection[_sceneIndex];
                 return item.Filename;
             }
 
@@ -266,7 +266,7 @@ namespace com.torrino.video
 
                 for (int i = 0; i < _sceneCollection.Count; i++)
                 {
-                    VisualScenePropeties item = (VisualScenePropeties)_sceneCollection[i];
+                    VisualScenePropeties item = _sceneCollection[i];
 
                     string fileName = Path.GetFileNameWithoutExtension(item.Filename);
 

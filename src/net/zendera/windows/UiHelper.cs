@@ -191,7 +191,7 @@ namespace net.zendera.windows
         /// </summary>
         public static System.Drawing.Color UiFromSkinColor(SkinColor s)
         {
-            return System.Drawing.Color.FromArgb((int)s.Alpha, (int)s.Red, (int)s.Green, (int)s.Blue);
+            return System.Drawing.Color.FromArgb(s.Alpha, s.Red, s.Green, s.Blue);
         }
 
         /// <summary>
