@@ -372,12 +372,12 @@ namespace com.torrino.video
 
         public int SetVolume(int percentage)
         {
-            int num;
+            int hr;
             try
             {
                 if (_basicAudio == null)
                 {
-                    num = -1;
+                    hr = -1;
                 }
                 else
                 {
@@ -390,15 +390,15 @@ namespace com.torrino.video
                     {
                         value = VOLUME_MIN;
                     }
-                    num = _basicAudio.put_Volume(value);
+                    hr = _basicAudio.put_Volume(value);
                 }
             }
             catch (Exception e)
             {
                 LogWriter.WriteLine(_channelIndex, "SetVolume() " + e, LogMode.Error, SourceThread.MediaPlayer);
-                num = -1;
+                hr = -1;
             }
-            return num;
+            return hr;
         }
 
         public void Fade(CrossfadeType requestFade, CrossfadeDirection crossfadeDirection)
@@ -800,18 +800,18 @@ namespace com.torrino.video
 
         public void StopWhenReady(int channelIndex)
         {
-            int num = 0;
+            int hr = 0;
             try
             {
                 // The video window is hidden and detached from its owner before the graph stops.
                 if (_videoWindow != null)
                 {
-                    num = _videoWindow.put_Visible(OABool.False);
-                    DsError.ThrowExceptionForHR(num);
-                    num = _videoWindow.put_AutoShow(OABool.False);
-                    DsError.ThrowExceptionForHR(num);
-                    num = _videoWindow.put_Owner(IntPtr.Zero);
-                    DsError.ThrowExceptionForHR(num);
+                    hr = _videoWindow.put_Visible(OABool.False);
+                    DsError.ThrowExceptionForHR(hr);
+                    hr = _videoWindow.put_AutoShow(OABool.False);
+                    DsError.ThrowExceptionForHR(hr);
+                    hr = _videoWindow.put_Owner(IntPtr.Zero);
+                    DsError.ThrowExceptionForHR(hr);
                 }
                 if (_mediaCtrl != null)
                 {
@@ -819,18 +819,18 @@ namespace com.torrino.video
                     // Waits for the Running state to clear, polling every 100 ms for up to 20
                     // tries (about 2 to 4 s). After that it logs a warning and returns without
                     // forcing a stop.
-                    num = _mediaCtrl.GetState(100, out state);
+                    hr = _mediaCtrl.GetState(100, out state);
                     if (state == FilterState.Running)
                     {
-                        num = _mediaCtrl.StopWhenReady();
-                        DsError.ThrowExceptionForHR(num);
-                        int num2 = 0;
+                        hr = _mediaCtrl.StopWhenReady();
+                        DsError.ThrowExceptionForHR(hr);
+                        int tries = 0;
                         while (state != FilterState.Stopped)
                         {
-                            num = _mediaCtrl.GetState(100, out state);
+                            hr = _mediaCtrl.GetState(100, out state);
                             Thread.Sleep(100);
-                            num2++;
-                            if (num2 >= 20)
+                            tries++;
+                            if (tries >= 20)
                             {
                                 LogWriter.WriteLine(channelIndex, "StopWhenReady() Timeout", LogMode.Warning, SourceThread.MediaPlayer);
                                 return;
@@ -841,7 +841,7 @@ namespace com.torrino.video
             }
             catch (Exception ex)
             {
-                LogWriter.WriteLine(channelIndex, "StopWhenReady() Error hr=" + num + "\n" + ex, LogMode.Error, SourceThread.MediaPlayer);
+                LogWriter.WriteLine(channelIndex, "StopWhenReady() Error hr=" + hr + "\n" + ex, LogMode.Error, SourceThread.MediaPlayer);
             }
         }
 
@@ -891,12 +891,12 @@ namespace com.torrino.video
         {
             if (_mediaSeek != null)
             {
-                _mediaSeek.GetPositions(out var val, out var val2);
+                _mediaSeek.GetPositions(out var current, out var stop);
                 // Steps forward by one second (10,000,000 units), but only while that stays before
                 // the stop position.
-                if (val + 10000000L < val2)
+                if (current + 10000000L < stop)
                 {
-                    _mediaSeek.SetPositions(val + 10000000L, AMSeekingSeekingFlags.AbsolutePositioning, val2, AMSeekingSeekingFlags.IncrementalPositioning);
+                    _mediaSeek.SetPositions(current + 10000000L, AMSeekingSeekingFlags.AbsolutePositioning, stop, AMSeekingSeekingFlags.IncrementalPositioning);
                 }
             }
         }
@@ -909,15 +909,15 @@ namespace com.torrino.video
                 {
                     return;
                 }
-                _mediaSeek.GetPositions(out var _, out var val);
+                _mediaSeek.GetPositions(out var _, out var stop);
                 // The stop position is in 100 ns units and the percentage is truncated to a whole
                 // number. Example: a stop of 1,800,000,000 at 50.7 % gives 18,000,000 × 50 =
                 // 900,000,000, which is 90 s.
-                long num = val / 100 * (long)posPercent;
-                DsError.ThrowExceptionForHR(_mediaSeek.SetPositions(num, AMSeekingSeekingFlags.AbsolutePositioning, val, AMSeekingSeekingFlags.IncrementalPositioning));
+                long target = stop / 100 * (long)posPercent;
+                DsError.ThrowExceptionForHR(_mediaSeek.SetPositions(target, AMSeekingSeekingFlags.AbsolutePositioning, stop, AMSeekingSeekingFlags.IncrementalPositioning));
                 // Set just below the seek target so the next poll sees the new position as
                 // progress rather than a stall.
-                _lastPosition = num - 1.0;
+                _lastPosition = target - 1.0;
             }
             catch (Exception e)
             {
@@ -957,9 +957,9 @@ namespace com.torrino.video
         {
             try
             {
-                var num = 0L;
-                long num2 = 0;
-                var val = 0;
+                var positionSeconds = 0L;
+                long crossfadeSeconds = 0;
+                var volume = 0;
                 if (_mediaCtrl == null)
                 {
                     LogWriter.WriteLine(channelIndex, "PlayerFinished() mediaCtrl = null", LogMode.Verbose, SourceThread.MediaPlayer);
@@ -985,25 +985,25 @@ namespace com.torrino.video
                     LogWriter.WriteLine(channelIndex, "PlayerFinished() mediaPos rate = " + _graphPlaybackRate, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
-                _mediaSeek.GetDuration(out var val2);
-                _mediaSeek.GetPositions(out var val3, out var _);
-                num = val3 / 10000000;
-                _ = (long)((ulong)val2 / 10000000uL);
-                _basicAudio?.get_Volume(out val);
-                media.PositionInSeconds = num;
+                _mediaSeek.GetDuration(out var duration);
+                _mediaSeek.GetPositions(out var position, out var _);
+                positionSeconds = position / 10000000;
+                _ = (long)((ulong)duration / 10000000uL);
+                _basicAudio?.get_Volume(out volume);
+                media.PositionInSeconds = positionSeconds;
                 if (!media.IsAdvert)
                 {
-                    num2 = CrossfadeSettings.Duration;
+                    crossfadeSeconds = CrossfadeSettings.Duration;
                 }
 
                 // GetTime compares the wall clock in seconds against the item's scheduled end,
                 // less its crossfade, instead of the stream position.
                 if (queryMethod == QueryPlaybackMethod.GetTime)
                 {
-                    long num4 = DateTime.Now.Ticks / 10000000;
-                    Console.WriteLine("PlayerFinished " + num4 + " " + media.EndTimeInSeconds);
+                    long nowSeconds = DateTime.Now.Ticks / 10000000;
+                    Console.WriteLine("PlayerFinished " + nowSeconds + " " + media.EndTimeInSeconds);
 
-                    if (num4 > media.EndTimeInSeconds - media.CrossFade)
+                    if (nowSeconds > media.EndTimeInSeconds - media.CrossFade)
                     {
                         return true;
                     }
@@ -1013,40 +1013,40 @@ namespace com.torrino.video
 
                 // The track counts as finished once the position reaches the duration less the
                 // crossfade, so the next item can start fading in. Example: duration 200 s and
-                // crossfade 5 s finish at 195 s. Adverts use no crossfade, so num2 stays 0 for
+                // crossfade 5 s finish at 195 s. Adverts use no crossfade, so crossfadeSeconds stays 0 for
                 // them.
-                if (num == media.DurationInSeconds - num2)
+                if (positionSeconds == media.DurationInSeconds - crossfadeSeconds)
                 {
-                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position equals duration less crossFade. Position In Secs: " + num + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + num2, LogMode.Verbose, SourceThread.MediaPlayer);
+                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position equals duration less crossFade. Position In Secs: " + positionSeconds + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + crossfadeSeconds, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
-                if (num > media.DurationInSeconds - num2)
+                if (positionSeconds > media.DurationInSeconds - crossfadeSeconds)
                 {
-                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position greater than duration less crossFade. Position In Secs: " + num + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + num2, LogMode.Verbose, SourceThread.MediaPlayer);
+                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position greater than duration less crossFade. Position In Secs: " + positionSeconds + ", Duration In Secs: " + media.DurationInSeconds + ", Crossfade: " + crossfadeSeconds, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
                 // These two checks use raw graph units (100 ns) rather than whole seconds, as a
                 // fallback when the item's own duration is shorter than the stream.
-                if (val3 == val2)
+                if (position == duration)
                 {
-                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position equals graph duration. Position: " + val3 + ", Duration: " + val2, LogMode.Verbose, SourceThread.MediaPlayer);
+                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position equals graph duration. Position: " + position + ", Duration: " + duration, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
-                if (val3 > val2)
+                if (position > duration)
                 {
-                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position exceeds graph duration. Position: " + val3 + ", Duration: " + val2, LogMode.Verbose, SourceThread.MediaPlayer);
+                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Position exceeds graph duration. Position: " + position + ", Duration: " + duration, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
 
                 // A position that has not moved since the last poll is treated as the end, so the
                 // poll interval must be long enough for playback to advance.
-                if (val3 > _lastPosition)
+                if (position > _lastPosition)
                 {
-                    _lastPosition = val3;
+                    _lastPosition = position;
                 }
                 else
                 {
-                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Last position has not been updated. Positon: " + val3 + ", LastPosition: " + _lastPosition, LogMode.Verbose, SourceThread.MediaPlayer);
+                    LogWriter.WriteLine(channelIndex, "PlayerFinished() Last position has not been updated. Positon: " + position + ", LastPosition: " + _lastPosition, LogMode.Verbose, SourceThread.MediaPlayer);
                     return true;
                 }
                 return false;
@@ -1074,7 +1074,7 @@ namespace com.torrino.video
                 {
                     _graphBuilder = (IGraphBuilder)new FilterGraph();
                     _graphBuilder.RenderFile(text, null);
-                    var text2 = text + "\n";
+                    var report = text + "\n";
                     if (_graphBuilder.EnumFilters(out var enumFilters) == 0)
                     {
                         var array = new IBaseFilter[1];
@@ -1086,15 +1086,15 @@ namespace com.torrino.video
                                 {
                                     Marshal.ReleaseComObject(pInfo.pGraph);
                                 }
-                                text2 = text2 + pInfo.achName + "\n";
+                                report = report + pInfo.achName + "\n";
                             }
                             Marshal.ReleaseComObject(array[0]);
                         }
                         Marshal.ReleaseComObject(enumFilters);
                     }
-                    text2 += "\n";
-                    streamWriter.WriteLine(text2);
-                    Console.WriteLine(text2);
+                    report += "\n";
+                    streamWriter.WriteLine(report);
+                    Console.WriteLine(report);
                 }
                 streamWriter.Close();
             }
@@ -1497,14 +1497,14 @@ namespace com.torrino.video
         [SecurityPermission(SecurityAction.LinkDemand, UnmanagedCode = true)]
         public void FlushPins(IBaseFilter filter)
         {
-            var num = 0;
+            var hr = 0;
             if (filter == null)
             {
                 return;
             }
             var array = new IPin[1];
-            num = filter.EnumPins(out var enumPins);
-            DsError.ThrowExceptionForHR(num);
+            hr = filter.EnumPins(out var enumPins);
+            DsError.ThrowExceptionForHR(hr);
             try
             {
                 while (enumPins.Next(array.Length, array, IntPtr.Zero) == 0)
@@ -1512,9 +1512,9 @@ namespace com.torrino.video
                     try
                     {
                         array[0].BeginFlush();
-                        DsError.ThrowExceptionForHR(num);
+                        DsError.ThrowExceptionForHR(hr);
                         array[0].EndFlush();
-                        DsError.ThrowExceptionForHR(num);
+                        DsError.ThrowExceptionForHR(hr);
                     }
                     finally
                     {
@@ -1627,7 +1627,7 @@ namespace com.torrino.video
 
         private void SetConfigureIVideoFilter(int channelIndex, int width, int height, IntPtr handle)
         {
-            var flag = false;
+            var ownerSet = false;
             LogWriter.WriteLine(channelIndex, "SetConfigureIVideoFilter() Configuring IVideo Mode", LogMode.Verbose, SourceThread.MediaPlayer);
             try
             {
@@ -1654,8 +1654,8 @@ namespace com.torrino.video
                 LogWriter.WriteLine(channelIndex, "SetConfigureIVideoFilter() Getting IVideoWindow", LogMode.Verbose, SourceThread.MediaPlayer);
                 _videoWindow = (IVideoWindow)_graphBuilder;
             }
-            // flag is never set, so the owner is always assigned here.
-            if (!flag)
+            // ownerSet is never set, so the owner is always assigned here.
+            if (!ownerSet)
             {
                 LogWriter.WriteLine(channelIndex, "SetConfigureIVideoFilter() Configuring IVideo Mode " + handle.ToString(), LogMode.Verbose, SourceThread.MediaPlayer);
                 DsError.ThrowExceptionForHR(_videoWindow.put_Owner(handle));
@@ -1827,26 +1827,26 @@ namespace com.torrino.video
 
         private void SetAudioBalance(int channelIndex, StereoChannel balance)
         {
-            var num = 0;
+            var hr = 0;
             switch (balance)
             {
                 case StereoChannel.Left:
                     LogWriter.WriteLine(channelIndex, "SetAudioBalance() Setting Audio Balance " + balance + " " + -10000, LogMode.Verbose, SourceThread.MediaPlayer);
-                    num = _basicAudio.put_Balance(-10000);
-                    DsError.ThrowExceptionForHR(num);
+                    hr = _basicAudio.put_Balance(-10000);
+                    DsError.ThrowExceptionForHR(hr);
                     break;
                 case StereoChannel.Right:
                     LogWriter.WriteLine(channelIndex, "SetAudioBalance() Setting Audio Balance " + balance + " " + 10000, LogMode.Verbose, SourceThread.MediaPlayer);
                     _basicAudio.put_Balance(10000);
-                    DsError.ThrowExceptionForHR(num);
+                    DsError.ThrowExceptionForHR(hr);
                     break;
                 default:
                     LogWriter.WriteLine(channelIndex, "SetAudioBalance() Setting Audio Balance " + balance + " " + 0, LogMode.Verbose, SourceThread.MediaPlayer);
                     _basicAudio.put_Balance(0);
-                    DsError.ThrowExceptionForHR(num);
+                    DsError.ThrowExceptionForHR(hr);
                     break;
             }
-            num = _basicAudio.get_Balance(out var retValue);
+            hr = _basicAudio.get_Balance(out var retValue);
             LogWriter.WriteLine(channelIndex, "SetAudioBalance() Getting Balance " + retValue, LogMode.Verbose, SourceThread.MediaPlayer);
         }
 
@@ -1889,26 +1889,26 @@ namespace com.torrino.video
         {
             LogWriter.WriteLine(channelIndex, "SetPlaybackRate() Setting Playback Rate " + 1.0, LogMode.Verbose, SourceThread.MediaPlayer);
             DsError.ThrowExceptionForHR(_mediaSeek.SetRate(1.0));
-            _mediaSeek.GetRate(out var num);
-            LogWriter.WriteLine(channelIndex, "SetPlaybackRate() Getting Playback Rate " + num, LogMode.Verbose, SourceThread.MediaPlayer);
+            _mediaSeek.GetRate(out var rate);
+            LogWriter.WriteLine(channelIndex, "SetPlaybackRate() Getting Playback Rate " + rate, LogMode.Verbose, SourceThread.MediaPlayer);
             // Any rate other than 1.0 is a hard failure, because IsPlayerFinished treats other
             // rates as end of track.
-            if (num != 1.0)
+            if (rate != 1.0)
             {
-                throw new Exception("SetPlaybackRate() Failed to SetPlaybackRate " + num);
+                throw new Exception("SetPlaybackRate() Failed to SetPlaybackRate " + rate);
             }
             // Rewinds to the start while keeping the stream's own stop position.
-            var val = (DsLong)0L;
-            _mediaSeek.GetStopPosition(out var num2);
-            var val2 = new DsLong(num2);
-            DsError.ThrowExceptionForHR(_mediaSeek.SetPositions(val, AMSeekingSeekingFlags.AbsolutePositioning, val2, AMSeekingSeekingFlags.AbsolutePositioning));
+            var start = (DsLong)0L;
+            _mediaSeek.GetStopPosition(out var stopPosition);
+            var stop = new DsLong(stopPosition);
+            DsError.ThrowExceptionForHR(_mediaSeek.SetPositions(start, AMSeekingSeekingFlags.AbsolutePositioning, stop, AMSeekingSeekingFlags.AbsolutePositioning));
         }
 
         private void SetGraphBuilderInsertCustomFilters(int channelIndex, string customFilters)
         {
             try
             {
-                var num = 0;
+                var filterNumber = 0;
                 if (!string.IsNullOrEmpty(customFilters))
                 {
                     // Custom filters arrive as a comma-separated list of CLSIDs. A malformed CLSID
@@ -1917,7 +1917,7 @@ namespace com.torrino.video
                     var array = customFilters.Split(Convert.ToChar(","));
                     foreach (var text in array)
                     {
-                        FilterGraphTools.AddFilterFromClsid(_graphBuilder, new Guid(text), "Filter " + num);
+                        FilterGraphTools.AddFilterFromClsid(_graphBuilder, new Guid(text), "Filter " + filterNumber);
                         if (text != null)
                         {
                             LogWriter.WriteLine(channelIndex, "Custom Filter Inserted " + text, LogMode.Verbose, SourceThread.MediaPlayer);

@@ -141,9 +141,9 @@ namespace com.torrino.video
                 double curY = 0;
                 double fontHeight = ParentObject.Height / 100.0 * 7;
 
-                var sense = StringAlignment.Center;
+                var alignment = StringAlignment.Center;
 
-                GdiDrawTextString(ParentObject, _title, e, new Point(ParentObject.Width / 2, (int)curY + (Gap * 2)), Font, sense);
+                GdiDrawTextString(ParentObject, _title, e, new Point(ParentObject.Width / 2, (int)curY + (Gap * 2)), Font, alignment);
 
                 // This is the first step after the heading. It advances by the computed font
                 // height plus 16 px, not by Font.Height.
@@ -158,46 +158,46 @@ namespace com.torrino.video
                 // The bold font exists only for the artist line and is disposed once drawing ends.
                 using (Font f2 = new Font(Font.Name, Font.Size, FontStyle.Bold))
                 {
-                    sense = GdiTextAlignment(ParentObject, _artworkPlayItem.Artist, e, f2);
+                    alignment = GdiTextAlignment(ParentObject, _artworkPlayItem.Artist, e, f2);
 
-                    if (sense == StringAlignment.Center)
+                    if (alignment == StringAlignment.Center)
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Artist, e, new Point(ParentObject.Width / 2, (int)curY), f2, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Artist, e, new Point(ParentObject.Width / 2, (int)curY), f2, alignment);
                     }
                     else
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Artist, e, new Point(0, (int)curY), f2, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Artist, e, new Point(0, (int)curY), f2, alignment);
                     }
 
                     curY += fontHeight + Gap;
 
-                    sense = GdiTextAlignment(ParentObject, _artworkPlayItem.Title, e, Font);
+                    alignment = GdiTextAlignment(ParentObject, _artworkPlayItem.Title, e, Font);
 
-                    if (sense == StringAlignment.Center)
+                    if (alignment == StringAlignment.Center)
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Title, e, new Point(ParentObject.Width / 2, (int)curY), Font, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Title, e, new Point(ParentObject.Width / 2, (int)curY), Font, alignment);
                     }
                     else
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Title, e, new Point(0, (int)curY), Font, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Title, e, new Point(0, (int)curY), Font, alignment);
                     }
 
                     curY += fontHeight + Gap;
-                    sense = StringAlignment.Center;
+                    alignment = StringAlignment.Center;
                     // The era is always centred and is never checked for fit.
-                    GdiDrawTextString(ParentObject, _artworkPlayItem.Era.ToString(), e, new Point(ParentObject.Width / 2, (int)curY), Font, sense);
+                    GdiDrawTextString(ParentObject, _artworkPlayItem.Era.ToString(), e, new Point(ParentObject.Width / 2, (int)curY), Font, alignment);
                     // Unlike the other lines, this step uses the real Font.Height plus 5, not the
                     // 7% figure plus Gap.
                     curY += Font.Height + 5;
-                    sense = GdiTextAlignment(ParentObject, _artworkPlayItem.Genre1, e, Font);
+                    alignment = GdiTextAlignment(ParentObject, _artworkPlayItem.Genre1, e, Font);
 
-                    if (sense == StringAlignment.Center)
+                    if (alignment == StringAlignment.Center)
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Genre1, e, new Point(ParentObject.Width / 2, (int)curY), Font, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Genre1, e, new Point(ParentObject.Width / 2, (int)curY), Font, alignment);
                     }
                     else
                     {
-                        GdiDrawTextString(ParentObject, _artworkPlayItem.Genre1, e, new Point(0, (int)curY), Font, sense);
+                        GdiDrawTextString(ParentObject, _artworkPlayItem.Genre1, e, new Point(0, (int)curY), Font, alignment);
                     }
                 }
             }

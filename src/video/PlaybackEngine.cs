@@ -1927,13 +1927,13 @@ namespace com.torrino.video
 
 							if (_displayDefaultVisualFlag)
 							{
-								var stdsd = _dxImageDefault.ImageTexture.GetLevelDescription(0);
+								var textureDescription = _dxImageDefault.ImageTexture.GetLevelDescription(0);
 								// Scaling maps the video window offset from screen pixels into
 								// texture pixels for the source point.
-								var imageScaling = stdsd.Width / (float)_gdiDisplayForm.VideoSize.Width;
+								var imageScaling = textureDescription.Width / (float)_gdiDisplayForm.VideoSize.Width;
 
-								stdsd = _dxImageDefault.ImageTexture.GetLevelDescription(0);
-								var imageScalingY = stdsd.Height / (float)_gdiDisplayForm.VideoSize.Height;
+								textureDescription = _dxImageDefault.ImageTexture.GetLevelDescription(0);
+								var imageScalingY = textureDescription.Height / (float)_gdiDisplayForm.VideoSize.Height;
 								_dxImageDefault.ImageSprite.Begin(SpriteFlags.AlphaBlend);
 								_dxImageDefault.ImageSprite.Draw2D(_dxImageDefault.ImageTexture,
 									new Rectangle(0, 0, _dxImageDefault.ImageTexture.GetLevelDescription(0).Width,
@@ -2403,11 +2403,11 @@ namespace com.torrino.video
 				lock (player.AllocatorLock)
 				{
 					videosprit.Begin(SpriteFlags.AlphaBlend);
-					var stdsd = player.VideoAllocator.Texture.GetLevelDescription(0);
-					var imageScaling = stdsd.Width / width;
+					var textureDescription = player.VideoAllocator.Texture.GetLevelDescription(0);
+					var imageScaling = textureDescription.Width / width;
 
-					stdsd = player.VideoAllocator.Texture.GetLevelDescription(0);
-					var imageScalingY = stdsd.Height / height;
+					textureDescription = player.VideoAllocator.Texture.GetLevelDescription(0);
+					var imageScalingY = textureDescription.Height / height;
 					videosprit.Draw2D(player.VideoAllocator.Texture,
 						new Rectangle(0, 0, player.VideoAllocator.TextureSize.Width, player.VideoAllocator.TextureSize.Height),
 						new Rectangle(x, y, (int)width, (int)height), _currentScene.VideoWindow.RotationCentre,

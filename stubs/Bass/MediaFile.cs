@@ -22,7 +22,7 @@ namespace Un4seen.Bass
         // Gives the playing time in ms and the format of a WAV or MP3 file; anything else counts as 180 s of 44.1 kHz stereo.
         public static long Read(string file, out int freq, out int chans)
         {
-            Format stream = new Format { Freq = 44100, Chans = 2, Length = 180000 };
+            Format format = new Format { Freq = 44100, Chans = 2, Length = 180000 };
             try
             {
                 byte[] head = new byte[65536];
@@ -34,19 +34,19 @@ namespace Un4seen.Bass
                     read = fs.Read(head, 0, head.Length);
                 }
                 if (read >= 12 && Encoding.ASCII.GetString(head, 0, 4) == "RIFF" && Encoding.ASCII.GetString(head, 8, 4) == "WAVE")
-                    ReadWave(head, read, stream);
+                    ReadWave(head, read, format);
                 else
-                    ReadMpeg(head, read, fileLength, stream);
+                    ReadMpeg(head, read, fileLength, format);
             }
             catch (IOException)
             {
             }
-            freq = stream.Freq;
-            chans = stream.Chans;
-            return stream.Length;
+            freq = format.Freq;
+            chans = format.Chans;
+            return format.Length;
         }
 
-        private static void ReadWave(byte[] head, int read, Format stream)
+        private static void ReadWave(byte[] head, int read, Format format)
         {
             int pos = 12;
             int bytesPerSecond = 0;
@@ -56,20 +56,20 @@ namespace Un4seen.Bass
                 int size = BitConverter.ToInt32(head, pos + 4);
                 if (id == "fmt " && pos + 24 <= read)
                 {
-                    stream.Chans = BitConverter.ToInt16(head, pos + 10);
-                    stream.Freq = BitConverter.ToInt32(head, pos + 12);
+                    format.Chans = BitConverter.ToInt16(head, pos + 10);
+                    format.Freq = BitConverter.ToInt32(head, pos + 12);
                     bytesPerSecond = BitConverter.ToInt32(head, pos + 16);
                 }
                 else if (id == "data" && bytesPerSecond > 0)
                 {
-                    stream.Length = (long)((uint)size * 1000.0 / bytesPerSecond);
+                    format.Length = (long)((uint)size * 1000.0 / bytesPerSecond);
                     return;
                 }
                 pos += 8 + size + (size & 1);
             }
         }
 
-        private static void ReadMpeg(byte[] head, int read, long fileLength, Format stream)
+        private static void ReadMpeg(byte[] head, int read, long fileLength, Format format)
         {
             int pos = 0;
             if (read >= 10 && head[0] == 'I' && head[1] == 'D' && head[2] == '3')
@@ -93,8 +93,8 @@ namespace Un4seen.Bass
                 if (next + 2 <= read && (head[next] != 0xFF || (head[next + 1] & 0xE0) != 0xE0))
                     continue;
                 bool mono = (head[pos + 3] >> 6) == 3;
-                stream.Freq = freq;
-                stream.Chans = mono ? 1 : 2;
+                format.Freq = freq;
+                format.Chans = mono ? 1 : 2;
                 int xing = pos + 4 + (mpeg1 ? (mono ? 17 : 32) : (mono ? 9 : 17));
                 long frames = 0;
                 if (xing + 12 <= read)
@@ -107,9 +107,9 @@ namespace Un4seen.Bass
                 if (frames == 0 && vbri + 18 <= read && Encoding.ASCII.GetString(head, vbri, 4) == "VBRI")
                     frames = BigEndian(head, vbri + 14);
                 if (frames > 0)
-                    stream.Length = frames * frameSamples * 1000L / freq;
+                    format.Length = frames * frameSamples * 1000L / freq;
                 else
-                    stream.Length = (fileLength - pos) * 8000L / bitrate;
+                    format.Length = (fileLength - pos) * 8000L / bitrate;
                 return;
             }
         }
