@@ -709,10 +709,6 @@ namespace com.torrino.player
                 // aborting GenerateState.
                 playList.PlayOrderId = Convert.ToInt16(order);
                 playList.ProfileId = profileId;
-                // Each sub-list records the totals for the whole profile, so the totals below are
-                // taken once rather than summed across sub-lists.
-                playList.TotalCount = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountTracksFromTimeTable, profileId.ToString());
-                playList.TotalArtists = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountArtistsFromPlaylist, profileId.ToString());
 
                 LogWriter.WriteLine(channelIndex, "Playlist Generation, playlist loaded from saved state profileid " + profileId + " with orderid " + order + " has " + playList.Count + " tracks.", LogMode.Information, SourceThread.Player);
 
@@ -722,10 +718,12 @@ namespace com.torrino.player
             int totalCount = 0;
             int totalArtists = 0;
 
-            foreach (Playlist item in playLists)
+            // The totals are the whole profile's, the same for every sub-list, so they are read
+            // once rather than summed across sub-lists.
+            if (playLists.Count > 0)
             {
-                totalCount = item.TotalCount;
-                totalArtists = item.TotalArtists;
+                totalCount = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountTracksFromTimeTable, profileId.ToString());
+                totalArtists = localDatabase.RecordCountWithParameter(LocalDataBase.SqlCountArtistsFromPlaylist, profileId.ToString());
             }
 
             // Set default settings
