@@ -46,13 +46,8 @@ namespace com.torrino.web
         /// used (or the built-in host when it is empty) together with the default module.
         /// </summary>
         public WebApiClientDiscover(WebApiClientConnectionSettings connectionSettings, string baseUrl, SourceThread thread)
-            : base(connectionSettings, thread)
+            : this(connectionSettings, baseUrl, null, thread)
         {
-            if (string.IsNullOrEmpty(BaseUrl))
-            {
-                BaseUrl = string.IsNullOrEmpty(baseUrl) ? "https://api-discover.musicservice.example" : baseUrl;
-                Module = WebApiReferenceLibrary.Discover.Url;
-            }
         }
 
         /// <summary>
