@@ -45,12 +45,10 @@ namespace com.torrino.device
             {
                 try
                 {
-                    // Order is Major, MajorRevision, Minor, MinorRevision, not the usual
-                    // Major.Minor order.
                     return Environment.OSVersion.Version.Major + "." +
-                           Environment.OSVersion.Version.MajorRevision + "." +
                            Environment.OSVersion.Version.Minor + "." +
-                           Environment.OSVersion.Version.MinorRevision;
+                           Environment.OSVersion.Version.Build + "." +
+                           Environment.OSVersion.Version.Revision;
                 }
                 catch (Exception e)
                 {

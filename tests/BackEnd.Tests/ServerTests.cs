@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using com.torrino.config;
-using com.torrino.device;
 using com.torrino.dlp;
 using com.torrino.player;
 using com.torrino.server;
@@ -137,7 +136,7 @@ namespace BackEnd.Tests
                 });
 
                 string system = replies.Single(m => m.Code == PlayerMessages.SystemInfo).Value;
-                Assert.StartsWith("OS " + SystemInformation.OsVersion, system);
+                Assert.StartsWith("OS " + Environment.OSVersion.Version + Environment.NewLine, system);
                 Assert.Contains("Filesystem", system);
                 Assert.Contains("Wifi MAC Address:", replies.Single(m => m.Code == PlayerMessages.NetworkInfo).Value);
             }
