@@ -147,6 +147,19 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void DownloadFileCommandStoresTheSourceUnderTheTargetName()
+        {
+            using (var api = new ApiStandIn())
+            {
+                api.Put("files/setup", "payload");
+
+                MessageParser.Parse(new List<PlayerCommand> { Command(1, PlayerCommands.DownloadFile, 0, api.Url + "files/setup", "run.sh") });
+
+                Assert.Equal("payload", System.IO.File.ReadAllText(System.IO.Path.Combine(DLP.GeneralSettings.DownloadPath, "run.sh")));
+            }
+        }
+
+        [Fact]
         public void InstallCodeRefusedByTheServerIsNotActivated()
         {
             using (var api = new ApiStandIn())
