@@ -389,6 +389,7 @@ namespace com.torrino.player
                     return;
 
                 var profileSorter = new ProfileItemSorter(sortBy);
+                Items.Sort(profileSorter.Compare);
             }
             catch (Exception ex)
             {
