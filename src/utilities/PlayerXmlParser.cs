@@ -180,9 +180,7 @@ namespace com.torrino.utilities
             xml += XmlTorrinoHeader;
             xml += "<Player>\n";
             xml += "<PlayerVersion>" + playerversion + "</PlayerVersion>\n";
-            // GetUpperBound(0) is Length - 1, so three channels report 2 and an empty array
-            // reports -1.
-            xml += "<ChannelCount>" + channels.GetUpperBound(0) + "</ChannelCount>\n";
+            xml += "<ChannelCount>" + channels.Length + "</ChannelCount>\n";
             xml += "<IsAuthorised>" + isAuthorised.ToString() + "</IsAuthorised>\n";
             xml += "<Interactive>" + interactive.ToString() + "</Interactive>\n";
             foreach (string str in channels)
