@@ -2102,8 +2102,8 @@ namespace com.torrino.video
 								{
 									var clientPositionX = (x * (_masterDisplaySize.Width / _playerOptions.HorizontalScreenCountX)) + _playerOptions.OffSetInPixelsX;
 									var clientPositionY = (y * (_masterDisplaySize.Height / _playerOptions.VerticleScreenCountY)) + _playerOptions.OffSetInPixelsY;
-									var clientWidth = (_masterDisplaySize.Width / _playerOptions.HorizontalScreenCountX) - (2 * _playerOptions.OffSetInPixelsY);
-									var clientHeight = (_masterDisplaySize.Height / _playerOptions.VerticleScreenCountY) - (2 * _playerOptions.OffSetInPixelsX);
+									var clientWidth = (_masterDisplaySize.Width / _playerOptions.HorizontalScreenCountX) - (2 * _playerOptions.OffSetInPixelsX);
+									var clientHeight = (_masterDisplaySize.Height / _playerOptions.VerticleScreenCountY) - (2 * _playerOptions.OffSetInPixelsY);
 
 									var sourceRectangle = new Rectangle(clientPositionX, clientPositionY, clientWidth, clientHeight);
 
