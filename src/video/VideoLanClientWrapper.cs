@@ -135,9 +135,8 @@ namespace com.torrino.video
         /// <returns></returns>
         public int Play(int channelIndex)
         {
-            // This overload has no null check, so it throws if Init or Play has not created a
-            // player or it has since been released.
-            _mediaPlayer.Play();
+            // After IsPlayerFinished or Dispose there is no player left to resume.
+            _mediaPlayer?.Play();
 
             return 0;
         }
@@ -156,9 +155,8 @@ namespace com.torrino.video
         /// <returns></returns>
         public int Stop(int channelIndex)
         {
-            // This has no null check either; calling Stop after IsPlayerFinished has returned true
-            // throws.
-            _mediaPlayer.Stop();
+            // After IsPlayerFinished or Dispose there is no player left to stop.
+            _mediaPlayer?.Stop();
 
             return 0;
         }
@@ -255,9 +253,8 @@ namespace com.torrino.video
                 return 0;
             }
 
-            // This acts as a toggle: a stopped player gets Pause and a playing one gets Play, as
-            // written.
-            if (!(_mediaPlayer.IsPlaying()))
+            // This acts as a toggle: a playing player is paused and a paused one plays on.
+            if (_mediaPlayer.IsPlaying())
             {
                 _mediaPlayer.Pause();
             }

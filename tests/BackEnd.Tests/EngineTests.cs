@@ -156,6 +156,11 @@ namespace BackEnd.Tests
                     Assert.True(engine.Display.IsSecondaryEnabled());
                     Assert.False(engine.Display.IsSecondaryFinished(), "the image shows for its duration");
                     Assert.False(engine.GetCurrentPlayer(false).IsPlayerFinished(1, QueryPlaybackMethod.GetPosition, ref clip), "video deck plays");
+                    IVideoMediaPlayer video = engine.GetCurrentPlayer(false);
+                    video.Pause();
+                    Assert.False(Sounding(video), "paused");
+                    video.Play(settings.Index);
+                    Assert.True(Sounding(video), "resumed");
                 }
                 finally
                 {
