@@ -858,6 +858,9 @@ namespace com.torrino.discover {
                         var _skin = _serializer.Deserialize<DiscoverSkin>(_javaScript);
                         // A missing seed in the skin becomes "0", so the comparisons below treat
                         // it as a real value.
+                        if (string.IsNullOrEmpty(_skin.ImageSeed)) {
+                            _skin.ImageSeed = "0";
+                        }
                         if (string.IsNullOrEmpty(_skin.StyleArtworkSeed)) {
                             _skin.StyleArtworkSeed = "0";
                         }

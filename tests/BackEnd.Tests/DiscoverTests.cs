@@ -77,6 +77,29 @@ namespace BackEnd.Tests
             }
         }
 
+        [Fact]
+        public void BrandSkinWithoutSeedsKeepsTheBrandsFiles()
+        {
+            using (var root = new TempRoot())
+            {
+                Discover.RootPath = root.Path;
+                Discover.SetEnvironment(SupportedPlatforms.Android, root.Path);
+                Discover.CurrentProperty = new Property { PropertyId = 5, ValidationCode = "B5" };
+                string brand = Path.Combine(Discover.BrandPath, "B5");
+                Directory.CreateDirectory(brand);
+                File.WriteAllText(Path.Combine(brand, "brand.json"), "{}");
+                File.WriteAllText(Path.Combine(brand, "back.png"), "image");
+
+                using (var service = new DiscoverSharedService(true))
+                {
+                    service.ApplyBrandSkinFile();
+                    service.ApplyBrandSkinFile();
+                }
+
+                Assert.True(File.Exists(Path.Combine(brand, "back.png")));
+            }
+        }
+
         [Theory]
         [InlineData(10, 15, TrackRejectionMessage.CurrentlyPlaying)]
         [InlineData(20, 15, TrackRejectionMessage.FailedOnCollision)]
