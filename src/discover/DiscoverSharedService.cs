@@ -108,9 +108,9 @@ namespace com.torrino.discover {
         private void LoadSettings(string configFile) {
             if (File.Exists(configFile)) {
                 using (var _reader = new StreamReader(configFile)) {
-                    // The file must hold only an integer; any other content throws, and the
-                    // caller's catch logs it.
-                    Discover.JukeboxUserId = Convert.ToInt32(_reader.ReadToEnd().Trim());
+                    // Any content other than an integer reads as 0, so a new user id is created.
+                    int.TryParse(_reader.ReadToEnd().Trim(), out var _userId);
+                    Discover.JukeboxUserId = _userId;
                 }
             }
         }

@@ -34,8 +34,10 @@ namespace BackEnd.Tests
             return "\"\\/Date(" + (long)(utc - new DateTime(1970, 1, 1)).TotalMilliseconds + ")\\/\"";
         }
 
-        [Fact]
-        public void ServiceRegistersUserLoadsZoneSnapshotAndSendsRatings()
+        [Theory]
+        [InlineData(null)]
+        [InlineData("")]
+        public void ServiceRegistersUserLoadsZoneSnapshotAndSendsRatings(string configText)
         {
             using (var root = new TempRoot())
             using (var api = new ApiStandIn())
@@ -44,6 +46,7 @@ namespace BackEnd.Tests
                 Discover.SetEnvironment(SupportedPlatforms.Android, root.Path);
                 api.PointAt(Discover.Connection);
                 Directory.CreateDirectory(Discover.ConfigPath);
+                if (configText != null) File.WriteAllText(Discover.ConfigFile, configText);
                 api.Put("v1/discover/4/user", "{\"UserId\":77,\"DiscoverId\":4,\"Username\":\"u\"}");
                 api.Put("v1/discover/4/property/5/musiczone", "[{\"DiscoverZoneId\":9,\"PropertyId\":5,\"ZoneName\":\"Bar\",\"ZoneImageUrl\":\"bar.png\"}]");
                 api.Put("v1/discover/4/musiczone/9/playlistsnapshot", "{\"ZoneStatusPollInterval\":45,\"SnapshotPlaylist\":{\"PlaylistId\":3,\"PlaylistName\":\"Evening\"},\"SnapshotTracks\":["
@@ -68,7 +71,7 @@ namespace BackEnd.Tests
                 }
 
                 Assert.Equal(77, Discover.JukeboxUserId);
-                Assert.Equal("77", File.ReadAllText(Discover.ConfigFile));
+                Assert.Equal(configText ?? "77", File.ReadAllText(Discover.ConfigFile));
                 Assert.True(loaded);
                 Assert.Equal(500, Discover.NowPlaying.TrackId);
                 Assert.Equal(45, Discover.JukeboxPollInterval);
