@@ -32,10 +32,10 @@ namespace com.torrino.discover
             // Playtime defaults to 1900-01-01 in UTC as a marker for a track with no play time
             // yet.
             this.Playtime = DateTime.SpecifyKind(Convert.ToDateTime("1900-01-01 00:00:00"), DateTimeKind.Utc);
-            // A blank track is treated as already profiled and playing now until real values
-            // arrive.
+            // A blank track is treated as profiled, as a new PlayItem is, and not yet scheduled to
+            // play until real values arrive.
             this.TrackRequestStatusId = TrackRequestStatus.Profiled;
-            this.TrackPlaybackStatusId = TrackPlaybackStatus.Now;
+            this.TrackPlaybackStatusId = TrackPlaybackStatus.NotApplicable;
             this.ChannelTrackRequestId = 0;
             this.TrackRejectionMessageId = TrackRejectionMessage.NotApplicable;
             this.PlaylistId = 0;
