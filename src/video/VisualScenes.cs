@@ -140,14 +140,14 @@ namespace com.torrino.video
 
         /// <summary>
         /// Returns the path of the first enabled scene whose file name is exactly "Full Screen.xml"
-        /// and which exists on disk, searching from the current index onward. It returns an empty
-        /// string when none qualifies, so entries before _sceneIndex are never considered.
+        /// and which exists on disk, searching the whole list whatever the current index. It
+        /// returns an empty string when none qualifies.
         /// </summary>
         public string Default()
         {
             try
             {
-                for (int i = _sceneIndex; i < _sceneCollection.Count; i++)
+                for (int i = 0; i < _sceneCollection.Count; i++)
                 {
                     VisualScenePropeties scene = _sceneCollection[i];
                     if (scene.Enabled)
