@@ -476,11 +476,14 @@ namespace com.torrino.video
 
 		public void Dispose()
 		{
+			// Only this player's slot and stream are released; the device and the other player
+			// sharing it play on, and BassAudioHelper frees the device.
+			if (_streamId != 0)
+			{
+				AudioMixer slot = Asio.SoundCards[this.DeviceId].Decoders[this.ChannelId];
+				if (_playerIndex == 1) slot.Stream1 = 0; else slot.Stream2 = 0;
+			}
 			Un4seen.Bass.Bass.BASS_StreamFree(_streamId);
-			// Stops and frees ASIO for the whole device, which also affects any other player
-			// sharing it.
-			Un4seen.BassAsio.BassAsio.BASS_ASIO_Stop();
-			Un4seen.BassAsio.BassAsio.BASS_ASIO_Free();
 		}
 
 		#endregion
