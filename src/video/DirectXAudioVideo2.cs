@@ -381,7 +381,7 @@ namespace com.torrino.video
                 }
                 else
                 {
-                    int value = Math.Abs(0) / 100 * percentage * -1;
+                    int value = Math.Abs(VOLUME_MIN) / 100 * (100 - percentage) * -1;
                     if (value >= 0)
                     {
                         value = 0;

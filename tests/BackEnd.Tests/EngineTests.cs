@@ -161,6 +161,12 @@ namespace BackEnd.Tests
                     Assert.False(Sounding(video), "paused");
                     video.Play(settings.Index);
                     Assert.True(Sounding(video), "resumed");
+                    video.SetVolume(35);
+                    if (video is DirectXAudioVideo2)
+                    {
+                        ((IBasicAudio)Field(video, "_basicAudio")).get_Volume(out int volume);
+                        Assert.Equal(-3250, volume);
+                    }
                 }
                 finally
                 {
