@@ -1177,7 +1177,6 @@ namespace com.torrino.video
                         }
                         Marshal.ReleaseComObject(array[0]);
                     }
-                    Marshal.ReleaseComObject(iBaseFilter);
                     Marshal.ReleaseComObject(enumFilters);
                 }
             }
