@@ -1859,8 +1859,8 @@ namespace com.torrino.video
             {
                 case MediaType.Music:
                     // A zero crossfade duration on music jumps straight to full volume instead of
-                    // stepping.
-                    if (CrossfadeSettings.Duration == 0)
+                    // stepping, unless the channel is muted.
+                    if (CrossfadeSettings.Duration == 0 && !_mute)
                     {
                         Fade(CrossfadeType.FadeUpNow, CrossfadeDirection.Both);
                         break;
